@@ -10,18 +10,9 @@ namespace BelleRex.Geometry.Draw
     public abstract class Drawable : IDrawable
     {
 
-        public void Draw(IDrawer draw)
-        {
-            throw new Exception("The method or operation is not implemented.");
-        }
-        public BoundingBox3d GetBoundingBox()
-        {
-            throw new Exception("The method or operation is not implemented.");
-        }
-        public BoundingBox3d GetBoundingBox(Matrix3d transform)
-        {
-            throw new Exception("The method or operation is not implemented.");
-        }
+        public abstract void Draw(IDrawer draw);
+        public abstract BoundingBox3d GetBoundingBox();
+        public abstract BoundingBox3d GetBoundingBox(Matrix3d transform);
     }
 
     /// <summary>
