@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using BelleRex.Geometry.Curve;
+using BelleRex.Geometry.Math;
 
 namespace BelleRex.Geometry
 {

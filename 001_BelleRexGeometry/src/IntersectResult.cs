@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Math;
-using BelleRex.Geometry.Exceptions;
 
 namespace BelleRex.Geometry
 {

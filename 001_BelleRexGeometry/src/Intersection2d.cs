@@ -4,9 +4,7 @@ namespace BelleRex.Geometry
   using System.Diagnostics.Contracts;
   using System.Linq;
 
-  using ActiveTolerance;
 
-  using BelleRex.Geometry.Analysis;
   using BelleRex.Geometry.Curve;
   using BelleRex.Geometry.Math;
   using BelleRex.Geometry.Operation.Distance;

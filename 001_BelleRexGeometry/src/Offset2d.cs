@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelleRex.ActiveTolerance;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Math;
 

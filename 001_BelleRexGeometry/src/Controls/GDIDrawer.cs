@@ -240,7 +240,7 @@ namespace BelleRex.Geometry.Controls
         /// <summary>
         /// Dispatches on the concrete curve type; curves of any other type are silently ignored.
         /// </summary>
-        public void DrawCurve(Curve curve)
+        public void DrawCurve(Curve.Curve curve)
         {
             if (curve == null)
             {

@@ -531,7 +531,7 @@ namespace BelleRex.Geometry.Curve
         /// </summary>
         /// <param name="sampleStep"></param>
         /// <returns></returns>
-        public List<Point3d> PointApproximate(double sampleStep)
+        public List<Point3d> PointApproximate(double sampleStep = 1.0)
         {
             List<double> list = Approximate(sampleStep);
             List<Point3d> pointList = new List<Point3d>(list.Count);

@@ -19,7 +19,7 @@ namespace BelleRex.Geometry.Curve
         /// Returns null when curve is null, and also when it is neither a Curve2d nor a Curve3d. A
         /// 2D input is copied so the caller never shares the original.
         /// </summary>
-        public static Curve2d ConvertCurveTo2d(Curve curve, double sampleStep)
+        public static Curve2d ConvertCurveTo2d(Curve curve, double sampleStep = 1.0)
         {
             if (curve == null)
             {
@@ -47,7 +47,7 @@ namespace BelleRex.Geometry.Curve
         /// Flattens a 3D curve onto the XY plane by zeroing Z on every point used. Lines, arcs and
         /// polycurves are handled; any other Curve3d gives null.
         /// </summary>
-        public static Curve2d ProjectCurve3dOntoXY(Curve3d curve3d, double sampleStep, bool keepParameterRange)
+        public static Curve2d ProjectCurve3dOntoXY(Curve3d curve3d, double sampleStep, bool keepParameterRange = false)
         {
             if (curve3d == null)
             {

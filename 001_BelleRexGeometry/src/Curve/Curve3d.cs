@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelleRex.Geometry.Math;
-using BelleRex.Geometry.Operation.Relation;
 using BelleRex.Geometry.Operation.Intersect;
 
 namespace BelleRex.Geometry.Curve

@@ -481,7 +481,7 @@ namespace BelleRex.Geometry.Math {
             // If the neighbours are collinear with the top vertex the turn is undefined. Comparing
             // the neighbours' X decides instead: moving left to right along the top means
             // clockwise.
-            if (line.PointOnSide(pi) == PointSide.OnLine) {
+            if (line.PointOnSide(pi) == CurveSide.On) {
                 return pointCollection[(j - 1 + pointCollection.Count) % pointCollection.Count].X <
                        pointCollection[(j + 1) % pointCollection.Count].X;
             } else {

@@ -408,7 +408,7 @@ namespace BelleRex.Geometry.Obsolete
             List<CurveCurveIntersectResult> intsectionList = GetAllIntersections(f1, f2);
 
             //construct the dictionary
-            Dictionary<Curve, CurveParamOwner> paramDic = new Dictionary<Curve, CurveParamOwner>();
+            Dictionary<Curve.Curve, CurveParamOwner> paramDic = new Dictionary<Curve.Curve, CurveParamOwner>();
 
             foreach (CurveCurveIntersectResult intsect in intsectionList)
             {

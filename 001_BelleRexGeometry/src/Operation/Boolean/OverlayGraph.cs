@@ -595,7 +595,7 @@ namespace BelleRex.Geometry.Operation.Boolean
         /// comparer order, and closes a polyline when the walk gets back to its start.
         /// </summary>
         public List<PolyLine2> ExtractEdgeLoopsAsClosedPolyLines(Predicate<HalfEdge> matchEdge,
-            List<PolyLine2> hairList)
+            List<PolyLine2> hairList = null)
         {
             List<PolyLine2> result = new List<PolyLine2>();
 

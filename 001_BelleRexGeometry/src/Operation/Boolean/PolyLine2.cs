@@ -4,6 +4,8 @@ using System.Linq;
 using System.Text;
 using BelleRex.Geometry.Math;
 using BelleRex.Geometry.Math.Rational;
+using PointInsidePolygon = BelleRex.Geometry.Math.Rational.PointInsidePolygon;
+using Predicates = BelleRex.Geometry.Math.Rational.Predicates;
 using N = Microsoft.FSharp.Math.BigNum;
 
 namespace BelleRex.Geometry.Operation.Boolean

@@ -5,7 +5,6 @@ using System.Linq;
 using BelleRex.Geometry.Math;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Collections;
-using BelleRex.Geometry.Operation.Intersection;
 using BelleRex.Geometry.Operation.Distance;
 
 namespace BelleRex.Geometry.Operation.Simplify

@@ -4,7 +4,6 @@ using System.Linq;
 using BelleRex.Geometry.Math;
 using BelleRex.Geometry.Collections;
 using BelleRex.Geometry.Operation.Tessellation;
-using BelleRex.Geometry.Operation.Intersection;
 using BelleRex.Geometry.Curve;
 
 namespace BelleRex.Geometry.Operation.Simplify

@@ -5,6 +5,15 @@ using BelleRex.Geometry.Math;
 namespace BelleRex.Geometry.Operation.StraightSkeleton
 {
 	/// <summary>
+	///		Kind of an event: Edge = the bisectors of an edge meet, Split = a reflex vertex hits an edge
+	/// </summary>
+	public enum EventType
+	{
+		Edge,
+		Split
+	}
+
+	/// <summary>
 	///		An intersection event
 	/// </summary>
 	public class IntersectionEvent
