@@ -1536,6 +1536,114 @@ namespace NorvaNo
         /// </summary>
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         extern bool INorvaNo.ConfigureCache([System.Runtime.InteropServices.InAttribute()] int cachedObjects, [System.Runtime.InteropServices.InAttribute()] int cachedTextures, [System.Runtime.InteropServices.InAttribute()] int cachedBackgroundPictures);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_SubObjectPicked(_NorvaNoEvents_SubObjectPickedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_SubObjectPicked(_NorvaNoEvents_SubObjectPickedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_Click(_NorvaNoEvents_ClickEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_Click(_NorvaNoEvents_ClickEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_AnimationDone(_NorvaNoEvents_AnimationDoneEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_AnimationDone(_NorvaNoEvents_AnimationDoneEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_AnimationStarted(_NorvaNoEvents_AnimationStartedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_AnimationStarted(_NorvaNoEvents_AnimationStartedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ObjectLoaded(_NorvaNoEvents_ObjectLoadedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ObjectLoaded(_NorvaNoEvents_ObjectLoadedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ThumbnailDone(_NorvaNoEvents_ThumbnailDoneEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ThumbnailDone(_NorvaNoEvents_ThumbnailDoneEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_TextureChanged(_NorvaNoEvents_TextureChangedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_TextureChanged(_NorvaNoEvents_TextureChangedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_MaterialChanged(_NorvaNoEvents_MaterialChangedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_MaterialChanged(_NorvaNoEvents_MaterialChangedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ObjectMove(_NorvaNoEvents_ObjectMoveEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ObjectMove(_NorvaNoEvents_ObjectMoveEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ObjectMoving(_NorvaNoEvents_ObjectMovingEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ObjectMoving(_NorvaNoEvents_ObjectMovingEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_MouseReleased(_NorvaNoEvents_MouseReleasedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_MouseReleased(_NorvaNoEvents_MouseReleasedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ClickWithKeys(_NorvaNoEvents_ClickWithKeysEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ClickWithKeys(_NorvaNoEvents_ClickWithKeysEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_MouseDown(_NorvaNoEvents_MouseDownEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_MouseDown(_NorvaNoEvents_MouseDownEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ChunkDataAvailable(_NorvaNoEvents_ChunkDataAvailableEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ChunkDataAvailable(_NorvaNoEvents_ChunkDataAvailableEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_FileDropped(_NorvaNoEvents_FileDroppedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_FileDropped(_NorvaNoEvents_FileDroppedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_PointPicked(_NorvaNoEvents_PointPickedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_PointPicked(_NorvaNoEvents_PointPickedEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_MeasureDone(_NorvaNoEvents_MeasureDoneEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_MeasureDone(_NorvaNoEvents_MeasureDoneEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void add_ObjectSnaps(_NorvaNoEvents_ObjectSnapsEventHandler prm);
+        
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void remove_ObjectSnaps(_NorvaNoEvents_ObjectSnapsEventHandler prm);
     }
     
     #pragma warning restore 1591

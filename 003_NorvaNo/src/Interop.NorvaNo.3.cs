@@ -94,7 +94,7 @@ namespace NorvaNo
         [System.Runtime.CompilerServices.MethodImplAttribute(((System.Runtime.CompilerServices.MethodImplOptions) ((System.Runtime.CompilerServices.MethodImplOptions.InternalCall | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig))))]
         void ObjectMove(
                     [System.Runtime.InteropServices.InAttribute()] int objOrGrpID, 
-                    [System.Runtime.InteropServices.InAttribute()] NorvaNo.belvidexMvEvTypes whichEvnt, 
+                    [System.Runtime.InteropServices.InAttribute()] global::NorvaNo.belvidexMvEvTypes whichEvnt, 
                     [System.Runtime.InteropServices.InAttribute()] float x, 
                     [System.Runtime.InteropServices.InAttribute()] float y, 
                     [System.Runtime.InteropServices.InAttribute()] float z);
@@ -673,7 +673,7 @@ namespace NorvaNo
     public delegate void _NorvaNoEvents_ThumbnailDoneEventHandler();
     
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public delegate void _NorvaNoEvents_ObjectMoveEventHandler(int objOrGrpID, NorvaNo.belvidexMvEvTypes whichEvnt, float x, float y, float z);
+    public delegate void _NorvaNoEvents_ObjectMoveEventHandler(int objOrGrpID, global::NorvaNo.belvidexMvEvTypes whichEvnt, float x, float y, float z);
     
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void _NorvaNoEvents_ObjectMovingEventHandler(int objOrGrpID, float xMousePos, float yMousePos, float zMousePos, float xCenterPos, float yCenterPos, float zCenterPos);
