@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelleRex.Geometry.Surface;
-using Microsoft.FSharp.Core;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Math;
 

@@ -7,8 +7,8 @@ namespace BelleRex.Geometry.Math.Rational
 	/// </summary>
 	public class Line2
 	{
-		private Point2 p0 = null;
-		private Point2 p1 = null;
+		private Point2 p0 = new Point2();
+		private Point2 p1 = new Point2();
 
 		public Point2 P0 { get { return p0; } set { if(p0 != value) { p0 = value; UpdateBoundingBox(); } } }
 
