@@ -40,6 +40,10 @@ namespace BelleRex.Geometry.Curve
         private List<BezierControlPoint> _controlPoints;
         private List<double> _binomialList;
         private PolyCurve3d _internalPolyCurve;
+        /// <summary>
+        /// The curve parameter at each vertex of _internalPolyCurve.
+        /// </summary>
+        private List<double> _internalParams;
         private double _internalLength;
         /// <summary>
         /// Set by edits to the control points; Position, Length and RecalculateIfDirty rebuild
@@ -175,6 +179,20 @@ namespace BelleRex.Geometry.Curve
             GetCurve(pointList, paramList, ref iIndex, paramRange.Start, paramRange.End, (paramRange.End - paramRange.Start) / 2.0, .01);
             _internalPolyCurve = new PolyCurve3d(pointList);
             _internalLength = _internalPolyCurve.Length();
+
+            // The polycurve skips a point close to the previous kept one, so its parameter is
+            // skipped too.
+            _internalParams = new List<double>();
+            Point3d kept = pointList[0];
+            _internalParams.Add(paramList[0]);
+            for (int i = 1; i < pointList.Count; i++)
+            {
+                if (!kept.AreClose(pointList[i]))
+                {
+                    kept = pointList[i];
+                    _internalParams.Add(paramList[i]);
+                }
+            }
         }
 
         /// <summary>
@@ -277,6 +295,7 @@ namespace BelleRex.Geometry.Curve
                 cp.Position = m * cp.Position;
             }
             RecalcBinomials();
+            _dirty = true;
         }
 
         public override void RemoveTrimHistory()
@@ -289,6 +308,7 @@ namespace BelleRex.Geometry.Curve
         public override void Reverse()
         {
             _controlPoints.Reverse();
+            _dirty = true;
         }
 
         public override Curve Copy()
@@ -334,6 +354,226 @@ namespace BelleRex.Geometry.Curve
             // off half way.
             GetCurve(pointList, paramList, ref iIndex, paramRange.Start, paramRange.End, (paramRange.End - paramRange.Start) / 2.0, maxDifference);
             return paramList;
+        }
+
+        /// <summary>
+        /// Maps a parameter of the internal polycurve to the curve parameter.
+        /// </summary>
+        private double CurveParameter(double polyParam)
+        {
+            if (_internalParams.Count < 2)
+            {
+                return _internalParams[0];
+            }
+            int i = (int)System.Math.Floor(polyParam);
+            i = System.Math.Max(0, System.Math.Min(i, _internalParams.Count - 2));
+            return _internalParams[i] + (polyParam - i) * (_internalParams[i + 1] - _internalParams[i]);
+        }
+
+        /// <summary>
+        /// Maps a curve parameter to the parameter of the internal polycurve.
+        /// </summary>
+        private double PolyParameter(double u)
+        {
+            int count = _internalParams.Count;
+            for (int i = 0; i < count - 1; i++)
+            {
+                if (u <= _internalParams[i + 1] || i == count - 2)
+                {
+                    return i + (u - _internalParams[i]) / (_internalParams[i + 1] - _internalParams[i]);
+                }
+            }
+            return 0.0;
+        }
+
+        public override Vector3d Tangent(double u)
+        {
+            Vector3d vt = Direction(u);
+            vt.Normalize();
+            return vt;
+        }
+
+        public override Vector3d Normal(double u)
+        {
+            return Normal(u, Vector3d.Zaxis);
+        }
+
+        public override Vector3d Normal(double u, Vector3d zAxis)
+        {
+            Vector3d v = zAxis ^ Direction(u);
+            if (v.Length() > 0)
+            {
+                v.Normalize();
+                return v;
+            }
+
+            //The normal cannot be defined since the direction is parallel to the z axis.
+            return Vector3d.Undefined;
+        }
+
+        /// <summary>
+        /// The first derivative of the rational curve: (N' - C W') / W with N the weighted sum of
+        /// the control points and W the sum of the weights.
+        /// </summary>
+        public override Vector3d Direction(double u)
+        {
+            RecalculateIfDirty();
+
+            int n = _binomialList.Count - 1;
+            double denom = 0.0;
+            double denomDeriv = 0.0;
+            Vector3d vumer = new Vector3d(0, 0, 0);
+            Vector3d vumerDeriv = new Vector3d(0, 0, 0);
+            for (int i = 0; i <= n; i++)
+            {
+                double w = _binomialList[i] * _controlPoints[i].Weight;
+                double B = w * System.Math.Pow(1 - u, n - i) * System.Math.Pow(u, i);
+                double dB = 0.0;
+                if (i > 0)
+                {
+                    dB += w * i * System.Math.Pow(u, i - 1) * System.Math.Pow(1 - u, n - i);
+                }
+                if (i < n)
+                {
+                    dB -= w * (n - i) * System.Math.Pow(u, i) * System.Math.Pow(1 - u, n - i - 1);
+                }
+                Vector3d pv = _controlPoints[i].Position - Point3d.Origin;
+                denom += B;
+                denomDeriv += dB;
+                vumer += B * pv;
+                vumerDeriv += dB * pv;
+            }
+            return (vumerDeriv - (denomDeriv / denom) * vumer) * (1.0 / denom);
+        }
+
+        public override double Parameter(Point3d p)
+        {
+            RecalculateIfDirty();
+            double par = _internalPolyCurve.Parameter(p);
+            if (double.IsNaN(par))
+            {
+                return par;
+            }
+            return CurveParameter(par);
+        }
+
+        public override Point3d MoveByDistance(double start, double distance)
+        {
+            RecalculateIfDirty();
+            start = paramRange.Clamp(start);
+            return _internalPolyCurve.MoveByDistance(PolyParameter(start), distance);
+        }
+
+        public override CurveSide PointOnSide(Point3d p)
+        {
+            RecalculateIfDirty();
+            return _internalPolyCurve.PointOnSide(p);
+        }
+
+        public override double Distance(Point3d p)
+        {
+            RecalculateIfDirty();
+            return _internalPolyCurve.Distance(p);
+        }
+
+        /// <summary>
+        /// Parameters of the sampled points where x, y or z turns, in that order per axis.
+        /// </summary>
+        public override double[] ExtremeValues()
+        {
+            RecalculateIfDirty();
+            List<double> extremes = new List<double>();
+            List<Point3d> pts = new List<Point3d>();
+            _internalParams.ForEach(u => pts.Add(Position(u)));
+            for (int axis = 0; axis < 3; axis++)
+            {
+                for (int k = 1; k < pts.Count - 1; k++)
+                {
+                    double d1 = Coordinate(pts[k], axis) - Coordinate(pts[k - 1], axis);
+                    double d2 = Coordinate(pts[k + 1], axis) - Coordinate(pts[k], axis);
+                    if (d1 * d2 < 0.0)
+                    {
+                        extremes.Add(_internalParams[k]);
+                    }
+                }
+            }
+            return extremes.ToArray();
+        }
+
+        private static double Coordinate(Point3d p, int axis)
+        {
+            return axis == 0 ? p.X : (axis == 1 ? p.Y : p.Z);
+        }
+
+        /// <summary>
+        /// The trimmed part as a new curve over 0 to 1: the homogeneous control points are split
+        /// twice with de Casteljau's scheme.
+        /// </summary>
+        public override Curve TrimCopy()
+        {
+            int count = _controlPoints.Count;
+            double[][] q = new double[count][];
+            for (int i = 0; i < count; i++)
+            {
+                BezierControlPoint cp = _controlPoints[i];
+                q[i] = new double[] { cp.Position.X * cp.Weight, cp.Position.Y * cp.Weight, cp.Position.Z * cp.Weight, cp.Weight };
+            }
+
+            double u0 = paramRange.Start;
+            double u1 = paramRange.End;
+            // Keep [0, u1], then of that keep [u0 / u1, 1].
+            q = SplitHomogeneous(q, u1, true);
+            q = SplitHomogeneous(q, u1 == 0.0 ? 0.0 : u0 / u1, false);
+
+            BezierCurve3d curve = new BezierCurve3d();
+            foreach (double[] h in q)
+            {
+                curve._controlPoints.Add(new BezierControlPoint(new Point3d(h[0] / h[3], h[1] / h[3], h[2] / h[3]), h[3]));
+            }
+            return curve;
+        }
+
+        private static double[][] SplitHomogeneous(double[][] q, double t, bool keepFirst)
+        {
+            int count = q.Length;
+            double[][] result = new double[count][];
+            double[][] work = q.Select(h => (double[])h.Clone()).ToArray();
+            for (int level = 0; level < count; level++)
+            {
+                if (keepFirst)
+                {
+                    result[level] = (double[])work[0].Clone();
+                }
+                else
+                {
+                    result[count - 1 - level] = (double[])work[count - 1 - level].Clone();
+                }
+                for (int i = 0; i < count - 1 - level; i++)
+                {
+                    for (int c = 0; c < 4; c++)
+                    {
+                        work[i][c] = (1 - t) * work[i][c] + t * work[i + 1][c];
+                    }
+                }
+            }
+            return result;
+        }
+
+        public override bool EqualsCurve(Curve curve)
+        {
+            bool eq = false;
+            BezierCurve3d bezier = curve as BezierCurve3d;
+            if (bezier != null && bezier._controlPoints.Count == _controlPoints.Count)
+            {
+                eq = ActiveTolerance.Tolerance.ParameterSpace.AreClose(bezier.paramRange.Start, paramRange.Start) &&
+                     ActiveTolerance.Tolerance.ParameterSpace.AreClose(bezier.paramRange.End, paramRange.End);
+                for (int i = 0; i < _controlPoints.Count && eq; i++)
+                {
+                    eq = bezier._controlPoints[i].Position.AreClose(_controlPoints[i].Position) &&
+                         ActiveTolerance.Tolerance.ParameterSpace.AreClose(bezier._controlPoints[i].Weight, _controlPoints[i].Weight);
+                }
+            }
+            return eq;
         }
 
         public void GetCurve(List<Point3d> aPntCurve, List<double> aParams, ref int iIndex, double dStartParam, double dEndParam, double dParam, double dMaxError)

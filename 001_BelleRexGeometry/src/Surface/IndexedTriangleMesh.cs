@@ -141,6 +141,7 @@ namespace BelleRex.Geometry.Surface
 			}
 
 			BoundingBox = new BoundingBox3d(source.BoundingBox);
+			SetDefaultParameterRange();
 
 			//Fill search structure
 			List<SearchValue> searchValues = pointList
@@ -362,6 +363,76 @@ namespace BelleRex.Geometry.Surface
 			stopwatch.Stop();
 			Trace.WriteLine(string.Format("Building neighbour relations for {0} triangles took {1} ms", triangles.Count,
 			                              stopwatch.ElapsedMilliseconds));
+		}
+
+		/// <summary>
+		/// The mesh is evaluated as a height field over XY: u and v are the X and Y of a point,
+		/// the range is the XY extent of the bounding box.
+		/// </summary>
+		public override void SetDefaultParameterRange()
+		{
+			paramRange2d = new ParameterRange2d(BoundingBox.LowerLeftCorner.X, BoundingBox.UpperRightCorner.X,
+			                                    BoundingBox.LowerLeftCorner.Y, BoundingBox.UpperRightCorner.Y);
+		}
+
+		/// <summary>
+		/// The point of the mesh above or below (u, v) along Z, or Point3d.Undefined off the mesh.
+		/// </summary>
+		public override Point3d Position(double u, double v)
+		{
+			var point = new Point3d(u, v, 0.0);
+			IndexedTriangle triangle = GetTriangleAt(point);
+			return triangle == null ? Point3d.Undefined : triangle.Project(point, Vector3d.Zaxis);
+		}
+
+		/// <summary>
+		/// The slope of the hit triangle along X.
+		/// </summary>
+		public override Vector3d TangentU(double u, double v)
+		{
+			Vector3d normal = Normal(u, v);
+			if (normal.IsUndefined() || normal.Z == 0.0)
+			{
+				return Vector3d.Undefined;
+			}
+			return new Vector3d(1.0, 0.0, -normal.X / normal.Z);
+		}
+
+		/// <summary>
+		/// The slope of the hit triangle along Y.
+		/// </summary>
+		public override Vector3d TangentV(double u, double v)
+		{
+			Vector3d normal = Normal(u, v);
+			if (normal.IsUndefined() || normal.Z == 0.0)
+			{
+				return Vector3d.Undefined;
+			}
+			return new Vector3d(0.0, 1.0, -normal.Y / normal.Z);
+		}
+
+		public override Vector3d Normal(double u, double v)
+		{
+			IndexedTriangle triangle = GetTriangleAt(new Point3d(u, v, 0.0));
+			return triangle == null ? Vector3d.Undefined : triangle.NormalVector;
+		}
+
+		/// <summary>
+		/// A new mesh with every point moved along its smooth normal.
+		/// </summary>
+		public override Surface Offset(double offsetDistance)
+		{
+			List<Vector3d> normals = SmoothNormalVectors.ToList();
+			List<Point3d> points = Points.Select((point, index) => point + offsetDistance * normals[index]).ToList();
+			return new IndexedTriangleMesh(points, Indices, neighboursBuilt);
+		}
+
+		private IndexedTriangle GetTriangleAt(Point3d point)
+		{
+			int triangleIndex;
+			bool inside;
+			IndexedTriangle triangle = GetClosestTriangle(point, out triangleIndex, out inside);
+			return inside ? triangle : null;
 		}
 
 		/// <summary>
@@ -711,6 +782,7 @@ namespace BelleRex.Geometry.Surface
 
 				//Update boundingbox
 				BoundingBox = new BoundingBox3d(pointList.Select((o) => o.Point));
+				SetDefaultParameterRange();
 
 				//Clear all search values
 				searchStructure.Clear();
@@ -796,6 +868,7 @@ namespace BelleRex.Geometry.Surface
 			stopwatch.Start();
 
 			BoundingBox = new BoundingBox3d(pointArray);
+			SetDefaultParameterRange();
 
 			//Add all points at first
 			for (int i = 0; i < pointArray.Length; i++)
@@ -952,6 +1025,7 @@ namespace BelleRex.Geometry.Surface
 
 			//Update boundingbox
 			BoundingBox = activeBoundingBox;
+			SetDefaultParameterRange();
 
 			//Clear all search values
 			searchStructure.Clear();
