@@ -9,8 +9,6 @@ namespace BelleRex.Geometry
     using BelleRex.Geometry.Math;
     using BelleRex.Geometry.Surface;
 
-    using NPack.DoubleFloat;
-
     /// <summary>
     /// Walks a plane across an indexed triangle mesh, triangle by triangle through shared edges,
     /// and returns the crossing points ordered by their coordinate along an in-plane x axis.

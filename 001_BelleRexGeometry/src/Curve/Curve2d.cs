@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelleRex.Geometry.Math;
 using BelleRex.Geometry.Surface;
-using BelleRex.Geometry.Operation.Offset.NTS;
 
 namespace BelleRex.Geometry.Curve
 {
