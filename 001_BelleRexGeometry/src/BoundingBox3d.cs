@@ -211,6 +211,15 @@ namespace BelleRex.Geometry
             }
         }
 
+        /// <summary>
+        /// Collapses the box onto the single point p.
+        /// </summary>
+        public void Set(BelleRex.Geometry.Math.Point3d p)
+        {
+            lowerLeftCorner = p;
+            upperRightCorner = p;
+        }
+
         public BelleRex.Geometry.Math.Point3d GetCorner(int i)
         {
             // Bits 1, 2 and 4 of i pick the maximum X, Y and Z, as in BoxCornerCodes. Only values

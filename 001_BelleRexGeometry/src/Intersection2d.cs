@@ -4,8 +4,6 @@ namespace BelleRex.Geometry
   using System.Diagnostics.Contracts;
   using System.Linq;
 
-  using ActiveTolerance;
-
   using BelleRex.Geometry.Analysis;
   using BelleRex.Geometry.Curve;
   using BelleRex.Geometry.Math;
@@ -908,7 +906,7 @@ namespace BelleRex.Geometry
       // share whole stretches of arc, which are handled as overlap curves.
       if (c1.AreCloseXY(c2))
       {
-        if (Tolerance.ModelSpace.AreClose(r1, r2))
+        if (ActiveTolerance.Tolerance.ModelSpace.AreClose(r1, r2))
         {
           return IntersectCoincidentArcs(arc1, arc2);
         }
@@ -924,7 +922,7 @@ namespace BelleRex.Geometry
       double centerLen = System.Math.Sqrt(centerLenSq);
       double sumRadius = arc1.Radius + arc2.Radius;
       // Centers farther apart than the sum of the radii, beyond tolerance, cannot meet.
-      if (Tolerance.ModelSpace.GreaterThan(centerLen, sumRadius))
+      if (ActiveTolerance.Tolerance.ModelSpace.GreaterThan(centerLen, sumRadius))
       {
         // can't intersect - return emtpy result
         return result;
@@ -949,7 +947,7 @@ namespace BelleRex.Geometry
       }
 
       // Tolerance check
-      if (Tolerance.ModelSpace.IsZero(2 * h))
+      if (ActiveTolerance.Tolerance.ModelSpace.IsZero(2 * h))
       {
         h = 0.0;
       }
@@ -1059,7 +1057,7 @@ namespace BelleRex.Geometry
       CurveCurveIntersectResult result = new CurveCurveIntersectResult(arc1, arc2);
 
       if (arc1.CenterPoint.AreCloseXY(arc2.CenterPoint) &&
-        Tolerance.ModelSpace.AreClose(arc1.Radius, arc2.Radius))
+        ActiveTolerance.Tolerance.ModelSpace.AreClose(arc1.Radius, arc2.Radius))
       {
         // check for direction
         bool reversed = false;
@@ -1816,7 +1814,7 @@ namespace BelleRex.Geometry
         // are the lines overlapping?
         // for every possible way we don't want to add the intersect, return the result
         // before (this includes multiple points and strictly parallel cases)
-        if (Tolerance.ModelSpace.IsZero(closestDist1) && Tolerance.ModelSpace.IsZero(closestDist2))
+        if (ActiveTolerance.Tolerance.ModelSpace.IsZero(closestDist1) && ActiveTolerance.Tolerance.ModelSpace.IsZero(closestDist2))
         {
           // yes!
           // work out the intersection overlap

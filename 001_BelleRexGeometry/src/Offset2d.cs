@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelleRex.ActiveTolerance;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Math;
 
@@ -814,7 +813,7 @@ namespace BelleRex.Geometry
             // The cap base is moved inward by twice the model threshold, so it overlaps the first
             // strip slightly. Without this, cap and strip would only touch along an edge, and the
             // union could leave a seam or split them apart.
-            startPt = startPt + Tolerance.ModelThreshold * 2.0 * v;
+            startPt = startPt + ActiveTolerance.Tolerance.ModelThreshold * 2.0 * v;
 
             BelleRex.Geometry.Math.Point3d p1 = startPt - offsetDistance * n;
             BelleRex.Geometry.Math.Point3d p2 = startPt + offsetDistance * n;
@@ -861,7 +860,7 @@ namespace BelleRex.Geometry
 
             // Mirrors the start cap: the base moves back along the tangent into the last strip so
             // the two overlap in the union.
-            endPt = endPt - Tolerance.ModelThreshold * 2.0 * v;
+            endPt = endPt - ActiveTolerance.Tolerance.ModelThreshold * 2.0 * v;
 
             BelleRex.Geometry.Math.Point3d p1 = endPt + offsetDistance * n;
             BelleRex.Geometry.Math.Point3d p2 = endPt - offsetDistance * n;

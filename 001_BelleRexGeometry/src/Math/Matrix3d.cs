@@ -379,7 +379,7 @@ namespace BelleRex.Geometry.Math
 		/// <param name="ty"></param>
 		/// <param name="tz"></param>
 		/// <returns></returns>
-		public static Matrix3d Translate(double tx, double ty, double tz)
+		public static Matrix3d Translate(double tx, double ty, double tz = 0)
 		{
 			Matrix3d ret = new Matrix3d();
 			ret.MakeTranslate(tx, ty, tz);

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 
-using NPack;
 using NPack.Interfaces;
 
 namespace BelleRex.Geometry.Math
