@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using BelleRex.Geometry;
+using BelleRex.Geometry.Math;
+using Xunit;
+
+namespace Tests.Geometry
+{
+  public class MathTests
+  {
+    static void Near (double expected, double actual)
+    {
+      Assert.Equal (expected, actual, 9);
+    }
+
+    static void Near (Point3d expected, Point3d actual)
+    {
+      Assert.True (expected.Distance (actual) < 1e-9, expected + " expected, got " + actual);
+    }
+
+    [Fact]
+    public void TolerantComparisonsStopAtTheModelAndParallelTolerance ()
+    {
+      Point3d p = new Point3d (1, 1, 0);
+      Assert.True (p.AreClose (new Point3d (1.0099, 1, 0)));
+      Assert.False (p.AreClose (new Point3d (1.0101, 1, 0)));
+      Assert.False (p.AreClose (new Point3d (1, 1, 1)));
+      Assert.True (p.AreCloseXY (new Point3d (1, 1, 1)));
+      Assert.True (p.IsEqual (new Point3d (1.009, 0.991, 0.009)));
+      Assert.False (p == new Point3d (1.0000001, 1, 0));
+
+      Assert.True (new Vector3d (2, 0, 0).IsParallel (new Vector3d (-5, 0, 0)));
+      Assert.False (new Vector3d (1, 0, 0).IsParallel (new Vector3d (1, 1e-5, 0)));
+      Assert.True (new Vector3d (1, 0, 5).IsParallelXY (new Vector3d (3, 0, -1)));
+    }
+
+    [Fact]
+    public void ParameterRangeKeepsReversedBoundsAndAcceptsToleranceOvershoot ()
+    {
+      var reversed = new ParameterRange (1, 0);
+      Near (-1, reversed.Length ());
+      Near (0.75, reversed.Interpolate (0.25));
+      Near (0.25, reversed.Normalize (0.75));
+      Assert.False (reversed.IsValid (false));
+      Assert.True (reversed.IsValid (true));
+      Assert.False (new ParameterRange2d (1, 0, 0, 1).IsValid ());
+
+      var range = new ParameterRange (0, 2);
+      Assert.True (range.InRange (2.005));
+      Assert.False (range.InRange (2.02));
+      Assert.True (range.InRange (2.5, 2.0));
+      Assert.Equal (2.0, range.Clamp (2.005));
+      Assert.Null (range.Clamp (new ParameterRange (3, 4)));
+      Assert.Equal (new ParameterRange (1, 2), range.Clamp (new ParameterRange (1, 4)).Value);
+      Assert.True (new ParameterRange (0.1, 0.3).IsOverlapping (new ParameterRange (1.9, 2.2), 2.0));
+      Assert.False (new ParameterRange (0.1, 0.3).IsOverlapping (new ParameterRange (1.5, 1.8), 2.0));
+
+      // Segment 1 of a poly-curve split at 1.25: the pieces become 1..2 and 2..3.
+      Near (0.5, ParameterRange.UpdateParameterIfSplitAt (1.25, 0.5));
+      Near (1.5, ParameterRange.UpdateParameterIfSplitAt (1.25, 1.125));
+      Near (2.5, ParameterRange.UpdateParameterIfSplitAt (1.25, 1.625));
+      Near (3.5, ParameterRange.UpdateParameterIfSplitAt (1.25, 2.5));
+    }
+
+    [Fact]
+    public void AnglesFromVectorsRunOnceRoundButSumsDoNotWrap ()
+    {
+      Near (315, new Angle (new Vector3d (1, -1, 7)).InDegrees);
+      Near (180, new Vector3d (-2, 0, 0).AngleOnUnitCircleXY ().InDegrees);
+      Near (135, new Vector3d (1, 0, 0).Angle (new Vector3d (-1, -1, 0)).InDegrees);
+      Near (225, new Vector3d (1, 0, 0).Angle (new Vector3d (-1, -1, 0), false, Vector3d.Zaxis).InDegrees);
+      Near (90, new Vector3d (1, 0, 0).Angle (new Vector3d (0, -1, 0), false, -Vector3d.Zaxis).InDegrees);
+
+      Angle sum = Angle.Degrees270 + Angle.Degrees180;
+      Near (450, sum.InDegrees);
+      Assert.True ((Angle.Degrees90 - Angle.Degrees180).IsNegative ());
+      Near (0.5, Angle.Degrees90 / Angle.Degrees180);
+      Assert.True (Angle.FromDegrees (360) == Angle.Degrees360);
+    }
+
+    [Fact]
+    public void PointTextReadsBackInAnyCulture ()
+    {
+      var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+      try
+      {
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo ("de-DE");
+        Assert.Equal ("1.5,-2", new Point2d (1.5, -2).ToString ());
+        Assert.Equal ("1.5,-2,0.25", new Point3d (1.5, -2, 0.25).ToString ());
+        Assert.True (new Point3d (1.5, -2, 0) == Point3d.FromString (new Point2d (1.5, -2).ToString ()));
+      }
+      finally
+      {
+        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+      }
+    }
+  }
+}
