@@ -136,5 +136,156 @@ namespace Tests.Geometry
       Near (P (0, 1), tangent.GetStartPoint ());
       Near (P (10, 1), tangent.GetEndPoint ());
     }
+    [Fact]
+    public void J11_FitArcsAndLinesToPoints ()
+    {
+      var points = new List<Point3d> ();
+      for (int i = 0; i <= 18; i++)
+        points.Add (P (100 * System.Math.Cos (i * System.Math.PI / 18), 100 * System.Math.Sin (i * System.Math.PI / 18)));
+      for (int i = 1; i <= 10; i++)
+        points.Add (P (-100, -10 * i));
+
+      List<Curve2d> segments = new ArcLineSegmentFactory ().IdentifySegments (points);
+      Assert.IsType<Arc2d> (segments.First ());
+      Assert.IsType<Line2d> (segments.Last ());
+      Near (100, ((Arc2d) segments.First ()).Radius, 0.5);
+      Near (P (-100, -100), segments.Last ().GetEndPoint ());
+    }
+
+    [Fact]
+    public void J12_ProjectAndConvertCurvesTo2d ()
+    {
+      Curve2d flat = Curve2dFactory.ProjectCurve3dOntoXY (new Line3d (P (0, 0, 5), P (3, 4, 9)), 1);
+      Assert.IsType<Line2d> (flat);
+      Near (5, flat.Length ());
+      Near (P (3, 4), flat.GetEndPoint ());
+
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      Curve2d back = Curve2dFactory.FromString (Curve2dFactory.Curve2dToString (poly));
+      Near (P (10, 0), back.Position (1));
+      Near (P (10, 10), back.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J13_SplitTrimAndSubCurve ()
+    {
+      var line = new Line2d (P (0, 0), P (10, 0));
+      SplitResult split = line.Split (0.3);
+      Near (P (3, 0), split.Curve1.GetEndPoint ());
+      Near (P (3, 0), split.Curve2.GetStartPoint ());
+      Near (P (10, 0), split.Curve2.GetEndPoint ());
+
+      line.Trim (new ParameterRange (0.2, 0.5));
+      Near (3, line.Length ());
+      line.UnTrim ();
+      Near (10, line.Length ());
+
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      Curve sub = poly.ExtractSubCurve (0.5, 1.5);
+      Near (10, sub.Length ());
+      Near (P (5, 0), sub.GetStartPoint ());
+      Near (P (10, 5), sub.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J14_ExtendLineAndArc ()
+    {
+      var line = new Line2d (P (0, 0), P (1, 0));
+      Curve longer = ExtendCurve.ExtendEnd (line, 1, ExtendMethods.Tangent);
+      Near (2, longer.Length ());
+      Near (P (2, 0), longer.GetEndPoint ());
+      Near (P (1, 0), line.GetEndPoint ());
+
+      var arc = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
+      Curve arcLonger = ExtendCurve.ExtendEnd (arc, System.Math.PI / 2, ExtendMethods.Curvature);
+      Near (P (-1, 0), arcLonger.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J15_ProjectPointOnCurve ()
+    {
+      var line = new Line2d (P (0, 0), P (10, 0));
+      ProjectPoint inner = Projection.ProjectPointOnCurve (line, P (5, 3)).ProjectPoints.Single ();
+      Near (P (5, 0), inner.Point);
+      Near (0.5, inner.CurveParameter);
+      Assert.Equal (ProjectionType.Normal, inner.ProjectionType);
+
+      ProjectPoint end = Projection.ProjectPointOnCurve (line, P (12, 1)).ProjectPoints.Single ();
+      Near (P (10, 0), end.Point);
+      Assert.Equal (ProjectionType.EndPoint, end.ProjectionType);
+    }
+
+    [Fact]
+    public void J16_IntersectLinesAndCircle ()
+    {
+      CurveCurveIntersectResult cross = Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (2, 2)), new Line2d (P (0, 2), P (2, 0)));
+      IntersectPoint ip = cross.IntersectPoints.Single ();
+      Near (P (1, 1), ip.Point);
+      Near (0.5, ip.Curve1Parameter);
+      Near (0.5, ip.Curve2Parameter);
+      Assert.Equal (IntersectType.Transversal, ip.IntersectType);
+
+      CurveCurveIntersectResult circle = Intersection2d.IntersectCurveCurve (new Line2d (P (-2, 0), P (2, 0)), new Arc2d (P (0, 0), 1));
+      var xs = circle.IntersectPoints.Select (p => p.Point.X).OrderBy (x => x).ToList ();
+      Assert.Equal (2, xs.Count);
+      Near (-1, xs[0]);
+      Near (1, xs[1]);
+
+      Assert.Empty (Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 1), P (1, 1))).IntersectPoints);
+    }
+
+    [Fact]
+    public void J17_SelfIntersectionOfPolyCurve ()
+    {
+      var bow = new PolyCurve2d (new[] { P (0, 0), P (2, 2), P (2, 0), P (0, 2) });
+      IntersectPoint ip = Intersection2d.SelfIntersectPolyCurve (bow).IntersectPoints.Single ();
+      Near (P (1, 1), ip.Point);
+      Near (0.5, System.Math.Min (ip.Curve1Parameter, ip.Curve2Parameter));
+      Near (2.5, System.Math.Max (ip.Curve1Parameter, ip.Curve2Parameter));
+      Assert.True (bow.IsSelfIntersecting ());
+      Assert.Equal (3, PolyCurveFactory.SeparateSelfIntersectingCurve (bow).Count);
+    }
+
+    [Fact]
+    public void J18_Intersect3dCurvesAlongViewDirection ()
+    {
+      CurveCurveIntersectResult result = BelleRex.Geometry.Operation.Intersect.Intersection3d.IntersectCurveCurve (
+        new Line3d (P (0, 0, 0), P (2, 2, 0)), new Line3d (P (0, 2, 5), P (2, 0, 5)), Vector3d.Zaxis);
+      IntersectPoint ip = result.IntersectPoints.Single ();
+      Near (P (1, 1, 0), ip.Point);
+      Near (0.5, ip.Curve1Parameter);
+      Near (0.5, ip.Curve2Parameter);
+    }
+
+    [Fact]
+    public void J19_DistancesBetweenCurves ()
+    {
+      Near (2, Distance2d.Distance (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 2), P (1, 2))));
+      Near (0, Distance2d.Distance (new Line2d (P (0, 0), P (2, 2)), new Line2d (P (0, 2), P (2, 0))));
+      Near (1, Distance2d.Distance (new Line2d (P (-5, 2), P (5, 2)), new Arc2d (P (0, 0), 1)));
+      DistanceResult skew = Distance3d.Distance (new Line3d (P (0, 0, 0), P (2, 0, 0)), new Line3d (P (1, -1, 1), P (1, 1, 1)));
+      Near (1, skew.Distance);
+      Near (0.5, skew.Param1);
+      Near (0.5, skew.Param2);
+    }
+
+    [Fact]
+    public void J20_AreaInsideAndOrientation ()
+    {
+      var outer = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10), P (0, 10), P (0, 0) });
+      var hole = new PolyCurve2d (new[] { P (4, 4), P (6, 4), P (6, 6), P (4, 6), P (4, 4) });
+      Near (100, System.Math.Abs (outer.Area ()));
+      Assert.False (outer.IsClockwise ());
+      bool onBorder;
+      Assert.True (outer.IsPointInside (P (1, 1), out onBorder));
+      Assert.False (onBorder);
+
+      var face = new Face2d (outer, hole);
+      Near (96, face.ComputeFaceArea ());
+      Assert.True (face.IsPointInFace (P (1, 1), out onBorder));
+      Assert.False (face.IsPointInFace (P (5, 5), out onBorder));
+      Assert.True (face.IsPointInFace (P (10, 5), out onBorder));
+      Assert.True (onBorder);
+    }
   }
 }

@@ -78,6 +78,9 @@ namespace BelleRex.Geometry.Operation.Intersect
             foreach(IntersectPoint isecPoint in isecCC.IntersectPoints)
             {
                 Point3d locZ2dPoint = isecPoint.Point;
+                // The 2D curves keep their Z, so the 2D hit carries a mixed depth; it belongs on the
+                // working plane.
+                locZ2dPoint.Z = 0.0;
                 // The 3D point lies on the working plane, which may miss the second curve;
                 // parameters are therefore searched on each curve separately.
                 Point3d locZ3dPoint = transFromLocZ2d * locZ2dPoint;
