@@ -4,8 +4,12 @@ using System.Linq;
 using BelleRex.Geometry;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Math;
+using BelleRex.Geometry.Operation.Boolean;
+using BelleRex.Geometry.Operation.ConvexHull;
 using BelleRex.Geometry.Operation.Distance;
 using BelleRex.Geometry.Operation.Extend;
+using BelleRex.Geometry.Operation.Simplify;
+using BelleRex.Geometry.Operation.Tessellation;
 using BelleRex.Geometry.Surface;
 using Xunit;
 
@@ -286,6 +290,90 @@ namespace Tests.Geometry
       Assert.False (face.IsPointInFace (P (5, 5), out onBorder));
       Assert.True (face.IsPointInFace (P (10, 5), out onBorder));
       Assert.True (onBorder);
+    }
+
+    static PolyCurve2d Rect (double x0, double y0, double x1, double y1) =>
+      new PolyCurve2d (new[] { P (x0, y0), P (x1, y0), P (x1, y1), P (x0, y1), P (x0, y0) });
+
+    static double Area (BooleanResult result) =>
+      result.PolyList.Sum (p => PolygonWHolesConverter.PolyToFace (p).ComputeFaceArea ());
+
+    [Fact]
+    public void J21_OffsetLineAndFace ()
+    {
+      Line2d offsetLine = Offset2d.OffsetLine (new Line2d (P (0, 0), P (10, 0)), 1);
+      Near (P (0, 1), offsetLine.GetStartPoint ());
+      Near (P (10, 1), offsetLine.GetEndPoint ());
+
+      Face2d grown = Offset2d.OffsetFace (new Face2d (Rect (0, 0, 10, 10)), 1, new OffsetOptions ()).OffsetFace;
+      BoundingBox3d box = grown.Contour.BoundingBox;
+      Near (-1, box.LowerLeftCorner.X, 0.01);
+      Near (11, box.UpperRightCorner.Y, 0.01);
+      Assert.InRange (grown.ComputeFaceArea (), 142.5, 100 + 40 + System.Math.PI);
+
+      List<Curve2d> parallel = new Line2d (P (0, 0), P (10, 0)).Offset (1, new OffsetOptions ());
+      Assert.Contains (parallel, c => c.GetStartPoint ().AreClose (P (0, 1)) || c.GetStartPoint ().AreClose (P (10, 1)));
+    }
+
+    [Fact]
+    public void J23_PolygonBooleans ()
+    {
+      PolygonWHoles a = PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (0, 0, 2, 2)), 1);
+      PolygonWHoles b = PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (1, 1, 3, 3)), 1);
+
+      BooleanResult union = Boolean2.Union (a, b);
+      Assert.Single (union.PolyList);
+      Near (7, Area (union));
+      Near (1, Area (Boolean2.Intersect (a, b)));
+      Near (3, Area (Boolean2.Subtract (a, b)));
+      Assert.Empty (Boolean2.Intersect (a, PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (5, 5, 6, 6)), 1)).PolyList);
+    }
+
+    [Fact]
+    public void J27_ConvexHull ()
+    {
+      List<Point3d> hull = ConvexHull2d.ComputeHull (new[] { P (0, 0), P (2, 0), P (2, 2), P (0, 2), P (1, 1), P (1, 0) });
+      Assert.Equal (4, hull.Count);
+      Near (P (0, 0), hull[0]);
+      Near (P (0, 2), hull[1]);
+      Near (P (2, 2), hull[2]);
+      Near (P (2, 0), hull[3]);
+    }
+
+    [Fact]
+    public void J29_SimplifyDropsNearlyCollinearPoint ()
+    {
+      var simplifier = new CurveSimplifier (0.01, 0.01);
+      PolyCurve2d simple = simplifier.Simplify (new PolyCurve2d (new[] { P (0, 0), P (5, 0.001), P (10, 0) }));
+      Assert.Equal (1, simple.GetSegmentCount ());
+      Assert.Equal (1, simplifier.SegmentsRemoved);
+      Near (P (10, 0), simple.GetEndPoint ());
+
+      Assert.Equal (3, simplifier.Simplify (new List<Point3d> { P (0, 0), P (5, 1), P (10, 0) }).Count);
+    }
+
+    [Fact]
+    public void J30_InnerCornersFoundAndRemoved ()
+    {
+      var notched = new PolyCurve2d (new[] { P (0, 0), P (0, 10), P (10, 10), P (10, 0), P (5, 2), P (0, 0) });
+      List<Point3d> inner = notched.GetInnerCornerPoints (Angle.FromDegrees (10));
+      Near (P (5, 2), inner.Single ());
+
+      PolyCurve3d cleaned = new InnerCornerRemover ().RemoveInnerCorners (new PolyCurve3d (notched), Angle.FromDegrees (10), Vector3d.Zaxis);
+      Assert.Equal (4, cleaned.GetSegmentCount ());
+    }
+
+    [Fact]
+    public void J31_SampleCurves ()
+    {
+      List<Point3d> points = new CurveTessellator ().Tessellate (new Line3d (P (0, 0, 0), P (10, 0, 0)), 5);
+      Assert.Equal (new[] { 0, 2.5, 5, 7.5, 10 }, points.Select (p => p.X));
+
+      List<Point3d> samples = new Line2d (P (0, 0), P (10, 0)).PointApproximate (2.0);
+      Near (P (0, 0), samples.First ());
+      Near (P (10, 0), samples.Last ());
+      List<double> arcParams = new Arc2d (P (0, 0), 10).Approximate (1.0);
+      Assert.InRange (arcParams.Count, 60, 70);
     }
   }
 }
