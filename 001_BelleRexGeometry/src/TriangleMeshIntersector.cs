@@ -271,7 +271,9 @@ namespace BelleRex.Geometry
                     continue;
                 }
 
-                if (dto.Triangle.GetNeighbourIndex(triangleIntersectionEdgeIndex) != dto.PrevTriangleIndex
+                // A border edge has neighbour -1, the same value as "no previous triangle", so the
+                // first triangle of a strip tests every edge.
+                if ((dto.PrevTriangleIndex < 0 || dto.Triangle.GetNeighbourIndex(triangleIntersectionEdgeIndex) != dto.PrevTriangleIndex)
                     && IntersectPlaneTriangleEdge(
                         dto.Triangle,
                         triangleIntersectionEdgeIndex,

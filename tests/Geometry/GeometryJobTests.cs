@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Linq;
 using BelleRex.Geometry;
 using BelleRex.Geometry.Curve;
+using BelleRex.Geometry.Draw;
 using BelleRex.Geometry.Math;
 using BelleRex.Geometry.Operation.Boolean;
 using BelleRex.Geometry.Operation.ConvexHull;
 using BelleRex.Geometry.Operation.Distance;
 using BelleRex.Geometry.Operation.Extend;
+using BelleRex.Geometry.Operation.Search;
 using BelleRex.Geometry.Operation.Simplify;
 using BelleRex.Geometry.Operation.Tessellation;
 using BelleRex.Geometry.Surface;
@@ -374,6 +378,122 @@ namespace Tests.Geometry
       Near (P (10, 0), samples.Last ());
       List<double> arcParams = new Arc2d (P (0, 0), 10).Approximate (1.0);
       Assert.InRange (arcParams.Count, 60, 70);
+    }
+
+    [Fact]
+    public void J33_EarClippingTriangulation ()
+    {
+      var square = new SimplePolygon (Square (1));
+      TriangleMesh mesh = new SimplePolygonTriangulator (square).Triangulate ();
+      Assert.Equal (2, mesh.Triangles.Count);
+      Near (1, mesh.Triangles.Sum (t => Trigonometry.TriangleArea (mesh.Points[t.I0], mesh.Points[t.I1], mesh.Points[t.I2])));
+
+      var pentagon = new List<Point3d> { P (0, 0), P (4, 0), P (4, 3), P (2, 1), P (0, 3) };
+      TriangleMesh concave = new SimplePolygonTriangulator (new SimplePolygon (pentagon)).Triangulate ();
+      Assert.Equal (3, concave.Triangles.Count);
+      Near (8, concave.Triangles.Sum (t => System.Math.Abs (Trigonometry.TriangleArea (concave.Points[t.I0], concave.Points[t.I1], concave.Points[t.I2]))));
+      Assert.True (new SimplePolygon (pentagon).IsPointInsidePolygon (P (1, 2)));
+      Assert.False (new SimplePolygon (pentagon).IsPointInsidePolygon (P (2, 2)));
+    }
+
+    static IndexedTriangleMesh UnitSquareMesh () =>
+      new IndexedTriangleMesh (Square (1), new[] { 0, 1, 2, 0, 2, 3 });
+
+    [Fact]
+    public void J35_IndexedMeshNeighboursAndClosestTriangle ()
+    {
+      IndexedTriangleMesh mesh = UnitSquareMesh ();
+      Assert.Equal (2, mesh.NumberOfTriangles);
+      Assert.Contains (1, mesh.GetTriangleByIndex (0).Neighbours);
+      Assert.Contains (0, mesh.GetTriangleByIndex (1).Neighbours);
+
+      int index;
+      bool inside;
+      mesh.GetClosestTriangle (P (0.8, 0.2, 5), out index, out inside);
+      Assert.Equal (0, index);
+      Assert.True (inside);
+      Near (P (0.25, 0.5), mesh.Position (0.25, 0.5));
+      Assert.All (((IndexedTriangleMesh) mesh.Offset (2)).Points, p => Near (2, System.Math.Abs (p.Z)));
+
+      var soup = new IndexedTriangleMesh (new[] { P (0, 0), P (1, 0), P (1, 1), P (0, 0), P (1, 1), P (0, 1) });
+      Assert.Equal (4, soup.NumberOfPoints);
+      Assert.Equal (2, soup.NumberOfTriangles);
+    }
+
+    [Fact]
+    public void J36_MeshCutByPlane ()
+    {
+      var plane = new Plane (Vector3d.Xaxis, P (0.5, 0));
+      List<Point3d> cut = UnitSquareMesh ().Intersect (plane, Vector3d.Zaxis, P (0.5, 0.5)).ToList ();
+      Assert.Equal (new[] { 0, 0.5, 1 }, cut.Select (p => System.Math.Round (p.Y, 6)).OrderBy (y => y));
+      Assert.All (cut, p => Near (0.5, p.X));
+    }
+
+    [Fact]
+    public void J37_ParametricSurfaces ()
+    {
+      var ruled = new RuledSurface (new Line3d (P (0, 0, 0), P (1, 0, 0)), new Line3d (P (0, 1, 1), P (1, 1, 1)));
+      Near (P (0.5, 0.5, 0.5), ruled.Position (0.5, 0.5));
+
+      var rect = new RectangularSurface (P (0, 0), Vector3d.Xaxis, Vector3d.Yaxis, 4, 2);
+      Near (P (2, 1), rect.Position (0.5, 0.5));
+      Near (P (2, 1, 3), ((RectangularSurface) rect.Offset (3)).Position (0.5, 0.5));
+
+      var cylinder = new CylindricalSurface (P (0, 0), Vector3d.Xaxis, Vector3d.Yaxis, Angle.FromDegrees (0), Angle.FromDegrees (90), 5, 10, true);
+      Near (14.142, cylinder.ComputeSurfaceWidth (), 0.01);
+      Near (2.929, cylinder.ComputeSurfaceDepth (), 0.01);
+    }
+
+    [Fact]
+    public void J38_SweepPointAlongFrames ()
+    {
+      var frames = new List<Matrix3d> { Matrix3d.Translate (0, 0, 0), Matrix3d.Translate (10, 0, 0), Matrix3d.Translate (10, 10, 0) };
+      var sweep = new OrientedSweepSurface (new Line3d (P (0, 0, 0), P (0, 0, 1)), frames);
+      Curve3d path = sweep.SweepPointMax (P (0, 0, 1));
+      Near (P (0, 0, 1), path.GetStartPoint ());
+      Near (P (10, 0, 1), path.Position (1));
+      Near (P (10, 10, 1), path.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J39_SearchFindsNearestPointAndCurve ()
+    {
+      var search = new SearchStructure ();
+      search.Add (new SearchValue (P (1, 1), "A"));
+      search.Add (new SearchValue (P (5, 5), "B"));
+      search.Update ();
+
+      var collector = new SearchCollector ();
+      collector.AddNearestSelectionType (typeof (string));
+      collector.SetTypeNearest (SearchCollector.QueryTypeNearest.NearestInRectangle);
+      collector.SetSelectionArea (new BoundingBox3d (P (0, 0), P (2, 2)));
+      search.Query (collector);
+      Assert.Equal ("A", collector.NearestValues[typeof (string)].References.Single ());
+
+      var curves = new SearchStructure ();
+      curves.Add (new SearchValue (new Line2d (P (0, 3), P (10, 3)), "far"));
+      curves.Add (new SearchValue (new Line2d (P (0, 1), P (10, 1)), "near"));
+      curves.Update ();
+      collector = new SearchCollector ();
+      collector.AddNearestSelectionType (typeof (string));
+      collector.SetTypeNearest (SearchCollector.QueryTypeNearest.NearestInRectangle);
+      collector.SetSelectionArea (new BoundingBox3d (P (4, 0), P (6, 3.5)));
+      curves.Query (collector);
+      Assert.Equal ("near", collector.NearestValues[typeof (string)].References.Single ());
+    }
+
+    [Fact]
+    public void J42_CurveToGraphicsPath ()
+    {
+      GraphicsPath path = GDIDraw.MakeCurveIntoPath (new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) }));
+      PointF[] points = path.PathPoints;
+      Assert.Equal (new PointF (0, 0), points.First ());
+      Assert.Contains (new PointF (10, 0), points);
+      Assert.Equal (new PointF (10, 10), points.Last ());
+
+      using (var bitmap = new Bitmap (20, 20))
+      using (Graphics g = Graphics.FromImage (bitmap))
+        GDIDraw.DrawFace (g, new Face2d (Rect (2, 2, 12, 12)), Color.Red, Color.Blue);
     }
   }
 }
