@@ -275,6 +275,10 @@ namespace Tests.Geometry
       Near (1, skew.Distance);
       Near (0.5, skew.Param1);
       Near (0.5, skew.Param2);
+      DistanceResult polyLine = Distance3d.Distance (new PolyCurve3d (new[] { P (0, 0), P (2, 0), P (2, 2) }), new Line3d (P (0.5, -1, 1), P (0.5, 1, 1)));
+      Near (1, polyLine.Distance);
+      Near (0.25, polyLine.Param1);
+      Near (0.5, polyLine.Param2);
     }
 
     [Fact]

@@ -489,6 +489,10 @@ namespace BelleRex.Geometry.Operation.Distance
                 if (curve2 is Line3d)
                 {
                     result = DistanceLinePolyCurve(curve2 as Line3d, curve1 as PolyCurve3d);
+                    // The helper reports the line first; Param1 belongs to curve1.
+                    double lineParam = result.Param1;
+                    result.Param1 = result.Param2;
+                    result.Param2 = lineParam;
                 }
                 else if (curve2 is Arc3d)
                 {
