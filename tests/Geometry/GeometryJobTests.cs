@@ -499,5 +499,48 @@ namespace Tests.Geometry
       using (Graphics g = Graphics.FromImage (bitmap))
         GDIDraw.DrawFace (g, new Face2d (Rect (2, 2, 12, 12)), Color.Red, Color.Blue);
     }
+
+    [Fact]
+    public void SideOfCurveFollowsExtensionAndKind ()
+    {
+      var line = new Line2d (P (0, 0), P (10, 0));
+      line.LineExtend = CurveExend.CurveExtendEnd;
+      Assert.Equal (CurveSide.On, line.PointOnSide (P (15, 0)));
+      Assert.Equal (CurveSide.OnInvalidRange, line.PointOnSide (P (-5, 0)));
+
+      Assert.Equal (CurveSide.Outside, new Line3d (P (0, 0, 0), P (1, 0, 0)).PointOnSide (P (0.5, 1, 0)));
+      Assert.Equal (CurveSide.On, new Line3d (P (0, 0, 0), P (1, 0, 0)).PointOnSide (P (0.5, 0, 0)));
+      var quarter = new Arc3d (new Arc2d (P (1, 0), P (0, 1), P (0, 0), false));
+      Assert.Equal (CurveSide.On, quarter.PointOnSide (P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5))));
+      Assert.Equal (CurveSide.OnInvalidRange, quarter.PointOnSide (P (-1, 0)));
+      Assert.Equal (CurveSide.Outside, quarter.PointOnSide (P (3, 3)));
+    }
+
+    [Fact]
+    public void TouchingIsTangentialAndKinkProjectionIsSingular ()
+    {
+      IntersectPoint touch = Intersection2d.IntersectCurveCurve (new Line2d (P (-2, 1), P (2, 1)), new Arc2d (P (0, 0), 1)).IntersectPoints.Single ();
+      Near (P (0, 1), touch.Point, 1e-3);
+      Assert.Equal (IntersectType.Tangential, touch.IntersectType);
+
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      ProjectPoint corner = Projection.ProjectPointOnCurve (poly, P (12, -2)).ProjectPoints.Single ();
+      Near (P (10, 0), corner.Point);
+      Near (1, corner.CurveParameter);
+      Assert.Equal (ProjectionType.SingularPoint, corner.ProjectionType);
+    }
+
+    [Fact]
+    public void InvalidInputsAreRejectedOrGiveEmptyResults ()
+    {
+      Assert.Null (Intersection2d.IntersectCurveCurve (null, new Line2d (P (0, 0), P (1, 0))));
+      Assert.Null (BelleRex.Geometry.Operation.Intersect.Intersection3d.IntersectCurveCurve (null, new Line3d (P (0, 0), P (1, 0)), Vector3d.Zaxis));
+      Assert.True (double.IsNaN (Distance3d.Distance (null, new Line3d (P (0, 0), P (1, 0))).Distance));
+      Assert.Throws<Exception> (() => Distance3d.Distance (new Line3d (P (0, 0), P (1, 0)), new Arc3d (new Arc2d (P (0, 0), 1))));
+      Assert.Throws<Exception> (() => new PolyCurve3d (new List<Point3d> ()));
+      Assert.Throws<InvalidOperationException> (() => new SimplePolygon (new List<Point3d> { P (0, 0), P (1, 0) }));
+      Assert.Throws<ArgumentOutOfRangeException> (() => new IndexedTriangleMesh (Square (1), new[] { 0, 1 }));
+      Assert.Null (Curve2dFactory.ConvertCurveTo2d (null));
+    }
   }
 }
