@@ -79,6 +79,14 @@ namespace BelleRex.Geometry.Curve
         #region Offset
 
         /// <summary>
+        /// Offsets with the default options.
+        /// </summary>
+        public List<Curve3d> Offset(double offsetDistance, Vector3d zAxis)
+        {
+            return Offset(offsetDistance, zAxis, new OffsetOptions());
+        }
+
+        /// <summary>
         /// Offsets the specified offset distance.
         /// </summary>
         /// <param name="offsetDistance">The offset distance.</param>
