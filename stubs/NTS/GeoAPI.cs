@@ -89,6 +89,7 @@ namespace GeoAPI.Geometries
 
   public interface IGeometry<TCoordinate> : IGeometry
   {
+    IGeometryFactory<TCoordinate> Factory { get; }
   }
 
   public interface IPoint : IGeometry

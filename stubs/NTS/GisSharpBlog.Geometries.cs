@@ -107,6 +107,11 @@ namespace GisSharpBlog.NetTopologySuite.Geometries
 
     internal GeometryFactory<TCoordinate> Factory { get; }
 
+    IGeometryFactory<TCoordinate> IGeometry<TCoordinate>.Factory
+    {
+      get { return Factory; }
+    }
+
     public NG.Geometry Nts { get; }
 
     public IPoint Centroid

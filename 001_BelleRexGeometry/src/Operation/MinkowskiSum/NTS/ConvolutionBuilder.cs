@@ -55,7 +55,7 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
                 set;
             }
 
-            public Boolean Primary
+            public bool Primary
             { 
                 get; 
                 set;

@@ -36,6 +36,80 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
         private EdgeList<TCoordinate> _EdgeList;
 
         /// <summary>
+        /// The Minkowski sum of two polygons: every ring of p1 is convolved with every ring of p2
+        /// (shells counter-clockwise, holes clockwise, so the area is always on the left), the
+        /// convolution cycles are noded into a planar graph, and the faces of depth one or more
+        /// are built into polygons, as the buffer builder does with its offset curves.
+        /// </summary>
+        public IGeometry Compute(IPolygon<TCoordinate> p1, IPolygon<TCoordinate> p2)
+        {
+            _GeoFactory = p1.Factory;
+            _EdgeList = new EdgeList<TCoordinate>();
+
+            foreach (List<TCoordinate> ring1 in RingPoints(p1))
+            {
+                foreach (List<TCoordinate> ring2 in RingPoints(p2))
+                {
+                    ConvolutionBuilder<TCoordinate> builder = new ConvolutionBuilder<TCoordinate>(_GeoFactory, ring1, ring2);
+                    foreach (ICoordinateSequence<TCoordinate> convolution in builder.Convolve())
+                    {
+                        _Result.Add(convolution);
+                        AddSegmentString(convolution, Locations.Interior, Locations.Exterior);
+                    }
+                }
+            }
+
+            ComputeNodedEdges(_SegmentStrings, _GeoFactory.PrecisionModel);
+
+            PlanarGraph<TCoordinate> graph = new PlanarGraph<TCoordinate>(_GeoFactory);
+            graph.AddEdges(_EdgeList.Edges);
+
+            IEnumerable<BufferSubgraph<TCoordinate>> subgraphList = CreateSubgraphs(graph);
+            PolygonBuilder<TCoordinate> polyBuilder = new PolygonBuilder<TCoordinate>(_GeoFactory);
+            BuildSubgraphs(subgraphList, polyBuilder);
+
+            return _GeoFactory.CreateGeometryCollection(polyBuilder.Polygons);
+        }
+
+        /// <summary>
+        /// The rings of the polygon without their closing point, the shell counter-clockwise and
+        /// the holes clockwise.
+        /// </summary>
+        private List<List<TCoordinate>> RingPoints(IPolygon<TCoordinate> polygon)
+        {
+            List<List<TCoordinate>> rings = new List<List<TCoordinate>>();
+            rings.Add(RingPoints(polygon.ExteriorRing, true));
+            foreach (ILineString hole in polygon.InteriorRings)
+            {
+                rings.Add(RingPoints(hole, false));
+            }
+            return rings;
+        }
+
+        private List<TCoordinate> RingPoints(ILineString ring, bool counterClockwise)
+        {
+            List<TCoordinate> points = new List<TCoordinate>();
+            foreach (ICoordinate c in ring.Coordinates)
+            {
+                points.Add(_GeoFactory.CoordinateFactory.Create(c[Ordinates.X], c[Ordinates.Y]));
+            }
+            points.RemoveAt(points.Count - 1);
+
+            double area = 0.0;
+            for (int i = 0; i < points.Count; i++)
+            {
+                TCoordinate a = points[i];
+                TCoordinate b = points[(i + 1) % points.Count];
+                area += a[Ordinates.X] * b[Ordinates.Y] - b[Ordinates.X] * a[Ordinates.Y];
+            }
+            if ((area > 0.0) != counterClockwise)
+            {
+                points.Reverse();
+            }
+            return points;
+        }
+
+        /// <summary>
         /// Sequences with two or fewer coordinates are skipped. Every string is labelled as a
         /// boundary with the given left and right locations so depth can be derived later.
         /// </summary>
