@@ -2,7 +2,6 @@ namespace BelleRex.Geometry
 {
     using GeoAPI.Coordinates;
     using GeoAPI.Geometries;
-    using GisSharpBlog.NetTopologySuite.Algorithm.Construct;
     using GisSharpBlog.NetTopologySuite.Geometries;
     using NetTopologySuite.Coordinates.Simple;
     using BelleRex.Geometry.Convert;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GeoAPI;
 using GeoAPI.Geometries;
-using GeoAPI.Indexing;
 
 using NetTopologySuite.Coordinates;
 using NPack.Interfaces;

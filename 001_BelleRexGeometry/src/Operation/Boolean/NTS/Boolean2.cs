@@ -9,7 +9,6 @@ using GeoAPI.Geometries;
 using BelleRex.Geometry.Surface;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Math;
-using GeoAPI.CoordinateSystems.Transformations;
 
 
 namespace BelleRex.Geometry.Operation.Boolean.NTS

@@ -65,8 +65,8 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
                     //Convert to netTopolotySuite surface
                     //For this version all faces are convert to NTS 2d faces, e.i. z = 0
                     IPolygon<Coordinate> p1 = convertNTS.Face2dToPolygon(f1, 1.0);
-                    // If either conversion returns null, nothing is added and i is not advanced,
-                    // so the same rotation is tried again.
+                    // If either conversion returns null, nothing is added and the next rotation is
+                    // tried.
                     IPolygon<Coordinate> p2 = convertNTS.Face2dToPolygon(f2, 1.0);
 
                     //If success convert
@@ -87,12 +87,16 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
 
                         added = true;
                     }
+                    else
+                    {
+                        i++;
+                    }
                 }
                 catch (Exception)
                 {
                     added = false;
-                    // The index moves only on an exception, so each rotation is tried at most once
-                    // when attempts throw.
+                    // The index moves on an exception or a failed conversion, so each rotation is
+                    // tried at most once.
                     i++;
                 }
             }
