@@ -108,9 +108,9 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
         /// <summary>
         /// +1 when the direction d lies in the left turn at vertex (from prev.Vec to vertex.Vec),
         /// -1 when it lies in the right turn, 0 otherwise (straight or reversing vertex included).
-        /// Angles are measured counter-clockwise from the incoming direction; a primary edge takes
-        /// the half-open range (in, out], a secondary edge [in, out), so that parallel edges are
-        /// counted once.
+        /// Angles are measured counter-clockwise from the incoming direction. In a left turn a
+        /// primary edge takes the half-open range (in, out] and a secondary edge [in, out); in a
+        /// right turn the ranges are (out, in] and [out, in). So parallel edges are counted once.
         /// </summary>
         private static int EdgeInTurn(PointVec prev, PointVec vertex, TCoordinate d, bool primaryEdge)
         {
