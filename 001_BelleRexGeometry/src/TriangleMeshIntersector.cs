@@ -9,8 +9,6 @@ namespace BelleRex.Geometry
     using BelleRex.Geometry.Math;
     using BelleRex.Geometry.Surface;
 
-    using NPack.DoubleFloat;
-
     /// <summary>
     /// Walks a plane across an indexed triangle mesh, triangle by triangle through shared edges,
     /// and returns the crossing points ordered by their coordinate along an in-plane x axis.
@@ -273,7 +271,9 @@ namespace BelleRex.Geometry
                     continue;
                 }
 
-                if (dto.Triangle.GetNeighbourIndex(triangleIntersectionEdgeIndex) != dto.PrevTriangleIndex
+                // A border edge has neighbour -1, the same value as "no previous triangle", so the
+                // first triangle of a strip tests every edge.
+                if ((dto.PrevTriangleIndex < 0 || dto.Triangle.GetNeighbourIndex(triangleIntersectionEdgeIndex) != dto.PrevTriangleIndex)
                     && IntersectPlaneTriangleEdge(
                         dto.Triangle,
                         triangleIntersectionEdgeIndex,

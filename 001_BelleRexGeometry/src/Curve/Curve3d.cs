@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelleRex.Geometry.Math;
-using BelleRex.Geometry.Operation.Relation;
 using BelleRex.Geometry.Operation.Intersect;
 
 namespace BelleRex.Geometry.Curve
@@ -78,6 +77,14 @@ namespace BelleRex.Geometry.Curve
         #endregion
 
         #region Offset
+
+        /// <summary>
+        /// Offsets with the default options.
+        /// </summary>
+        public List<Curve3d> Offset(double offsetDistance, Vector3d zAxis)
+        {
+            return Offset(offsetDistance, zAxis, new OffsetOptions());
+        }
 
         /// <summary>
         /// Offsets the specified offset distance.

@@ -1,0 +1,546 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Linq;
+using BelleRex.Geometry;
+using BelleRex.Geometry.Curve;
+using BelleRex.Geometry.Draw;
+using BelleRex.Geometry.Math;
+using BelleRex.Geometry.Operation.Boolean;
+using BelleRex.Geometry.Operation.ConvexHull;
+using BelleRex.Geometry.Operation.Distance;
+using BelleRex.Geometry.Operation.Extend;
+using BelleRex.Geometry.Operation.Search;
+using BelleRex.Geometry.Operation.Simplify;
+using BelleRex.Geometry.Operation.Tessellation;
+using BelleRex.Geometry.Surface;
+using Xunit;
+
+namespace Tests.Geometry
+{
+  public class GeometryJobTests
+  {
+    static Point3d P (double x, double y, double z = 0) => new Point3d (x, y, z);
+
+    static void Near (double expected, double actual, double eps = 1e-6) => Assert.InRange (actual, expected - eps, expected + eps);
+
+    static void Near (Point3d expected, Point3d actual, double eps = 1e-6)
+    {
+      Near (expected.X, actual.X, eps);
+      Near (expected.Y, actual.Y, eps);
+      Near (expected.Z, actual.Z, eps);
+    }
+
+    static List<Point3d> Square (double size) => new List<Point3d> { P (0, 0), P (size, 0), P (size, size), P (0, size) };
+
+    [Fact]
+    public void J03_OrientationAndPointInPolygon ()
+    {
+      Assert.Equal (1, Predicates.Orientation (P (0, 0), P (1, 0), P (0, 1)));
+      Assert.Equal (-1, Predicates.Orientation (P (0, 0), P (0, 1), P (1, 0)));
+      Assert.Equal (0, Predicates.Orientation (P (0, 0), P (1, 1), P (2, 2)));
+      var square = Square (1);
+      Assert.Equal (PointInsidePolygon.Codes.Inside, PointInsidePolygon.IsPointInsidePolygon (square, P (0.5, 0.5)));
+      Assert.Equal (PointInsidePolygon.Codes.Edge, PointInsidePolygon.IsPointInsidePolygon (square, P (1, 0.5)));
+      Assert.Equal (PointInsidePolygon.Codes.Vertex, PointInsidePolygon.IsPointInsidePolygon (square, P (1, 1)));
+      Assert.Equal (PointInsidePolygon.Codes.Outside, PointInsidePolygon.IsPointInsidePolygon (square, P (2, 0.5)));
+    }
+
+    [Fact]
+    public void J04_TransformsMapPoints ()
+    {
+      Near (P (0, 1), Matrix3d.RotateZ (Angle.FromDegrees (90)) * P (1, 0));
+      Near (P (1, 2, 3), Matrix3d.Translate (1, 2, 3) * Point3d.Origin);
+      Near (P (0, 1), Matrix3d.MirrorOnXYPlane (P (0, 0), P (1, 1)) * P (1, 0));
+      Matrix3d m = Matrix3d.Translate (1, 2, 3) * Matrix3d.RotateZ (Angle.FromDegrees (30));
+      Point3d moved = m * P (4, 5, 6);
+      Assert.True (m.Invert ());
+      Near (P (4, 5, 6), m * moved);
+    }
+
+    [Fact]
+    public void J05_CircleThroughThreePointsAndPolygonArea ()
+    {
+      Point3d centre;
+      double radius;
+      Assert.True (Trigonometry.Create3PointCircleXY (P (0, 0), P (2, 0), P (0, 2), out centre, out radius));
+      Near (P (1, 1), centre);
+      Near (System.Math.Sqrt (2), radius);
+      Assert.False (Trigonometry.Create3PointCircleXY (P (0, 0), P (1, 1), P (2, 2), out centre, out radius));
+      Near (1, Trigonometry.SignedPolygonArea (Square (1)));
+      Near (-1, Trigonometry.SignedPolygonArea (Enumerable.Reverse (Square (1))));
+    }
+
+    [Fact]
+    public void J06_BoundingBoxesAndSpheres ()
+    {
+      var box = new BoundingBox3d (new[] { P (0, 0, 0), P (2, 1, 3) });
+      Near (2, box.SizeX);
+      Near (1, box.SizeY);
+      Near (3, box.SizeZ);
+      Near (P (1, 0.5, 1.5), box.CenterPoint);
+      Assert.True (box.IsPointInside (P (1, 1, 1)));
+      Assert.False (box.IsPointInside (P (3, 1, 1)));
+
+      var sphere = new BoundingSphere (P (0, 0), 1);
+      sphere.Merge (new BoundingSphere (P (4, 0), 1));
+      Near (P (2, 0), sphere.CenterPoint);
+      Near (3, sphere.Radius);
+    }
+
+    [Fact]
+    public void J08_PolyLineAndArcEvaluate ()
+    {
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      Near (0, poly.ParameterRange.Start);
+      Near (2, poly.ParameterRange.End);
+      Near (20, poly.Length ());
+      Near (P (10, 5), poly.Position (1.5));
+      Near (1.5, poly.Parameter (P (10, 5)));
+
+      var arc = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      Near (System.Math.PI, arc.Length ());
+      Near (P (0, 1), arc.Position (0.5));
+
+      var line = new Line2d (P (0, 0), P (10, 0));
+      Assert.Equal (CurveSide.Left, line.PointOnSide (P (5, 1)));
+      Assert.Equal (CurveSide.Right, line.PointOnSide (P (5, -1)));
+      Assert.Equal (CurveSide.On, line.PointOnSide (P (5, 0)));
+      Assert.Equal (CurveSide.OnInvalidRange, line.PointOnSide (P (15, 0)));
+    }
+
+    [Fact]
+    public void J09_RationalBezierAndHelix ()
+    {
+      var bezier = new BezierCurve3d ();
+      bezier.AddControlPoint (P (0, 0));
+      bezier.AddControlPoint (P (2, 0));
+      bezier.AddControlPoint (P (1, 1));
+      Near (P (1, 0.5), bezier.Position (0.5));
+      Near (P (2, 0), bezier.GetEndPoint ());
+      Vector3d tangent = bezier.Tangent (0.5);
+      Near (1, tangent.X);
+      Near (0, tangent.Y);
+      Near (0.5, bezier.Parameter (bezier.Position (0.5)), 0.01);
+      Assert.Equal (CurveSide.On, bezier.PointOnSide (P (1, 0.5)));
+      Near (0.5, bezier.Distance (P (1, 1)), 0.01);
+
+      var helix = PolyCurveFactory.CreateHelicalCurve (1, 2, 1, 8, false, Matrix3d.Identity ());
+      Assert.Equal (16, helix.GetSegmentCount ());
+      Near (P (1, 0, 0), helix.GetStartPoint ());
+      Near (P (1, 0, 2), helix.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J10_FilletAndTangentLine ()
+    {
+      Arc2d fillet = ArcFactory.CreateFillet (P (0, 10), P (0, 0), P (10, 0), 2);
+      Near (P (0, 2), fillet.GetStartPoint ());
+      Near (P (2, 0), fillet.GetEndPoint ());
+      Near (P (2, 2), fillet.CenterPoint);
+
+      Line2d tangent = LineFactory.CreateLine (P (0, 0), 1, P (10, 0), 1);
+      Near (P (0, 1), tangent.GetStartPoint ());
+      Near (P (10, 1), tangent.GetEndPoint ());
+    }
+    [Fact]
+    public void J11_FitArcsAndLinesToPoints ()
+    {
+      var points = new List<Point3d> ();
+      for (int i = 0; i <= 18; i++)
+        points.Add (P (100 * System.Math.Cos (i * System.Math.PI / 18), 100 * System.Math.Sin (i * System.Math.PI / 18)));
+      for (int i = 1; i <= 10; i++)
+        points.Add (P (-100, -10 * i));
+
+      List<Curve2d> segments = new ArcLineSegmentFactory ().IdentifySegments (points);
+      Assert.IsType<Arc2d> (segments.First ());
+      Assert.IsType<Line2d> (segments.Last ());
+      Near (100, ((Arc2d) segments.First ()).Radius, 0.5);
+      Near (P (-100, -100), segments.Last ().GetEndPoint ());
+    }
+
+    [Fact]
+    public void J12_ProjectAndConvertCurvesTo2d ()
+    {
+      Curve2d flat = Curve2dFactory.ProjectCurve3dOntoXY (new Line3d (P (0, 0, 5), P (3, 4, 9)), 1);
+      Assert.IsType<Line2d> (flat);
+      Near (5, flat.Length ());
+      Near (P (3, 4), flat.GetEndPoint ());
+
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      Curve2d back = Curve2dFactory.FromString (Curve2dFactory.Curve2dToString (poly));
+      Near (P (10, 0), back.Position (1));
+      Near (P (10, 10), back.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J13_SplitTrimAndSubCurve ()
+    {
+      var line = new Line2d (P (0, 0), P (10, 0));
+      SplitResult split = line.Split (0.3);
+      Near (P (3, 0), split.Curve1.GetEndPoint ());
+      Near (P (3, 0), split.Curve2.GetStartPoint ());
+      Near (P (10, 0), split.Curve2.GetEndPoint ());
+
+      line.Trim (new ParameterRange (0.2, 0.5));
+      Near (3, line.Length ());
+      line.UnTrim ();
+      Near (10, line.Length ());
+
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      Curve sub = poly.ExtractSubCurve (0.5, 1.5);
+      Near (10, sub.Length ());
+      Near (P (5, 0), sub.GetStartPoint ());
+      Near (P (10, 5), sub.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J14_ExtendLineAndArc ()
+    {
+      var line = new Line2d (P (0, 0), P (1, 0));
+      Curve longer = ExtendCurve.ExtendEnd (line, 1, ExtendMethods.Tangent);
+      Near (2, longer.Length ());
+      Near (P (2, 0), longer.GetEndPoint ());
+      Near (P (1, 0), line.GetEndPoint ());
+
+      var arc = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
+      Curve arcLonger = ExtendCurve.ExtendEnd (arc, System.Math.PI / 2, ExtendMethods.Curvature);
+      Near (P (-1, 0), arcLonger.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J15_ProjectPointOnCurve ()
+    {
+      var line = new Line2d (P (0, 0), P (10, 0));
+      ProjectPoint inner = Projection.ProjectPointOnCurve (line, P (5, 3)).ProjectPoints.Single ();
+      Near (P (5, 0), inner.Point);
+      Near (0.5, inner.CurveParameter);
+      Assert.Equal (ProjectionType.Normal, inner.ProjectionType);
+
+      ProjectPoint end = Projection.ProjectPointOnCurve (line, P (12, 1)).ProjectPoints.Single ();
+      Near (P (10, 0), end.Point);
+      Assert.Equal (ProjectionType.EndPoint, end.ProjectionType);
+    }
+
+    [Fact]
+    public void J16_IntersectLinesAndCircle ()
+    {
+      CurveCurveIntersectResult cross = Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (2, 2)), new Line2d (P (0, 2), P (2, 0)));
+      IntersectPoint ip = cross.IntersectPoints.Single ();
+      Near (P (1, 1), ip.Point);
+      Near (0.5, ip.Curve1Parameter);
+      Near (0.5, ip.Curve2Parameter);
+      Assert.Equal (IntersectType.Transversal, ip.IntersectType);
+
+      CurveCurveIntersectResult circle = Intersection2d.IntersectCurveCurve (new Line2d (P (-2, 0), P (2, 0)), new Arc2d (P (0, 0), 1));
+      var xs = circle.IntersectPoints.Select (p => p.Point.X).OrderBy (x => x).ToList ();
+      Assert.Equal (2, xs.Count);
+      Near (-1, xs[0]);
+      Near (1, xs[1]);
+
+      Assert.Empty (Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 1), P (1, 1))).IntersectPoints);
+    }
+
+    [Fact]
+    public void J17_SelfIntersectionOfPolyCurve ()
+    {
+      var bow = new PolyCurve2d (new[] { P (0, 0), P (2, 2), P (2, 0), P (0, 2) });
+      IntersectPoint ip = Intersection2d.SelfIntersectPolyCurve (bow).IntersectPoints.Single ();
+      Near (P (1, 1), ip.Point);
+      Near (0.5, System.Math.Min (ip.Curve1Parameter, ip.Curve2Parameter));
+      Near (2.5, System.Math.Max (ip.Curve1Parameter, ip.Curve2Parameter));
+      Assert.True (bow.IsSelfIntersecting ());
+      Assert.Equal (3, PolyCurveFactory.SeparateSelfIntersectingCurve (bow).Count);
+    }
+
+    [Fact]
+    public void J18_Intersect3dCurvesAlongViewDirection ()
+    {
+      CurveCurveIntersectResult result = BelleRex.Geometry.Operation.Intersect.Intersection3d.IntersectCurveCurve (
+        new Line3d (P (0, 0, 0), P (2, 2, 0)), new Line3d (P (0, 2, 5), P (2, 0, 5)), Vector3d.Zaxis);
+      IntersectPoint ip = result.IntersectPoints.Single ();
+      Near (P (1, 1, 0), ip.Point);
+      Near (0.5, ip.Curve1Parameter);
+      Near (0.5, ip.Curve2Parameter);
+    }
+
+    [Fact]
+    public void J19_DistancesBetweenCurves ()
+    {
+      Near (2, Distance2d.Distance (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 2), P (1, 2))));
+      Near (0, Distance2d.Distance (new Line2d (P (0, 0), P (2, 2)), new Line2d (P (0, 2), P (2, 0))));
+      Near (1, Distance2d.Distance (new Line2d (P (-5, 2), P (5, 2)), new Arc2d (P (0, 0), 1)));
+      DistanceResult skew = Distance3d.Distance (new Line3d (P (0, 0, 0), P (2, 0, 0)), new Line3d (P (1, -1, 1), P (1, 1, 1)));
+      Near (1, skew.Distance);
+      Near (0.5, skew.Param1);
+      Near (0.5, skew.Param2);
+      DistanceResult polyLine = Distance3d.Distance (new PolyCurve3d (new[] { P (0, 0), P (2, 0), P (2, 2) }), new Line3d (P (0.5, -1, 1), P (0.5, 1, 1)));
+      Near (1, polyLine.Distance);
+      Near (0.25, polyLine.Param1);
+      Near (0.5, polyLine.Param2);
+    }
+
+    [Fact]
+    public void J20_AreaInsideAndOrientation ()
+    {
+      var outer = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10), P (0, 10), P (0, 0) });
+      var hole = new PolyCurve2d (new[] { P (4, 4), P (6, 4), P (6, 6), P (4, 6), P (4, 4) });
+      Near (100, System.Math.Abs (outer.Area ()));
+      Assert.False (outer.IsClockwise ());
+      bool onBorder;
+      Assert.True (outer.IsPointInside (P (1, 1), out onBorder));
+      Assert.False (onBorder);
+
+      var face = new Face2d (outer, hole);
+      Near (96, face.ComputeFaceArea ());
+      Assert.True (face.IsPointInFace (P (1, 1), out onBorder));
+      Assert.False (face.IsPointInFace (P (5, 5), out onBorder));
+      Assert.True (face.IsPointInFace (P (10, 5), out onBorder));
+      Assert.True (onBorder);
+    }
+
+    static PolyCurve2d Rect (double x0, double y0, double x1, double y1) =>
+      new PolyCurve2d (new[] { P (x0, y0), P (x1, y0), P (x1, y1), P (x0, y1), P (x0, y0) });
+
+    static double Area (BooleanResult result) =>
+      result.PolyList.Sum (p => PolygonWHolesConverter.PolyToFace (p).ComputeFaceArea ());
+
+    [Fact]
+    public void J21_OffsetLineAndFace ()
+    {
+      Line2d offsetLine = Offset2d.OffsetLine (new Line2d (P (0, 0), P (10, 0)), 1);
+      Near (P (0, 1), offsetLine.GetStartPoint ());
+      Near (P (10, 1), offsetLine.GetEndPoint ());
+
+      Face2d grown = Offset2d.OffsetFace (new Face2d (Rect (0, 0, 10, 10)), 1, new OffsetOptions ()).OffsetFace;
+      BoundingBox3d box = grown.Contour.BoundingBox;
+      Near (-1, box.LowerLeftCorner.X, 0.01);
+      Near (11, box.UpperRightCorner.Y, 0.01);
+      Assert.InRange (grown.ComputeFaceArea (), 142.5, 100 + 40 + System.Math.PI);
+
+      List<Curve2d> parallel = new Line2d (P (0, 0), P (10, 0)).Offset (1, new OffsetOptions ());
+      Assert.Contains (parallel, c => c.GetStartPoint ().AreClose (P (0, 1)) || c.GetStartPoint ().AreClose (P (10, 1)));
+    }
+
+    [Fact]
+    public void J23_PolygonBooleans ()
+    {
+      PolygonWHoles a = PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (0, 0, 2, 2)), 1);
+      PolygonWHoles b = PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (1, 1, 3, 3)), 1);
+
+      BooleanResult union = Boolean2.Union (a, b);
+      Assert.Single (union.PolyList);
+      Near (7, Area (union));
+      Near (1, Area (Boolean2.Intersect (a, b)));
+      Near (3, Area (Boolean2.Subtract (a, b)));
+      Assert.Empty (Boolean2.Intersect (a, PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (5, 5, 6, 6)), 1)).PolyList);
+    }
+
+    [Fact]
+    public void J27_ConvexHull ()
+    {
+      List<Point3d> hull = ConvexHull2d.ComputeHull (new[] { P (0, 0), P (2, 0), P (2, 2), P (0, 2), P (1, 1), P (1, 0) });
+      Assert.Equal (4, hull.Count);
+      Near (P (0, 0), hull[0]);
+      Near (P (0, 2), hull[1]);
+      Near (P (2, 2), hull[2]);
+      Near (P (2, 0), hull[3]);
+    }
+
+    [Fact]
+    public void J29_SimplifyDropsNearlyCollinearPoint ()
+    {
+      var simplifier = new CurveSimplifier (0.01, 0.01);
+      PolyCurve2d simple = simplifier.Simplify (new PolyCurve2d (new[] { P (0, 0), P (5, 0.001), P (10, 0) }));
+      Assert.Equal (1, simple.GetSegmentCount ());
+      Assert.Equal (1, simplifier.SegmentsRemoved);
+      Near (P (10, 0), simple.GetEndPoint ());
+
+      Assert.Equal (3, simplifier.Simplify (new List<Point3d> { P (0, 0), P (5, 1), P (10, 0) }).Count);
+    }
+
+    [Fact]
+    public void J30_InnerCornersFoundAndRemoved ()
+    {
+      var notched = new PolyCurve2d (new[] { P (0, 0), P (0, 10), P (10, 10), P (10, 0), P (5, 2), P (0, 0) });
+      List<Point3d> inner = notched.GetInnerCornerPoints (Angle.FromDegrees (10));
+      Near (P (5, 2), inner.Single ());
+
+      PolyCurve3d cleaned = new InnerCornerRemover ().RemoveInnerCorners (new PolyCurve3d (notched), Angle.FromDegrees (10), Vector3d.Zaxis);
+      Assert.Equal (4, cleaned.GetSegmentCount ());
+    }
+
+    [Fact]
+    public void J31_SampleCurves ()
+    {
+      List<Point3d> points = new CurveTessellator ().Tessellate (new Line3d (P (0, 0, 0), P (10, 0, 0)), 5);
+      Assert.Equal (new[] { 0, 2.5, 5, 7.5, 10 }, points.Select (p => p.X));
+
+      List<Point3d> samples = new Line2d (P (0, 0), P (10, 0)).PointApproximate (2.0);
+      Near (P (0, 0), samples.First ());
+      Near (P (10, 0), samples.Last ());
+      List<double> arcParams = new Arc2d (P (0, 0), 10).Approximate (1.0);
+      Assert.InRange (arcParams.Count, 60, 70);
+    }
+
+    [Fact]
+    public void J33_EarClippingTriangulation ()
+    {
+      var square = new SimplePolygon (Square (1));
+      TriangleMesh mesh = new SimplePolygonTriangulator (square).Triangulate ();
+      Assert.Equal (2, mesh.Triangles.Count);
+      Near (1, mesh.Triangles.Sum (t => Trigonometry.TriangleArea (mesh.Points[t.I0], mesh.Points[t.I1], mesh.Points[t.I2])));
+
+      var pentagon = new List<Point3d> { P (0, 0), P (4, 0), P (4, 3), P (2, 1), P (0, 3) };
+      TriangleMesh concave = new SimplePolygonTriangulator (new SimplePolygon (pentagon)).Triangulate ();
+      Assert.Equal (3, concave.Triangles.Count);
+      Near (8, concave.Triangles.Sum (t => System.Math.Abs (Trigonometry.TriangleArea (concave.Points[t.I0], concave.Points[t.I1], concave.Points[t.I2]))));
+      Assert.True (new SimplePolygon (pentagon).IsPointInsidePolygon (P (1, 2)));
+      Assert.False (new SimplePolygon (pentagon).IsPointInsidePolygon (P (2, 2)));
+    }
+
+    static IndexedTriangleMesh UnitSquareMesh () =>
+      new IndexedTriangleMesh (Square (1), new[] { 0, 1, 2, 0, 2, 3 });
+
+    [Fact]
+    public void J35_IndexedMeshNeighboursAndClosestTriangle ()
+    {
+      IndexedTriangleMesh mesh = UnitSquareMesh ();
+      Assert.Equal (2, mesh.NumberOfTriangles);
+      Assert.Contains (1, mesh.GetTriangleByIndex (0).Neighbours);
+      Assert.Contains (0, mesh.GetTriangleByIndex (1).Neighbours);
+
+      int index;
+      bool inside;
+      mesh.GetClosestTriangle (P (0.8, 0.2, 5), out index, out inside);
+      Assert.Equal (0, index);
+      Assert.True (inside);
+      Near (P (0.25, 0.5), mesh.Position (0.25, 0.5));
+      Assert.All (((IndexedTriangleMesh) mesh.Offset (2)).Points, p => Near (2, System.Math.Abs (p.Z)));
+
+      var soup = new IndexedTriangleMesh (new[] { P (0, 0), P (1, 0), P (1, 1), P (0, 0), P (1, 1), P (0, 1) });
+      Assert.Equal (4, soup.NumberOfPoints);
+      Assert.Equal (2, soup.NumberOfTriangles);
+    }
+
+    [Fact]
+    public void J36_MeshCutByPlane ()
+    {
+      var plane = new Plane (Vector3d.Xaxis, P (0.5, 0));
+      List<Point3d> cut = UnitSquareMesh ().Intersect (plane, Vector3d.Zaxis, P (0.5, 0.5)).ToList ();
+      Assert.Equal (new[] { 0, 0.5, 1 }, cut.Select (p => System.Math.Round (p.Y, 6)).OrderBy (y => y));
+      Assert.All (cut, p => Near (0.5, p.X));
+    }
+
+    [Fact]
+    public void J37_ParametricSurfaces ()
+    {
+      var ruled = new RuledSurface (new Line3d (P (0, 0, 0), P (1, 0, 0)), new Line3d (P (0, 1, 1), P (1, 1, 1)));
+      Near (P (0.5, 0.5, 0.5), ruled.Position (0.5, 0.5));
+
+      var rect = new RectangularSurface (P (0, 0), Vector3d.Xaxis, Vector3d.Yaxis, 4, 2);
+      Near (P (2, 1), rect.Position (0.5, 0.5));
+      Near (P (2, 1, 3), ((RectangularSurface) rect.Offset (3)).Position (0.5, 0.5));
+
+      var cylinder = new CylindricalSurface (P (0, 0), Vector3d.Xaxis, Vector3d.Yaxis, Angle.FromDegrees (0), Angle.FromDegrees (90), 5, 10, true);
+      Near (14.142, cylinder.ComputeSurfaceWidth (), 0.01);
+      Near (2.929, cylinder.ComputeSurfaceDepth (), 0.01);
+    }
+
+    [Fact]
+    public void J38_SweepPointAlongFrames ()
+    {
+      var frames = new List<Matrix3d> { Matrix3d.Translate (0, 0, 0), Matrix3d.Translate (10, 0, 0), Matrix3d.Translate (10, 10, 0) };
+      var sweep = new OrientedSweepSurface (new Line3d (P (0, 0, 0), P (0, 0, 1)), frames);
+      Curve3d path = sweep.SweepPointMax (P (0, 0, 1));
+      Near (P (0, 0, 1), path.GetStartPoint ());
+      Near (P (10, 0, 1), path.Position (1));
+      Near (P (10, 10, 1), path.GetEndPoint ());
+    }
+
+    [Fact]
+    public void J39_SearchFindsNearestPointAndCurve ()
+    {
+      var search = new SearchStructure ();
+      search.Add (new SearchValue (P (1, 1), "A"));
+      search.Add (new SearchValue (P (5, 5), "B"));
+      search.Update ();
+
+      var collector = new SearchCollector ();
+      collector.AddNearestSelectionType (typeof (string));
+      collector.SetTypeNearest (SearchCollector.QueryTypeNearest.NearestInRectangle);
+      collector.SetSelectionArea (new BoundingBox3d (P (0, 0), P (2, 2)));
+      search.Query (collector);
+      Assert.Equal ("A", collector.NearestValues[typeof (string)].References.Single ());
+
+      var curves = new SearchStructure ();
+      curves.Add (new SearchValue (new Line2d (P (0, 3), P (10, 3)), "far"));
+      curves.Add (new SearchValue (new Line2d (P (0, 1), P (10, 1)), "near"));
+      curves.Update ();
+      collector = new SearchCollector ();
+      collector.AddNearestSelectionType (typeof (string));
+      collector.SetTypeNearest (SearchCollector.QueryTypeNearest.NearestInRectangle);
+      collector.SetSelectionArea (new BoundingBox3d (P (4, 0), P (6, 3.5)));
+      curves.Query (collector);
+      Assert.Equal ("near", collector.NearestValues[typeof (string)].References.Single ());
+    }
+
+    [Fact]
+    public void J42_CurveToGraphicsPath ()
+    {
+      GraphicsPath path = GDIDraw.MakeCurveIntoPath (new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) }));
+      PointF[] points = path.PathPoints;
+      Assert.Equal (new PointF (0, 0), points.First ());
+      Assert.Contains (new PointF (10, 0), points);
+      Assert.Equal (new PointF (10, 10), points.Last ());
+
+      using (var bitmap = new Bitmap (20, 20))
+      using (Graphics g = Graphics.FromImage (bitmap))
+        GDIDraw.DrawFace (g, new Face2d (Rect (2, 2, 12, 12)), Color.Red, Color.Blue);
+    }
+
+    [Fact]
+    public void SideOfCurveFollowsExtensionAndKind ()
+    {
+      var line = new Line2d (P (0, 0), P (10, 0));
+      line.LineExtend = CurveExend.CurveExtendEnd;
+      Assert.Equal (CurveSide.On, line.PointOnSide (P (15, 0)));
+      Assert.Equal (CurveSide.OnInvalidRange, line.PointOnSide (P (-5, 0)));
+
+      Assert.Equal (CurveSide.Outside, new Line3d (P (0, 0, 0), P (1, 0, 0)).PointOnSide (P (0.5, 1, 0)));
+      Assert.Equal (CurveSide.On, new Line3d (P (0, 0, 0), P (1, 0, 0)).PointOnSide (P (0.5, 0, 0)));
+      var quarter = new Arc3d (new Arc2d (P (1, 0), P (0, 1), P (0, 0), false));
+      Assert.Equal (CurveSide.On, quarter.PointOnSide (P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5))));
+      Assert.Equal (CurveSide.OnInvalidRange, quarter.PointOnSide (P (-1, 0)));
+      Assert.Equal (CurveSide.Outside, quarter.PointOnSide (P (3, 3)));
+    }
+
+    [Fact]
+    public void TouchingIsTangentialAndKinkProjectionIsSingular ()
+    {
+      IntersectPoint touch = Intersection2d.IntersectCurveCurve (new Line2d (P (-2, 1), P (2, 1)), new Arc2d (P (0, 0), 1)).IntersectPoints.Single ();
+      Near (P (0, 1), touch.Point, 1e-3);
+      Assert.Equal (IntersectType.Tangential, touch.IntersectType);
+
+      var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      ProjectPoint corner = Projection.ProjectPointOnCurve (poly, P (12, -2)).ProjectPoints.Single ();
+      Near (P (10, 0), corner.Point);
+      Near (1, corner.CurveParameter);
+      Assert.Equal (ProjectionType.SingularPoint, corner.ProjectionType);
+    }
+
+    [Fact]
+    public void InvalidInputsAreRejectedOrGiveEmptyResults ()
+    {
+      Assert.Null (Intersection2d.IntersectCurveCurve (null, new Line2d (P (0, 0), P (1, 0))));
+      Assert.Null (BelleRex.Geometry.Operation.Intersect.Intersection3d.IntersectCurveCurve (null, new Line3d (P (0, 0), P (1, 0)), Vector3d.Zaxis));
+      Assert.True (double.IsNaN (Distance3d.Distance (null, new Line3d (P (0, 0), P (1, 0))).Distance));
+      Assert.Throws<Exception> (() => Distance3d.Distance (new Line3d (P (0, 0), P (1, 0)), new Arc3d (new Arc2d (P (0, 0), 1))));
+      Assert.Throws<Exception> (() => new PolyCurve3d (new List<Point3d> ()));
+      Assert.Throws<InvalidOperationException> (() => new SimplePolygon (new List<Point3d> { P (0, 0), P (1, 0) }));
+      Assert.Throws<ArgumentOutOfRangeException> (() => new IndexedTriangleMesh (Square (1), new[] { 0, 1 }));
+      Assert.Null (Curve2dFactory.ConvertCurveTo2d (null));
+    }
+  }
+}
