@@ -2,6 +2,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using BelleRex.Geometry;
 using BelleRex.Geometry.Controls;
+using BelleRex.Geometry.Curve;
+using BelleRex.Geometry.Draw;
 using BelleRex.Geometry.Math;
 using Xunit;
 
@@ -9,6 +11,65 @@ namespace Tests.Geometry
 {
   public class DrawTests
   {
+    [Fact]
+    public void ViewerMergesWorldBoxAndZoomAllFitsIt ()
+    {
+      var viewer = new Viewer ();
+      viewer.Camera.Viewport = new Viewport (800, 600);
+      viewer.AddDrawable (new GeometryDrawable (new Line2d (new Point3d (0, 0), new Point3d (90, 0))));
+      viewer.AddDrawable (new GeometryDrawable (new Line2d (new Point3d (10, 90), new Point3d (10, 30))));
+
+      Assert.Equal (90, viewer.WorldBoundingBox.SizeX, 9);
+      Assert.Equal (90, viewer.WorldBoundingBox.SizeY, 9);
+      viewer.ZoomAll ();
+      Assert.Equal (6, viewer.Camera.ScaleFactor, 9);
+      Assert.Equal (45, viewer.Camera.Position.X, 9);
+      Assert.Equal (45, viewer.Camera.Position.Y, 9);
+    }
+
+    [Fact]
+    public void HitTestFindsOnlyTheDrawableUnderThePoint ()
+    {
+      var near = new GeometryDrawable (new Line2d (new Point3d (0, 0), new Point3d (10, 10)));
+      var far = new GeometryDrawable (new Line2d (new Point3d (50, 50), new Point3d (60, 60)));
+      var hit = new HitTest (new Point3d (5, 4));
+
+      Assert.True (((HitResult) hit.Execute (near)).Hit);
+      Assert.False (((HitResult) hit.Execute (far)).Hit);
+    }
+
+    [Fact]
+    public void BoundingBoxCollectorGivesTheBoxOfAnArcUnderTheTransform ()
+    {
+      // Quarter circle of radius 10 about the origin, from 0 to 90 degrees, moved by (100, 0).
+      var arc = new Arc2d (new Point3d (10, 0), new Point3d (0, 10), new Point3d (0, 0), false);
+      BoundingBox3d box = new GeometryDrawable (arc).GetBoundingBox (Matrix3d.Translate (100, 0, 0));
+
+      Assert.Equal (100, box.LowerLeftCorner.X, 6);
+      Assert.Equal (0, box.LowerLeftCorner.Y, 6);
+      Assert.Equal (110, box.UpperRightCorner.X, 6);
+      Assert.Equal (10, box.UpperRightCorner.Y, 6);
+    }
+
+    [Fact]
+    public void GdiDrawerPaintsALineIntoABitmap ()
+    {
+      using (var bmp = new Bitmap (100, 50))
+      using (Graphics g = Graphics.FromImage (bmp))
+      {
+        g.Clear (Color.White);
+        var drawer = new GDIDrawer (new GDISurface ());
+        drawer.Graphics = g;
+        drawer.DrawState.LineColor = Color.Red;
+        drawer.DrawState.LineThickness = 3;
+        drawer.DrawLine (new Line2d (new Point3d (10, 20), new Point3d (90, 20)));
+
+        Assert.Equal (Color.Red.ToArgb (), bmp.GetPixel (50, 20).ToArgb ());
+        Assert.Equal (Color.White.ToArgb (), bmp.GetPixel (50, 35).ToArgb ());
+        Assert.Equal (Color.White.ToArgb (), bmp.GetPixel (5, 20).ToArgb ());
+      }
+    }
+
     [Fact]
     public void MouseKeyHandlerFiresOnItsKeyAndEscapeClearsPressedState ()
     {
