@@ -28,7 +28,7 @@ namespace GeometryViewer
             Controls.Add(surface);
 
             Line2d line = new Line2d(new Point3d(-100, -60), new Point3d(140, 100));
-            Arc2d arc = new Arc2d(new Point3d(20, 0), 80);
+            Arc2d arc = new Arc2d(new Point3d(100, 0), new Point3d(20, -80), new Point3d(20, 0), false);
             PolyCurve2d polyCurve = new PolyCurve2d(new Point3d(-120, 80));
             polyCurve.AddControlPointLast(new Point3d(-40, 120));
             polyCurve.AddControlPointLast(new Point3d(40, 40), 0.5);
