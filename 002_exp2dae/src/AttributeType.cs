@@ -1,5 +1,4 @@
 using BelleRex.Geometry;
-using exp2dae.Exp.Primitives;
 
 namespace exp2dae
 {

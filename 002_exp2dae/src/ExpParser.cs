@@ -296,7 +296,7 @@ namespace exp2dae
                                                 {
                                                     fileFound = true;
                                                 }
-                                                else if (File.Exists(Path + "\\" + m.FileName))
+                                                else if (File.Exists(Path + System.IO.Path.DirectorySeparatorChar + m.FileName))
                                                 {
                                                     fileFound = true;
                                                 }
@@ -317,19 +317,19 @@ namespace exp2dae
                                                             fn2 = Program.RemoveExtension(fn2);
                                                             fn2 += ".jpg";
 
-                                                            if (!File.Exists(Path + "\\" + fn2))
+                                                            if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn2))
                                                             {
                                                                 Image img = Image.FromFile(_TEXTUREPATH + m.FileName);
-                                                                img.Save(Path + "\\" + fn2, ImageFormat.Jpeg);
+                                                                img.Save(Path + System.IO.Path.DirectorySeparatorChar + fn2, ImageFormat.Jpeg);
                                                             }
 
                                                             m.FileName = fn2;
                                                         }
                                                         else
                                                         {
-                                                            if (!File.Exists(Path + "\\" + fn2))
+                                                            if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn2))
                                                             {
-                                                                File.Copy(_TEXTUREPATH + m.FileName, Path + "\\" + fn2);
+                                                                File.Copy(_TEXTUREPATH + m.FileName, Path + System.IO.Path.DirectorySeparatorChar + fn2);
                                                             }
                                                         }
 
@@ -342,7 +342,7 @@ namespace exp2dae
 
                                                         fn += "" + (int)(m.R * 255) + "" + (int)(m.G * 255) + "" + (int)(m.B * 255) + ".jpg";
 
-                                                        if (!File.Exists(Path + "\\" + fn))
+                                                        if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn))
                                                         {
                                                             Image img = Image.FromFile(_TEXTUREPATH + m.FileName);
 
@@ -379,7 +379,7 @@ namespace exp2dae
 
                                                             img = Image.FromHbitmap(bmp.GetHbitmap());
 
-                                                            img.Save(Path + "\\" + fn, ImageFormat.Jpeg);
+                                                            img.Save(Path + System.IO.Path.DirectorySeparatorChar + fn, ImageFormat.Jpeg);
                                                         }
 
                                                         m.FileName = fn;

@@ -52,9 +52,9 @@ namespace exp2dae
             if (File.Exists(expFile))
             {
                 string path = "";
-                if (daeFile.LastIndexOf('\\') > 0)
+                if (daeFile.LastIndexOf(Path.DirectorySeparatorChar) > 0)
                 {
-                    path = daeFile.Substring(0, daeFile.LastIndexOf('\\'));
+                    path = daeFile.Substring(0, daeFile.LastIndexOf(Path.DirectorySeparatorChar));
                 }
                 else
                 {
@@ -62,6 +62,7 @@ namespace exp2dae
                 }
 
                 ExpParser parser = new ExpParser(expFile, daeFile);
+                parser.Path = path;
 
                 parser.Parse2();
 
