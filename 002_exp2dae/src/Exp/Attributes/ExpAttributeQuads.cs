@@ -76,7 +76,7 @@ namespace exp2dae.Exp.Attributes
         var p2 = Points[i + 2];
         var p3 = Points[i + 3];
 
-        Normals.Add(Vector3d.Normalize((p3 - p0).Cross(p1 - p0)));
+        Normals.Add(Vector3d.Normalize((p1 - p0).Cross(p3 - p0)));
         TriangleIndices.Add(new Tuple<int, int>(i, Normals.Count - 1));
         TriangleIndices.Add(new Tuple<int, int>(i + 1, Normals.Count - 1));
         TriangleIndices.Add(new Tuple<int, int>(i + 3, Normals.Count - 1));
