@@ -37,9 +37,11 @@ namespace exp2dae
             {
                 Items = Items.Where(HasContent).ToArray();
                 var serializer = new XmlSerializer(typeof(COLLADA), "http://www.collada.org/2005/11/COLLADASchema");
+                var namespaces = new XmlSerializerNamespaces();
+                namespaces.Add("", "http://www.collada.org/2005/11/COLLADASchema");
                 using (var writer = new StreamWriter(path))
                 {
-                    serializer.Serialize(writer, this);
+                    serializer.Serialize(writer, this, namespaces);
                 }
             }
 
