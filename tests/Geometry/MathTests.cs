@@ -19,6 +19,45 @@ namespace Tests.Geometry
     }
 
     [Fact]
+    public void MatrixTurnsVectorsButDoesNotMoveThem ()
+    {
+      Vector3d v = Matrix3d.Translate (1, 2, 3) * Matrix3d.RotateZ (Angle.FromDegrees (90)) * new Vector3d (1, 0, 0);
+      Near (new Point3d (0, 1, 0), new Point3d (v));
+      Near (new Point3d (-1, 2, 0), Matrix3d.Translate (-1f, 2f) * Point3d.Origin);
+    }
+
+    [Fact]
+    public void PlaneFromThreePointsTellsTheSideOfAPoint ()
+    {
+      Plane plane = Plane.From3Points (new Point3d (0, 0, 1), new Point3d (2, 0, 1), new Point3d (0, 2, 1)).Value;
+      Near (new Point3d (0, 0, 1), new Point3d (plane.Normal));
+      Assert.Equal (PointOnPlaneSide.Above, plane.PointOnSide (new Point3d (5, 5, 3)));
+      Assert.True (plane.PointOnSide (new Point3d (5, 5, -3)) < 0);
+      Assert.Equal (PointOnPlaneSide.OnPlane, plane.PointOnSide (new Point3d (5, 5, 1.005)));
+      Near (-4, plane.SignedDistance (new Point3d (5, 5, -3)));
+      Near (new Point3d (5, 5, 1), plane.Project (new Point3d (5, 5, -3)));
+
+      Assert.Null (Plane.From3Points (new Point3d (0, 0, 0), new Point3d (1, 1, 1), new Point3d (3, 3, 3)));
+    }
+
+    [Fact]
+    public void QuaternionRotationAgreesWithTheMatrixRotation ()
+    {
+      Matrix3d byMatrix = Matrix3d.Rotate (new Vector3d (1, 1, 0), Angle.FromDegrees (120));
+      Matrix3d byQuaternion = new Matrix3d (byMatrix.GetRotate ());
+      Point3d p = new Point3d (1, 2, 3);
+      Near (byMatrix * p, byQuaternion * p);
+
+      // Matrix3d.Rotate(from, to) goes through Quaternion.MakeRotate.
+      Near (new Point3d (0, 1, 0), Matrix3d.Rotate (Vector3d.Xaxis, Vector3d.Yaxis) * new Point3d (1, 0, 0));
+      Near (new Point3d (-1, 0, 0), Matrix3d.Rotate (Vector3d.Xaxis, -Vector3d.Xaxis) * new Point3d (1, 0, 0));
+
+      Quaternion half = new Quaternion ();
+      half.Slerp (Matrix3d.Identity ().GetRotate (), Matrix3d.RotateZ (Angle.FromDegrees (90)).GetRotate (), 0.5);
+      Near (Matrix3d.RotateZ (Angle.FromDegrees (45)) * p, new Matrix3d (half) * p);
+    }
+
+    [Fact]
     public void TolerantComparisonsStopAtTheModelAndParallelTolerance ()
     {
       Point3d p = new Point3d (1, 1, 0);
