@@ -7,6 +7,7 @@ using BelleRex.Geometry;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Draw;
 using BelleRex.Geometry.Math;
+using BelleRex.Geometry.Operation;
 using BelleRex.Geometry.Operation.Boolean;
 using BelleRex.Geometry.Operation.ConvexHull;
 using BelleRex.Geometry.Operation.Distance;
@@ -541,6 +542,72 @@ namespace Tests.Geometry
       Assert.Throws<InvalidOperationException> (() => new SimplePolygon (new List<Point3d> { P (0, 0), P (1, 0) }));
       Assert.Throws<ArgumentOutOfRangeException> (() => new IndexedTriangleMesh (Square (1), new[] { 0, 1 }));
       Assert.Null (Curve2dFactory.ConvertCurveTo2d (null));
+    }
+
+    [Fact]
+    public void J26_CentroidOfClosedOutline ()
+    {
+      Near (P (0.5, 0.5), Algorithms.Centroid (new List<Point3d> { P (0, 0), P (1, 0), P (1, 1), P (0, 1), P (0, 0) }));
+      Near (P (2, 1), Algorithms.Centroid (new List<Point3d> { P (0, 0), P (4, 0), P (4, 2), P (0, 2), P (0, 0) }));
+    }
+
+    [Fact]
+    public void J28_MinimumWidthByRotatingCalipers ()
+    {
+      Vector3d direction;
+      double width;
+      Algorithms.RotatingCalipers (new List<Point3d> { P (0, 0), P (4, 0), P (4, 1), P (0, 1) }, out direction, out width);
+      Near (1, width);
+      Near (1, System.Math.Abs (direction.X));
+    }
+
+    [Fact]
+    public void J32_StraightSkeletonOfSquare ()
+    {
+      var square = new PolyCurve2d (new[] { P (0, 0), P (0, 10), P (10, 10), P (10, 0), P (0, 0) });
+      using (var bitmap = new Bitmap (100, 100))
+      using (Graphics g = Graphics.FromImage (bitmap))
+      {
+        // Clockwise, as outer contours are kept; the last event adds one zero-length edge.
+        List<Line2d> edges = new BelleRex.Geometry.Operation.StraightSkeleton.StraightSkeleton (g, square).SkeletonEdges
+          .Where (e => e.Length () > 1e-9).ToList ();
+        Assert.Equal (4, edges.Count);
+        Assert.All (edges, e => Assert.True (e.GetEndPoint ().AreClose (P (5, 5)) || e.GetStartPoint ().AreClose (P (5, 5))));
+      }
+    }
+
+    [Fact]
+    public void J34_DcelTriangulationAndPointInsertion ()
+    {
+      var triangulator = new Triangulator ();
+      triangulator.CreateTriangulationFromSimplePolygon (new[] { P (0, 0), P (4, 0), P (4, 4), P (0, 4) }.Select (p => Tuple.Create (p, (object) null)).ToList ());
+      Assert.Equal (2, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
+      Assert.True (triangulator.InsertPointInTriangle (P (3, 1), null));
+      Assert.Equal (4, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
+
+      triangulator.CreateTriangulationFromSimplePolygon (new[] { P (0, 0), P (10, 0), P (10, 0.5), P (0, 0.5) }.Select (p => Tuple.Create (p, (object) null)).ToList ());
+      int before = triangulator.DCEL.Vertices.Count;
+      triangulator.RunRuppertsAlgorithm (Angle.FromDegrees (20), 0.5, 0.01);
+      Assert.True (triangulator.DCEL.Vertices.Count > before);
+    }
+
+    [Fact]
+    public void J38_VerticalizedSweepKeepsSectionsUpright ()
+    {
+      var frames = new List<Matrix3d> ();
+      for (int i = 0; i <= 9; i++)
+      {
+        double a = i * System.Math.PI / 18;
+        frames.Add (Matrix3d.Translate (50 * System.Math.Cos (a), 50 * System.Math.Sin (a), i * 0.5) * Matrix3d.RotateZ (Angle.FromRadians (a + System.Math.PI / 2)));
+      }
+      var sweep = new OrientedSweepSurface (new Line3d (P (0, -1, 0), P (0, 1, 0)), frames);
+      var upright = new VerticalizedOrientedSweepSurface (sweep, new BezierArcConfig (), new BezierArcConfig ());
+      // The profile's X is horizontal, its Y is up.
+      Curve3d centre = upright.SweepPointMax (P (0, 0, 0));
+      Near (P (50, 0, 0), centre.GetStartPoint (), 1e-6);
+      Near (P (0, 50, 4.5), centre.GetEndPoint (), 1e-6);
+      Near (P (50, 0, 1), upright.SweepPointMax (P (0, 1, 0)).GetStartPoint (), 0.01);
+      Near (P (51, 0, 0), upright.SweepPointMax (P (1, 0, 0)).GetStartPoint (), 1e-6);
     }
   }
 }
