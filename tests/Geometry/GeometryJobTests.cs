@@ -46,6 +46,8 @@ namespace Tests.Geometry
       Assert.Equal (PointInsidePolygon.Codes.Edge, PointInsidePolygon.IsPointInsidePolygon (square, P (1, 0.5)));
       Assert.Equal (PointInsidePolygon.Codes.Vertex, PointInsidePolygon.IsPointInsidePolygon (square, P (1, 1)));
       Assert.Equal (PointInsidePolygon.Codes.Outside, PointInsidePolygon.IsPointInsidePolygon (square, P (2, 0.5)));
+      Assert.Equal (double.Epsilon, BelleRex.Geometry.Math.UnitInLastPlace.GetULP (0.0));
+      Assert.Equal (double.Epsilon, BelleRex.Geometry.Math.UnitInLastPlace.GetULP (-double.Epsilon));
     }
 
     [Fact]

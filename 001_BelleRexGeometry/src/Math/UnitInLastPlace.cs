@@ -21,7 +21,8 @@ namespace BelleRex.Geometry.Math
                 shiftedBits = allbitsExp - toCheck;
             else
             {
-                var shiftInBits = (ushort)((allbitsExp >> 52) - 1);
+                // Zero and subnormals (exponent field 0) have the smallest step, bit 0.
+                var shiftInBits = (ushort)(allbitsExp == 0 ? 0 : (allbitsExp >> 52) - 1);
                 shiftedBits |= 1UL << shiftInBits;
             }
             var result = BitConverter.Int64BitsToDouble((long)shiftedBits);
