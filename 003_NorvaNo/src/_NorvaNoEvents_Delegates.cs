@@ -2,8 +2,8 @@ namespace NorvaNo
 {
     
     /// <summary>
-    /// The handlers of the sink methods that carry marshalled strings or a struct, written by the
-    /// same rule as the others: attributes removed, ref parameters kept.
+    /// The handlers of the sink methods that carry marshalled strings (BStr) or a VARIANT (Struct),
+    /// written by the same rule as the others: attributes removed, ref parameters kept.
     /// </summary>
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void _NorvaNoEvents_SubObjectPickedEventHandler(int Index, string LocalName, string DatabaseName, ref string DisplayName);

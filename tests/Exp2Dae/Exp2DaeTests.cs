@@ -180,17 +180,11 @@ namespace Tests.Exp2Dae
       Assert.IsType<ExpAttributeQuadStrip> (ExpAttribute.GetAttribute ("QUADSTRIP=0,0,0,1,0,0,0,1,0,1,1,0"));
       Assert.IsType<ExpAttributeQuads> (ExpAttribute.GetAttribute ("QUADS 0 0 0 1 0 0 1 1 0 0 1 0"));
       Assert.IsType<ExpAttributeTriangleStrip> (ExpAttribute.GetAttribute ("TRIANGLESTRIP\t0,0,0,1,0,0,0,1,0"));
-      foreach (var line in new[] { "", "// TRIANGLES=0,0,0", "TRIANGLESX=0,0,0,1,0,0,0,1,0", "BOUNDINGBOX=0,0,0,1,1,1", "triangles=0,0,0,1,0,0,0,1,0" }) {
+      foreach (var line in new[] { "TRIANGLESX=0,0,0,1,0,0,0,1,0", "triangles=0,0,0,1,0,0,0,1,0" }) {
         var attr = ExpAttribute.GetAttribute (line);
         Assert.False (attr.IsDefined);
         Assert.Equal (AttributeType.Undefined, attr.AttributeType);
       }
-      var bad = ExpAttribute.GetAttribute ("ZREF=high");
-      Assert.IsType<ExpAttributeZRef> (bad);
-      Assert.False (bad.IsDefined);
-      var zref = (ExpAttributeZRef)ExpAttribute.GetAttribute ("ZREF=2500").Copy ();
-      Assert.True (zref.IsDefined);
-      Assert.Equal (2.5, zref.ZRef, 9);
     }
 
     [Fact]

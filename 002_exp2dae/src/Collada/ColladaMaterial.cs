@@ -56,15 +56,13 @@ namespace exp2dae.Collada
 
                 var surface = new common_newparam_type();
                 surface.sid = img.id + "-surface";
-                surface.ItemElementName = ItemChoiceType.surface;
                 var fxSurface = new fx_surface_common();
                 fxSurface.type = fx_surface_type_enum.Item2D;
-                fxSurface.init_from = new[] { img.id };
+                fxSurface.init_from = img.id;
                 surface.Item = fxSurface;
 
                 var sampler = new common_newparam_type();
                 sampler.sid = img.id + "-sampler";
-                sampler.ItemElementName = ItemChoiceType.sampler2D;
                 var fxSampler = new fx_sampler2D_common();
                 fxSampler.source = surface.sid;
                 sampler.Item = fxSampler;

@@ -12,7 +12,6 @@ namespace exp2dae
         // whose enums are in Primitives.cs. Types carry no namespace of their own: Save hands the
         // schema namespace to the serializer as the default.
 
-        [XmlRoot(Namespace = "http://www.collada.org/2005/11/COLLADASchema", IsNullable = false)]
         public class COLLADA
         {
             public asset asset;
@@ -58,15 +57,26 @@ namespace exp2dae
                 return true;
             }
 
-            internal static string ToText(double[] values)
-            {
-                return values == null ? "" : string.Join(" ", values.Select(v => v.ToString("R", CultureInfo.InvariantCulture)));
-            }
+        }
 
-            internal static double[] FromText(string text)
+        /// <summary>
+        /// An element whose text is a whitespace-separated list of numbers (float_array, matrix,
+        /// color), written with invariant '.' decimals.
+        /// </summary>
+        public class ListOfFloats
+        {
+            [XmlIgnore]
+            public double[] Values;
+
+            [XmlText]
+            public string Text
             {
-                return text.Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
-                    .Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                get { return Values == null ? "" : string.Join(" ", Values.Select(v => v.ToString("R", CultureInfo.InvariantCulture))); }
+                set
+                {
+                    Values = value.Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                }
             }
         }
 
@@ -140,11 +150,7 @@ namespace exp2dae
         {
             [XmlElement("sampler2D", typeof(fx_sampler2D_common))]
             [XmlElement("surface", typeof(fx_surface_common))]
-            [XmlChoiceIdentifier("ItemElementName")]
             public object Item;
-
-            [XmlIgnore]
-            public ItemChoiceType ItemElementName;
 
             [XmlAttribute(DataType = "NCName")]
             public string sid;
@@ -152,8 +158,8 @@ namespace exp2dae
 
         public class fx_surface_common
         {
-            [XmlElement("init_from", DataType = "IDREF")]
-            public string[] init_from;
+            [XmlElement(DataType = "IDREF")]
+            public string init_from;
 
             [XmlAttribute]
             public fx_surface_type_enum type;
@@ -185,17 +191,8 @@ namespace exp2dae
             public object Item;
         }
 
-        public class common_color_or_texture_typeColor
+        public class common_color_or_texture_typeColor : ListOfFloats
         {
-            [XmlIgnore]
-            public double[] Values;
-
-            [XmlText]
-            public string Text
-            {
-                get { return COLLADA.ToText(Values); }
-                set { Values = COLLADA.FromText(value); }
-            }
         }
 
         public class common_color_or_texture_typeTexture
@@ -267,18 +264,8 @@ namespace exp2dae
             public string id;
         }
 
-        public class float_array
+        public class float_array : ListOfFloats
         {
-            [XmlIgnore]
-            public double[] Values;
-
-            [XmlText]
-            public string Text
-            {
-                get { return COLLADA.ToText(Values); }
-                set { Values = COLLADA.FromText(value); }
-            }
-
             [XmlAttribute(DataType = "ID")]
             public string id;
 
@@ -389,17 +376,8 @@ namespace exp2dae
             public string name;
         }
 
-        public class matrix
+        public class matrix : ListOfFloats
         {
-            [XmlIgnore]
-            public double[] Values;
-
-            [XmlText]
-            public string Text
-            {
-                get { return COLLADA.ToText(Values); }
-                set { Values = COLLADA.FromText(value); }
-            }
         }
 
         public class instance_geometry
