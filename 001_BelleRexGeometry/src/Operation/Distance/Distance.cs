@@ -490,9 +490,12 @@ namespace BelleRex.Geometry.Operation.Distance
                 {
                     result = DistanceLinePolyCurve(curve2 as Line3d, curve1 as PolyCurve3d);
                     // The helper reports the line first; Param1 belongs to curve1.
-                    double lineParam = result.Param1;
-                    result.Param1 = result.Param2;
-                    result.Param2 = lineParam;
+                    if (result != null)
+                    {
+                        double lineParam = result.Param1;
+                        result.Param1 = result.Param2;
+                        result.Param2 = lineParam;
+                    }
                 }
                 else if (curve2 is Arc3d)
                 {
