@@ -11,9 +11,7 @@ namespace GeoAPI.Coordinates
   public enum Ordinates
   {
     X = 0,
-    Y = 1,
-    Z = 2,
-    M = 3
+    Y = 1
   }
 
   public interface ICoordinate
@@ -63,7 +61,6 @@ namespace GeoAPI.Geometries
   /// <summary>Side of a directed edge; values as NetTopologySuite's Position.</summary>
   public enum Positions
   {
-    On = 0,
     Left = 1,
     Right = 2
   }

@@ -46,7 +46,6 @@ namespace GisSharpBlog.NetTopologySuite.Operation.Buffer
     private readonly List<NGG.Node> _Nodes = new List<NGG.Node>();
     private ICoordinateFactory<TCoordinate> _Factory;
     private NG.Coordinate _RightMostCoord;
-    private NG.Envelope _Env;
 
     public IEnumerable<DirectedEdge<TCoordinate>> DirectedEdges
     {
@@ -66,25 +65,6 @@ namespace GisSharpBlog.NetTopologySuite.Operation.Buffer
     internal IList<NGG.DirectedEdge> NtsDirectedEdges
     {
       get { return _DirEdgeList; }
-    }
-
-    internal NG.Envelope Envelope
-    {
-      get
-      {
-        if (_Env == null)
-        {
-          NG.Envelope edgeEnv = new NG.Envelope();
-          foreach (NGG.DirectedEdge dirEdge in _DirEdgeList)
-          {
-            NG.Coordinate[] pts = dirEdge.Edge.Coordinates;
-            for (int i = 0; i < pts.Length - 1; i++)
-              edgeEnv.ExpandToInclude(pts[i]);
-          }
-          _Env = edgeEnv;
-        }
-        return _Env;
-      }
     }
 
     public void Create(Node<TCoordinate> node)
@@ -146,7 +126,6 @@ namespace GisSharpBlog.NetTopologySuite.Operation.Buffer
       while (nodeQueue.Count != 0)
       {
         NGG.Node n = nodeQueue.Dequeue();
-        nodesVisited.Add(n);
         ComputeNodeDepth(n);
         foreach (NGG.DirectedEdge de in ((NGG.DirectedEdgeStar)n.Edges).Edges)
         {
@@ -340,9 +319,6 @@ namespace GisSharpBlog.NetTopologySuite.Operation.Buffer
       List<DepthSegment> stabbedSegments = new List<DepthSegment>();
       foreach (BufferSubgraph<TCoordinate> bsg in _Subgraphs)
       {
-        NG.Envelope env = bsg.Envelope;
-        if (stabbingRayLeftPt.Y < env.MinY || stabbingRayLeftPt.Y > env.MaxY)
-          continue;
         foreach (NGG.DirectedEdge de in bsg.NtsDirectedEdges)
         {
           if (!de.IsForward) continue;
@@ -381,7 +357,7 @@ namespace GisSharpBlog.NetTopologySuite.Operation.Buffer
 
       public DepthSegment(NG.LineSegment seg, int depth)
       {
-        _UpwardSeg = new NG.LineSegment(seg);
+        _UpwardSeg = seg;
         LeftDepth = depth;
       }
 

@@ -153,11 +153,6 @@ namespace GisSharpBlog.NetTopologySuite.Geometries
     {
       return Nts.Contains(GeometryFactory<TCoordinate>.Unwrap(other));
     }
-
-    public override string ToString()
-    {
-      return Nts.ToString();
-    }
   }
 
   internal class Point<TCoordinate> : Geometry<TCoordinate>, IPoint
@@ -167,16 +162,7 @@ namespace GisSharpBlog.NetTopologySuite.Geometries
 
     public double this[Ordinates ordinate]
     {
-      get
-      {
-        NG.Point p = (NG.Point)Nts;
-        switch (ordinate)
-        {
-          case Ordinates.X: return p.X;
-          case Ordinates.Y: return p.Y;
-          default: return double.NaN;
-        }
-      }
+      get { return ordinate == Ordinates.X ? ((NG.Point)Nts).X : ((NG.Point)Nts).Y; }
     }
   }
 

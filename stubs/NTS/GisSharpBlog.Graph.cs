@@ -83,12 +83,7 @@ namespace GisSharpBlog.NetTopologySuite.GeometriesGraph
       get
       {
         TopologyLocation t = geomIndex == 0 ? _G0 : _G1;
-        switch (position)
-        {
-          case Positions.Left: return t.Left;
-          case Positions.Right: return t.Right;
-          default: return t.On;
-        }
+        return position == Positions.Left ? t.Left : t.Right;
       }
     }
 

@@ -26,12 +26,10 @@ namespace NetTopologySuite.Coordinates
 
     internal NtsCoordinate[] Nts { get; }
 
-    /// <summary>Reads any coordinate sequence into NetTopologySuite coordinates (X and Y only).</summary>
+    /// <summary>The NetTopologySuite coordinates of a sequence; every sequence is one of these.</summary>
     internal static NtsCoordinate[] ToNts(ICoordinateSequence sequence)
     {
-      CoordinateSequence<TCoordinate> own = sequence as CoordinateSequence<TCoordinate>;
-      if (own != null) return own.Nts;
-      return sequence.Select(c => new NtsCoordinate(c[Ordinates.X], c[Ordinates.Y])).ToArray();
+      return ((CoordinateSequence<TCoordinate>)sequence).Nts;
     }
 
     internal static NtsCoordinate[] ToNts(IEnumerable<TCoordinate> coordinates)
@@ -69,15 +67,7 @@ namespace NetTopologySuite.Coordinates.Simple
 
     public double this[Ordinates ordinate]
     {
-      get
-      {
-        switch (ordinate)
-        {
-          case Ordinates.X: return _X;
-          case Ordinates.Y: return _Y;
-          default: return double.NaN;
-        }
-      }
+      get { return ordinate == Ordinates.X ? _X : _Y; }
     }
 
     public bool Equals(Coordinate other)
@@ -85,25 +75,10 @@ namespace NetTopologySuite.Coordinates.Simple
       return !ReferenceEquals(other, null) && _X == other._X && _Y == other._Y;
     }
 
-    public override bool Equals(object obj)
-    {
-      return Equals(obj as Coordinate);
-    }
-
-    public override int GetHashCode()
-    {
-      return _X.GetHashCode() ^ (_Y.GetHashCode() * 31);
-    }
-
     public int CompareTo(Coordinate other)
     {
       int c = _X.CompareTo(other._X);
       return c != 0 ? c : _Y.CompareTo(other._Y);
-    }
-
-    public override string ToString()
-    {
-      return "(" + _X + ", " + _Y + ")";
     }
 
     // The constraint of the coordinate type names IConvertible; no caller converts a coordinate.
@@ -119,7 +94,7 @@ namespace NetTopologySuite.Coordinates.Simple
     long IConvertible.ToInt64(IFormatProvider provider) { throw new NotSupportedException(); }
     sbyte IConvertible.ToSByte(IFormatProvider provider) { throw new NotSupportedException(); }
     float IConvertible.ToSingle(IFormatProvider provider) { throw new NotSupportedException(); }
-    string IConvertible.ToString(IFormatProvider provider) { return ToString(); }
+    string IConvertible.ToString(IFormatProvider provider) { throw new NotSupportedException(); }
     object IConvertible.ToType(Type conversionType, IFormatProvider provider) { throw new NotSupportedException(); }
     ushort IConvertible.ToUInt16(IFormatProvider provider) { throw new NotSupportedException(); }
     uint IConvertible.ToUInt32(IFormatProvider provider) { throw new NotSupportedException(); }
