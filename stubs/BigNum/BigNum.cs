@@ -21,7 +21,7 @@ namespace Microsoft.FSharp.Math
                 denominator = -denominator;
             }
             BigInteger g = BigInteger.GreatestCommonDivisor(numerator, denominator);
-            if (!g.IsOne && !g.IsZero)
+            if (!g.IsOne)
             {
                 numerator /= g;
                 denominator /= g;

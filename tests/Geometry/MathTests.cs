@@ -114,7 +114,9 @@ namespace Tests.Geometry
       Near (450, sum.InDegrees);
       Assert.True ((Angle.Degrees90 - Angle.Degrees180).IsNegative ());
       Near (0.5, Angle.Degrees90 / Angle.Degrees180);
-      Assert.True (Angle.FromDegrees (360) == Angle.Degrees360);
+      // == is exact: a sweep a hair short of 360 degrees is not a full turn.
+      Assert.True (Angle.Degrees180 + Angle.Degrees180 == Angle.Degrees360);
+      Assert.False (Angle.FromDegrees (359.9999) == Angle.Degrees360);
     }
 
     [Fact]

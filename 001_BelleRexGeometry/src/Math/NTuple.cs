@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 
+using NPack;
 using NPack.Interfaces;
 
 namespace BelleRex.Geometry.Math
