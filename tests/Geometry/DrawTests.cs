@@ -5,12 +5,16 @@ using BelleRex.Geometry.Controls;
 using BelleRex.Geometry.Curve;
 using BelleRex.Geometry.Draw;
 using BelleRex.Geometry.Math;
+using BelleRex.Geometry.Surface;
 using Xunit;
 
 namespace Tests.Geometry
 {
   public class DrawTests
   {
+    static PolyCurve2d Rect (double x0, double y0, double x1, double y1) =>
+      new PolyCurve2d (new[] { new Point3d (x0, y0), new Point3d (x1, y0), new Point3d (x1, y1), new Point3d (x0, y1), new Point3d (x0, y0) });
+
     [Fact]
     public void ViewerMergesWorldBoxAndZoomAllFitsIt ()
     {
@@ -52,7 +56,7 @@ namespace Tests.Geometry
     }
 
     [Fact]
-    public void GdiDrawerPaintsALineIntoABitmap ()
+    public void GdiDrawerPaintsALineAndAFaceWithAHoleIntoABitmap ()
     {
       using (var bmp = new Bitmap (100, 50))
       using (Graphics g = Graphics.FromImage (bmp))
@@ -67,6 +71,12 @@ namespace Tests.Geometry
         Assert.Equal (Color.Red.ToArgb (), bmp.GetPixel (50, 20).ToArgb ());
         Assert.Equal (Color.White.ToArgb (), bmp.GetPixel (50, 35).ToArgb ());
         Assert.Equal (Color.White.ToArgb (), bmp.GetPixel (5, 20).ToArgb ());
+
+        drawer.DrawState.DrawStyle = DrawStyle.Fill;
+        drawer.DrawState.FillColor = Color.Blue;
+        drawer.DrawFace (new Face2d (Rect (5, 25, 45, 49), Rect (20, 30, 30, 40)));
+        Assert.Equal (Color.Blue.ToArgb (), bmp.GetPixel (10, 35).ToArgb ());
+        Assert.Equal (Color.White.ToArgb (), bmp.GetPixel (25, 35).ToArgb ());
       }
     }
 

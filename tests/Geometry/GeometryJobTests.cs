@@ -105,6 +105,12 @@ namespace Tests.Geometry
       var arc = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
       Near (System.Math.PI, arc.Length ());
       Near (P (0, 1), arc.Position (0.5));
+      Near (System.Math.PI / 2, arc.Length (0, 0.5));
+      Point3d diagonal = P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5));
+      Near (diagonal, new Arc2d (P (0, 1), P (1, 0), P (0, 0), true).MoveByDistance (0, System.Math.PI / 4));
+      var bulged = new PolyCurve2d (P (0, 0));
+      bulged.AddControlPointLast (P (2, 0), 1.0);
+      Near (P (1, 1), bulged.MoveByDistance (0, System.Math.PI / 2));
 
       var line = new Line2d (P (0, 0), P (10, 0));
       Assert.Equal (CurveSide.Left, line.PointOnSide (P (5, 1)));
@@ -133,6 +139,9 @@ namespace Tests.Geometry
       Assert.Equal (16, helix.GetSegmentCount ());
       Near (P (1, 0, 0), helix.GetStartPoint ());
       Near (P (1, 0, 2), helix.GetEndPoint ());
+
+      var clockwise = new Arc3d (new Arc2d (P (0, 1), P (1, 0), P (0, 0), true));
+      Near (P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5)), clockwise.MoveByDistance (0, System.Math.PI / 4));
     }
 
     [Fact]
@@ -266,6 +275,13 @@ namespace Tests.Geometry
       Near (P (1, 1, 0), ip.Point);
       Near (0.5, ip.Curve1Parameter);
       Near (0.5, ip.Curve2Parameter);
+
+      // Seen along X the lines cross at right angles; in world XY both run along Y.
+      IntersectPoint side = BelleRex.Geometry.Operation.Intersect.Intersection3d.IntersectCurveCurve (
+        new Line3d (P (0, 0, 0), P (0, 2, 2)), new Line3d (P (5, 0, 2), P (5, 2, 0)), Vector3d.Xaxis).IntersectPoints.Single ();
+      Near (P (0, 1, 1), side.Point);
+      Assert.Equal (IntersectType.Transversal, side.IntersectType);
+      Assert.False (side.IsEndPoint);
     }
 
     [Fact]
@@ -323,7 +339,9 @@ namespace Tests.Geometry
       Assert.InRange (grown.ComputeFaceArea (), 142.5, 100 + 40 + System.Math.PI);
 
       List<Curve2d> parallel = new Line2d (P (0, 0), P (10, 0)).Offset (1, new OffsetOptions ());
-      Assert.Contains (parallel, c => c.GetStartPoint ().AreClose (P (0, 1)) || c.GetStartPoint ().AreClose (P (10, 1)));
+      Assert.Contains (parallel, c => c.GetStartPoint ().AreClose (P (0, 1)) && c.GetEndPoint ().AreClose (P (10, 1)));
+      List<Curve2d> bent = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) }).Offset (1, new OffsetOptions ());
+      Assert.Contains (bent, c => c.GetStartPoint ().AreClose (P (0, 1)) && c.GetEndPoint ().AreClose (P (9, 10)));
     }
 
     [Fact]
@@ -449,6 +467,13 @@ namespace Tests.Geometry
       var cylinder = new CylindricalSurface (P (0, 0), Vector3d.Xaxis, Vector3d.Yaxis, Angle.FromDegrees (0), Angle.FromDegrees (90), 5, 10, true);
       Near (14.142, cylinder.ComputeSurfaceWidth (), 0.01);
       Near (2.929, cylinder.ComputeSurfaceDepth (), 0.01);
+
+      var loft = new UniformCurveSurface (new List<PolyCurve3d> {
+        new PolyCurve3d (new[] { P (0, 0, 0), P (10, 0, 0) }),
+        new PolyCurve3d (new[] { P (0, 0, 1), P (10, 0, 1) }),
+        new PolyCurve3d (new[] { P (0, 0, 2), P (10, 0, 2) }) });
+      Near (P (5, 0, 1), loft.Position (0.5, 0.5));
+      Near (P (5, 0, 1.5), loft.Position (0.75, 0.5));
     }
 
     [Fact]
@@ -498,9 +523,15 @@ namespace Tests.Geometry
       Assert.Contains (new PointF (10, 0), points);
       Assert.Equal (new PointF (10, 10), points.Last ());
 
-      using (var bitmap = new Bitmap (20, 20))
+      using (var bitmap = new Bitmap (100, 100))
       using (Graphics g = Graphics.FromImage (bitmap))
-        GDIDraw.DrawFace (g, new Face2d (Rect (2, 2, 12, 12)), Color.Red, Color.Blue);
+      {
+        g.Clear (Color.White);
+        g.TranslateTransform (50, 50);
+        GDIDraw.DrawFace (g, new Face2d (Rect (-40, -40, 40, 40), Rect (-10, -10, 10, 10)), Color.Red, Color.Blue);
+        Assert.NotEqual (Color.White.ToArgb (), bitmap.GetPixel (20, 20).ToArgb ());
+        Assert.Equal (Color.White.ToArgb (), bitmap.GetPixel (50, 50).ToArgb ());
+      }
     }
 
     [Fact]
@@ -610,6 +641,12 @@ namespace Tests.Geometry
       Near (P (0, 50, 4.5), centre.GetEndPoint (), 1e-6);
       Near (P (50, 0, 1), upright.SweepPointMax (P (0, 1, 0)).GetStartPoint (), 0.01);
       Near (P (51, 0, 0), upright.SweepPointMax (P (1, 0, 0)).GetStartPoint (), 1e-6);
+
+      Matrix3d turn = Matrix3d.RotateZ (Angle.FromDegrees (-90));
+      var level = new OrientedSweepSurface (new Line3d (P (-1, 0, 0), P (1, 0, 0)),
+        new List<Matrix3d> { Matrix3d.Translate (0, 0, 0) * turn, Matrix3d.Translate (10, 0, 0) * turn, Matrix3d.Translate (20, 0, 0) * turn });
+      Near (P (10, 1, 0), level.Position (0.5, 0));
+      Near (P (10, 1, 0), new VerticalizedOrientedSweepSurface (level, Vector3d.Zaxis).Position (0.5, 0));
     }
   }
 }

@@ -360,18 +360,11 @@ namespace BelleRex.Geometry.Controls
             ApplyDrawState();
             if ((_DrawState.DrawStyle & DrawStyle.Fill) == DrawStyle.Fill)
             {
-                float width;
-                float height;
-
                 // Clear out existing clipping
                 _G.ResetClip();
 
-                width = _G.ClipBounds.Width;
-                height = _G.ClipBounds.Height;
-
-                // Define a clip rectangle in the center of the view.
-                RectangleF NewRect = new RectangleF(-width / 2, -height / 2,
-                                                    width, height);
+                // Define a clip rectangle over the visible view.
+                RectangleF NewRect = _G.VisibleClipBounds;
 
                 _G.SetClip(NewRect);
 

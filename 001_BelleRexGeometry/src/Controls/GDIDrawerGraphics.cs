@@ -20,9 +20,9 @@ namespace BelleRex.Geometry.Controls
             _Graphics = graphics;
         }
 
-        public RectangleF ClipBounds
+        public RectangleF VisibleClipBounds
         {
-            get { return _Graphics.ClipBounds; }
+            get { return _Graphics.VisibleClipBounds; }
         }
 
         public Matrix Transform

@@ -8,7 +8,7 @@ namespace BelleRex.Geometry.Controls
     /// </summary>
     public interface IGDIDrawerGraphics
     {
-        RectangleF ClipBounds { get; }
+        RectangleF VisibleClipBounds { get; }
         Matrix Transform { get; set; }
         SmoothingMode SmoothingMode { set; }
 

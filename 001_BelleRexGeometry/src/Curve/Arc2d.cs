@@ -744,11 +744,6 @@ namespace BelleRex.Geometry.Curve
             {
                 // Need to adjust coord. system to Arc2d start point
                 Angle alpha = Angle.FromRadians(distance / _Radius);
-                if (_Clockwise)
-                {
-                    alpha = -alpha;
-                }
-
                 double u = alpha / _SweepAngle;
                 p = Position(start + u);
             }
@@ -766,8 +761,7 @@ namespace BelleRex.Geometry.Curve
         /// <returns>The total length.</returns>
         public override double Length()
         {
-            // This is the full arc length r * theta, regardless of any trimmed parameter range.
-            double len = _Radius * _SweepAngle.InRadians;
+            double len = _Radius * GetArcSweepAngle().InRadians;
             return len;
         }
         /// <summary>

@@ -417,11 +417,6 @@ namespace BelleRex.Geometry.Curve
                 // Note. This is a special case written just for arc.
 
                 Angle sweepAngle = BelleRex.Geometry.Math.Angle.FromRadians(distance / _Radius);
-                // negate stuff when clockwise
-                if (_Clockwise)
-                {
-                    sweepAngle = -sweepAngle;                   
-                }
                 // The sign of the distance carries through, so a negative distance gives a
                 // negative step.
                 double u = sweepAngle / GetArcSweepAngle();                

@@ -359,15 +359,11 @@ namespace BelleRex.Geometry.Draw
 
         public static void DrawFace(Graphics g, Face2d f, Color fillColor, Color borderCol)
         {
-            // The clip is reset first so ClipBounds gives the full canvas size and not what an
-            // earlier face left behind.
+            // The clip is reset first so VisibleClipBounds gives the whole visible canvas, in world
+            // coordinates, and not what an earlier face left behind.
             g.ResetClip();
             // calculate uncovered area
-            float width = g.ClipBounds.Width;
-            float height = g.ClipBounds.Height;
-            // The rectangle is centred on the origin, so it covers the visible area only while the
-            // world origin is mapped to the canvas centre.
-            RectangleF uncovered = new RectangleF(-width / 2.0f, -height / 2.0f, width, height);
+            RectangleF uncovered = g.VisibleClipBounds;
 
             // set clipping area
             g.SetClip(uncovered);

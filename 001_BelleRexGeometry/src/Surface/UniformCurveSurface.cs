@@ -47,9 +47,8 @@ namespace BelleRex.Geometry.Surface
                 throw new Exception("All polycurves must have the same amount of segments");
             }
 
-            // The u range spans the curve count (not count-1); evaluation clamps indices to the
-            // last curve.
-            paramRange2d = new ParameterRange2d(0.0, polyCurves.Count, 0.0, polyCurves[0].ParameterRange.End);
+            // The u range runs from the first curve (0) to the last (count-1).
+            paramRange2d = new ParameterRange2d(0.0, polyCurves.Count - 1, 0.0, polyCurves[0].ParameterRange.End);
             // Each input is copied, so later transforms do not change the caller's polycurves.
             polyCurves.ForEach((polyCurve) => _PolyCurvesV.Add(new PolyCurve3d((Curve3d)polyCurve)));
 
@@ -107,7 +106,7 @@ namespace BelleRex.Geometry.Surface
 
         override public Point3d Position(double u, double v)
         {
-            // Inputs are clamped to 0..1, then scaled to the stored ranges; u=0.5 over 4 curves
+            // Inputs are clamped to 0..1, then scaled to the stored ranges; u=0.5 over 5 curves
             // gives du=2.
             double du = System.Math.Min(1.0, u);
             double dv = System.Math.Min(1.0, v);

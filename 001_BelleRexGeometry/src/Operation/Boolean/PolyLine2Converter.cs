@@ -62,11 +62,10 @@ namespace BelleRex.Geometry.Operation.Boolean
 		/// </summary>
 		public static PolyCurve2d PolyLineToCurve(PolyLine2 polyLine)
 		{
-			N scale = N.FromInt(1000);
+			double scale = 1000;
 			if (ActiveTolerance.Tolerance.ModelSpace.Epsilon != 0)
-				scale = N.FromInt( (int)(1 / ActiveTolerance.Tolerance.ModelSpace.Epsilon));
+				scale = 1 / ActiveTolerance.Tolerance.ModelSpace.Epsilon;
 
-			N invScale = N.One / scale;
 			List<Point3d> contour;
 
 			contour = polyLine.Points.ConvertAll<Point3d>(
@@ -74,8 +73,8 @@ namespace BelleRex.Geometry.Operation.Boolean
 				{
 					Point2 p = seg.Point;
 					return new Point3d(
-						N.ToDouble(p.X * invScale),
-						N.ToDouble(seg.Point.Y * invScale)
+						N.ToDouble(p.X) / scale,
+						N.ToDouble(seg.Point.Y) / scale
 						);
 				}
 				);

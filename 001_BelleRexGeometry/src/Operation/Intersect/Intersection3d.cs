@@ -112,8 +112,11 @@ namespace BelleRex.Geometry.Operation.Intersect
                     }
                 }
 
-                result.Add(
-                    new IntersectPoint(locZ3dPoint, param1, param2));
+                IntersectPoint hit = new IntersectPoint(locZ3dPoint, param1, param2);
+                result.Add(hit);
+                // The 3D result judges the type in world XY; the 2D hit was judged in the view.
+                hit.IntersectType = isecPoint.IntersectType;
+                hit.IsEndPoint = isecPoint.IsEndPoint;
             }
 
             /////////////////////////////////////////////////////////////
