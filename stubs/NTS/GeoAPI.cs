@@ -69,6 +69,8 @@ namespace GeoAPI.Geometries
   {
     IPoint Centroid { get; }
 
+    IPoint InteriorPoint { get; }
+
     IGeometry Buffer(double distance);
 
     IGeometry Buffer(double distance, BufferParameters parameters);

@@ -1,6 +1,7 @@
 // Stand-in for GisSharpBlog.NetTopologySuite.Geometries of the old generic NetTopologySuite branch:
 // the generic geometry factory and the geometries it makes. Each geometry wraps a NetTopologySuite
-// 2.6.0 geometry, and buffer, overlay, predicates and centroid are NetTopologySuite's own.
+// 2.6.0 geometry, and buffer, overlay, predicates, centroid and interior point are
+// NetTopologySuite's own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -117,6 +118,11 @@ namespace GisSharpBlog.NetTopologySuite.Geometries
     public IPoint Centroid
     {
       get { return (IPoint)Factory.Wrap(Nts.Centroid); }
+    }
+
+    public IPoint InteriorPoint
+    {
+      get { return (IPoint)Factory.Wrap(Nts.InteriorPoint); }
     }
 
     public IGeometry Buffer(double distance)

@@ -105,6 +105,11 @@ namespace Tests.Geometry
       Assert.Equal (44, MinkowskiSum2d.MinkowskiSum (u, bar).FaceList.Single ().ComputeFaceArea (), 9);
       // A unit square leaves a 2 wide slot: 36 - 2 x 4.
       Assert.Equal (28, MinkowskiSum2d.MinkowskiSum (u, Square (0, 0, 1)).FaceList.Single ().ComputeFaceArea (), 9);
+      // A 2 x 2 square can't sit in a 1 x 1 hole, so the hole is filled: the 12 x 12 square.
+      Face2d holed = new Face2d (Ring (0, 0, 10, 0, 10, 10, 0, 10), Ring (4, 4, 5, 4, 5, 5, 4, 5));
+      Face2d filled = MinkowskiSum2d.MinkowskiSum (holed, Square (0, 0, 2)).FaceList.Single ();
+      Assert.Equal (144, filled.ComputeFaceArea (), 9);
+      Assert.Empty (filled.Holes);
     }
 
     [Fact]

@@ -39,7 +39,9 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
         /// The Minkowski sum of two polygons: every ring of p1 is convolved with every ring of p2
         /// (shells counter-clockwise, holes clockwise, so the area is always on the left), the
         /// convolution cycles are noded into a planar graph, and the faces of depth one or more
-        /// are built into polygons, as the buffer builder does with its offset curves.
+        /// are built into polygons, as the buffer builder does with its offset curves. A point is
+        /// in the sum exactly when p2, reflected through the origin and moved to it, meets p1, so
+        /// a hole is kept only when that fails for a point inside it.
         /// </summary>
         public IGeometry Compute(IPolygon<TCoordinate> p1, IPolygon<TCoordinate> p2)
         {
@@ -68,7 +70,26 @@ namespace BelleRex.Geometry.Operation.MinkowskiSum.NTS
             PolygonBuilder<TCoordinate> polyBuilder = new PolygonBuilder<TCoordinate>(_GeoFactory);
             BuildSubgraphs(subgraphList, polyBuilder);
 
-            return _GeoFactory.CreateGeometryCollection(polyBuilder.Polygons);
+            List<IGeometry> polygons = new List<IGeometry>();
+            foreach (IPolygon<TCoordinate> polygon in polyBuilder.Polygons)
+            {
+                IEnumerable<ILinearRing<TCoordinate>> holes = polygon.InteriorRings.Cast<ILinearRing<TCoordinate>>().Where(hole =>
+                    !p1.Intersects(Reflected(p2, _GeoFactory.CreatePolygon(hole, new ILinearRing<TCoordinate>[0]).InteriorPoint)));
+                polygons.Add(_GeoFactory.CreatePolygon((ILinearRing<TCoordinate>)polygon.ExteriorRing, holes));
+            }
+            return _GeoFactory.CreateGeometryCollection(polygons);
+        }
+
+        /// <summary>The polygon reflected through the origin and moved to the point.</summary>
+        private IPolygon<TCoordinate> Reflected(IPolygon<TCoordinate> polygon, IPoint p)
+        {
+            return _GeoFactory.CreatePolygon(Reflected(polygon.ExteriorRing, p), polygon.InteriorRings.Select(hole => Reflected(hole, p)));
+        }
+
+        private ILinearRing<TCoordinate> Reflected(ILineString ring, IPoint p)
+        {
+            return _GeoFactory.CreateLinearRing(ring.Coordinates.Select(c =>
+                _GeoFactory.CoordinateFactory.Create(p[Ordinates.X] - c[Ordinates.X], p[Ordinates.Y] - c[Ordinates.Y])));
         }
 
         /// <summary>
