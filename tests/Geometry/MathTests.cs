@@ -4,6 +4,10 @@ using BelleRex.Geometry;
 using BelleRex.Geometry.Math;
 using Xunit;
 
+// The library keeps its tolerances in one global that some calls change for a while, so the test
+// classes run one after another.
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
 namespace Tests.Geometry
 {
   public class MathTests
