@@ -29,6 +29,12 @@ namespace Tests.Geometry
       Assert.Equal (6, viewer.Camera.ScaleFactor, 9);
       Assert.Equal (45, viewer.Camera.Position.X, 9);
       Assert.Equal (45, viewer.Camera.Position.Y, 9);
+
+      // The camera position maps to the origin of the view.
+      Point3d centre = viewer.Camera.GetModelViewMatrix () * viewer.Camera.Position;
+      Assert.Equal (0, centre.X, 9);
+      Assert.Equal (0, centre.Y, 9);
+      Assert.Equal (0, centre.Z, 9);
     }
 
     [Fact]
@@ -77,6 +83,30 @@ namespace Tests.Geometry
         drawer.DrawFace (new Face2d (Rect (5, 25, 45, 49), Rect (20, 30, 30, 40)));
         Assert.Equal (Color.Blue.ToArgb (), bmp.GetPixel (10, 35).ToArgb ());
         Assert.Equal (Color.White.ToArgb (), bmp.GetPixel (25, 35).ToArgb ());
+
+        // The text box covers the text drawn with Y up: middle is centred on pos, top hangs below it.
+        Font font = SystemFonts.DefaultFont;
+        float h = g.MeasureString ("HHHH", font).Height;
+        BoundingBox3d middle = drawer.TextBoundingBox ("HHHH", font, Point3d.Origin, new Vector3d (1, 0), TextAlign.Left, TextAlignV.Middle);
+        Assert.Equal (-h / 2, middle.LowerLeftCorner.Y, 3);
+        Assert.Equal (h / 2, middle.UpperRightCorner.Y, 3);
+        BoundingBox3d top = drawer.TextBoundingBox ("HHHH", font, Point3d.Origin, new Vector3d (1, 0), TextAlign.Left, TextAlignV.Top);
+        Assert.Equal (-h, top.LowerLeftCorner.Y, 3);
+        Assert.Equal (0, top.UpperRightCorner.Y, 3);
+      }
+
+      // A repaint of part of the surface still draws a line inside that part.
+      var surface = new GDISurface { BackColor = Color.White, CoordinateAxis = false, CoordinateGrid = false };
+      surface.Resize (new Size (100, 100));
+      var line = new GeometryDrawable (new Line2d (new Point3d (-40, 40), new Point3d (-10, 40)));
+      line.DrawState.LineColor = Color.Red;
+      line.DrawState.LineThickness = 3;
+      surface.Viewer.AddDrawable (line);
+      using (var bmp = new Bitmap (100, 100))
+      using (Graphics g = Graphics.FromImage (bmp))
+      {
+        surface.Paint (g, new Rectangle (0, 0, 50, 50));
+        Assert.Equal (Color.Red.ToArgb (), bmp.GetPixel (25, 10).ToArgb ());
       }
     }
 

@@ -541,8 +541,8 @@ namespace BelleRex.Geometry.Controls
         }
 
         /// <summary>
-        /// Computes the box text would occupy using the same alignment rules as DrawText, but
-        /// without the Y flip, so the result is in drawing coordinates.
+        /// Computes the box text would occupy using the same alignment rules as DrawText, in
+        /// drawing coordinates with Y up, so Middle and Top move the box down.
         /// </summary>
         public BoundingBox3d TextBoundingBox(string text, Font font, Point3d pos, Vector3d dir, TextAlign alignHor, TextAlignV alignVert)
         {
@@ -585,7 +585,7 @@ namespace BelleRex.Geometry.Controls
                 Matrix3d.Translate(v) *
                 Matrix3d.RotateZ(angle) *
                 Matrix3d.Translate(-v) *
-                Matrix3d.Translate(-textWidth, textHeight)
+                Matrix3d.Translate(-textWidth, -textHeight)
                 );
 
             return pc.BoundingBox;

@@ -69,11 +69,9 @@ namespace BelleRex.Geometry.Controls
 
             _Draw.Graphics = g;
 
-            Size surfaceSize = clipRectangle.Size;
             if (_Viewer != null)
             {
-                BoundingBox3d viewBox = _Viewer.Camera
-                                               .GetViewBoxIntoWorld(new Viewport(surfaceSize.Width, surfaceSize.Height));
+                BoundingBox3d viewBox = _Viewer.Camera.GetViewBoxIntoWorld();
 
                 // The grid is drawn before the axes and shapes so they paint over it.
                 if (_CoordinateGrid)

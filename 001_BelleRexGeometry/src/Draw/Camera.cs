@@ -68,10 +68,10 @@ namespace BelleRex.Geometry.Draw
         /// </summary>
         public Matrix3d GetModelViewMatrix()
         {
-            // Scaling is set first, then the translation by -position.
+            // Scaling is set first; the translation is -scale * position, so position maps to the origin.
             Matrix3d modelview = new Matrix3d();
             modelview.MakeScale(scaleFactor, scaleFactor, scaleFactor);
-            modelview.SetTranslate(-position.X, -position.Y, -position.Z);
+            modelview.SetTranslate(-scaleFactor * position.X, -scaleFactor * position.Y, -scaleFactor * position.Z);
             return modelview;
         }
     }
