@@ -64,9 +64,9 @@ namespace BelleRex.Geometry
             // The radius grows for clockwise arcs and shrinks for counterclockwise ones, keeping
             // the side consistent with the line normals.
             radius += (arc.Clockwise) ? offset : -offset;
-            // If the radius shrinks to zero, the offset arc is null. OffsetSegment and
+            // If the radius shrinks to zero or below, the offset arc is null. OffsetSegment and
             // OffsetPolyCurve pass that null on, and the segment is skipped.
-            if (ActiveTolerance.Tolerance.ModelSpace.IsNotZero(radius))
+            if (ActiveTolerance.Tolerance.ModelSpace.GreaterThan(radius, 0.0))
             {
                 offsetArc = new Arc2d(arc.GetStartAngle(), arc.GetEndAngle(), arc.CenterPoint, radius, arc.Clockwise);
             }
@@ -173,7 +173,8 @@ namespace BelleRex.Geometry
                     }
                     // When the offset moves to the outside of the corner, a gap opens. It is
                     // filled with an arc centred on the original corner point, unless the two ends
-                    // already touch.
+                    // already touch. It turns clockwise for a positive offset (right turns) and
+                    // counter-clockwise for a negative one (left turns).
                     if ((reverseConcav && offset > 0.0) || (reverseConvex && offset < 0.0))
                     {
                         if (curve != null)
@@ -183,7 +184,7 @@ namespace BelleRex.Geometry
                             Point3d c1 = offsetGeneralCurve.GetStartPoint();
                             if (!c0.AreCloseXY(c1))
                             {
-                                offsetCurves.Add(new Arc2d(c0, c1, origP, true));
+                                offsetCurves.Add(new Arc2d(c0, c1, origP, offset > 0.0));
                             }
                         }
                     }
@@ -198,23 +199,6 @@ namespace BelleRex.Geometry
                             range.End = intersect.IntersectPoints[0].Curve1Parameter;
                         }
                     }
-                    // This is the same gap filling at the end of the segment. Each joint can be
-                    // filled from both of its segments, once as the end here and once as the start
-                    // above.
-                    if ((concav && offset > 0.0) || (convex && offset < 0.0))
-                    {
-                        if (nextCurve != null)
-                        {
-                            Point3d origP = curve.GetEndPoint();
-                            Point3d c0 = offsetGeneralCurve.GetEndPoint();
-                            Point3d c1 = origP + offset * nextCurve.Normal(nextCurve.ParameterRange.Start);
-                            if (!c0.AreCloseXY(c1))
-                            {
-                                offsetCurves.Add(new Arc2d(c0, c1, origP, true));
-                            }
-                        }
-                    }
-
                     // The trimmed range is copied out and then untrimmed. Pieces of near-zero
                     // length, from fully overlapped segments, are dropped.
                     offsetGeneralCurve.Trim(range);

@@ -74,6 +74,9 @@ namespace Tests.Geometry
       Assert.False (diff < Interval.Zero);
       Assert.False (diff > Interval.Zero);
       Assert.True (diff.AroundZero ());
+
+      Assert.Null (new Interval (1, 2) / new Interval (-1, 4));
+      Assert.Null (new Interval (1, 2) / new Interval (-1, 1));
     }
 
     [Fact]

@@ -17,6 +17,7 @@ using BelleRex.Geometry.Operation.Simplify;
 using BelleRex.Geometry.Operation.Tessellation;
 using BelleRex.Geometry.Surface;
 using Xunit;
+using R = BelleRex.Geometry.Math.Rational;
 
 namespace Tests.Geometry
 {
@@ -45,6 +46,7 @@ namespace Tests.Geometry
       Assert.Equal (PointInsidePolygon.Codes.Inside, PointInsidePolygon.IsPointInsidePolygon (square, P (0.5, 0.5)));
       Assert.Equal (PointInsidePolygon.Codes.Edge, PointInsidePolygon.IsPointInsidePolygon (square, P (1, 0.5)));
       Assert.Equal (PointInsidePolygon.Codes.Vertex, PointInsidePolygon.IsPointInsidePolygon (square, P (1, 1)));
+      Assert.Equal (PointInsidePolygon.Codes.Vertex, PointInsidePolygon.IsPointInsidePolygon (square, P (0, 0, 5)));
       Assert.Equal (PointInsidePolygon.Codes.Outside, PointInsidePolygon.IsPointInsidePolygon (square, P (2, 0.5)));
       Assert.Equal (double.Epsilon, BelleRex.Geometry.Math.UnitInLastPlace.GetULP (0.0));
       Assert.Equal (double.Epsilon, BelleRex.Geometry.Math.UnitInLastPlace.GetULP (-double.Epsilon));
@@ -90,6 +92,10 @@ namespace Tests.Geometry
       sphere.Merge (new BoundingSphere (P (4, 0), 1));
       Near (P (2, 0), sphere.CenterPoint);
       Near (3, sphere.Radius);
+
+      var exact = new R.BoundingBox2 (new[] { new R.Point2 (3e15, 3e15, 0), new R.Point2 (4e15, 5e15, 0) });
+      Assert.True (exact.LowerLeftCorner == new R.Point2 (3e15, 3e15, 0));
+      Assert.True (exact.UpperRightCorner == new R.Point2 (4e15, 5e15, 0));
     }
 
     [Fact]
@@ -342,6 +348,15 @@ namespace Tests.Geometry
       Assert.Contains (parallel, c => c.GetStartPoint ().AreClose (P (0, 1)) && c.GetEndPoint ().AreClose (P (10, 1)));
       List<Curve2d> bent = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) }).Offset (1, new OffsetOptions ());
       Assert.Contains (bent, c => c.GetStartPoint ().AreClose (P (0, 1)) && c.GetEndPoint ().AreClose (P (9, 10)));
+
+      Arc2d leftGap = Offset.OffsetCurve (new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) }), -1).OfType<Arc2d> ().First ();
+      Assert.False (leftGap.Clockwise);
+      Near (System.Math.PI / 2, leftGap.Length ());
+      List<Curve2d> rightTurn = Offset.OffsetCurve (new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, -10) }), 1);
+      Assert.Equal (new[] { typeof (Line2d), typeof (Arc2d), typeof (Line2d) }, rightTurn.Select (c => c.GetType ()));
+      Near (P (10, 1), rightTurn[1].GetStartPoint ());
+      Near (P (11, 0), rightTurn[1].GetEndPoint ());
+      Assert.Null (Offset.OffsetArc (new Arc2d (P (5, 0), P (0, 5), P (0, 0), false), 7));
     }
 
     [Fact]
@@ -356,6 +371,16 @@ namespace Tests.Geometry
       Near (1, Area (Boolean2.Intersect (a, b)));
       Near (3, Area (Boolean2.Subtract (a, b)));
       Assert.Empty (Boolean2.Intersect (a, PolygonWHolesConverter.FaceToPoly (new Face2d (Rect (5, 5, 6, 6)), 1)).PolyList);
+
+      Func<PolyCurve2d, PolygonWHoles> poly = c => PolygonWHolesConverter.FaceToPoly (new Face2d (c), 1);
+      var holed = new Face2d (Rect (0, 0, 10, 10));
+      holed.AddHoleContour (Rect (3, 3, 7, 7));
+      BooleanResult cut = Boolean2.Intersect (PolygonWHolesConverter.FaceToPoly (holed, 1), poly (Rect (2, 2, 8, 8)));
+      Assert.Single (Assert.Single (cut.PolyList).Holes);
+      Near (20, Area (cut));
+      Near (25, Area (Boolean2.Intersect (poly (Rect (0, 0, 10, 10)), poly (Rect (0, 0, 5, 5)))));
+      Near (100, Area (Boolean2.Intersect (poly (Rect (0, 0, 10, 10)), poly (Rect (0, 0, 10, 10)))));
+      Near (8, Area (Boolean2.Intersect (poly (new PolyCurve2d (new[] { P (0, 0), P (4, 0), P (0, 4), P (0, 0) })), poly (Rect (0, 0, 4, 4)))));
     }
 
     [Fact]
@@ -379,6 +404,8 @@ namespace Tests.Geometry
       Near (P (10, 0), simple.GetEndPoint ());
 
       Assert.Equal (3, simplifier.Simplify (new List<Point3d> { P (0, 0), P (5, 1), P (10, 0) }).Count);
+      Assert.Equal (new[] { P (0, 0), P (2, 0), P (2, 2), P (0, 2), P (0, 0) },
+        simplifier.Simplify (new List<Point3d> { P (0, 0), P (2, 0), P (2, 2), P (1, 2), P (0, 2), P (0, 0) }));
     }
 
     [Fact]

@@ -147,8 +147,8 @@ namespace BelleRex.Geometry.Math {
 
         public static Interval? operator/(Interval lhs, Interval rhs) {
             Interval? interval = null;
-            // Returns null when either divisor bound is exactly zero.
-            if(rhs.low != 0.0 && rhs.high != 0.0){
+            // Returns null when the divisor holds zero.
+            if(!rhs.AroundZero()){
                 var uu0 = lhs.low  / rhs.low;
                 var uu1 = lhs.low  / rhs.high;
                 var uu2 = lhs.high / rhs.low;

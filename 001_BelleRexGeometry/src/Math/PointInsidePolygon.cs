@@ -28,7 +28,7 @@ namespace BelleRex.Geometry.Math
 			{
 				var p0 = points[i];
 
-				if(p0 == q)
+				if(p0.X == q.X && p0.Y == q.Y)
 				{
 					return Codes.Vertex;
 				}

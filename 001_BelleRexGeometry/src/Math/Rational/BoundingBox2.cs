@@ -39,34 +39,33 @@ namespace BelleRex.Geometry.Math.Rational
 		public BoundingBox2(IEnumerable<Point2> pointCollection)
 			: this()
 		{
-			// Starting extrema are large sentinels; points beyond about plus or minus 2.1e15 would
-			// not beat them and would give a wrong box.
-			var minX = BigNum.FromInt(int.MaxValue) * BigNum.FromInt(1000000);
-			var minY = BigNum.FromInt(int.MaxValue) * BigNum.FromInt(1000000);
-			var maxX = BigNum.FromInt(int.MinValue) * BigNum.FromInt(1000000);
-			var maxY = BigNum.FromInt(int.MinValue) * BigNum.FromInt(1000000);
+			// The extrema are seeded from the first point.
+			var minX = BigNum.Zero;
+			var minY = BigNum.Zero;
+			var maxX = BigNum.Zero;
+			var maxY = BigNum.Zero;
 
 			// compute the extrema of x and y
 			var count = 0;
 
 			foreach(var p in pointCollection)
 			{
-				if(p.X < minX)
+				if(count == 0 || p.X < minX)
 				{
 					minX = p.X;
 				}
 
-				if(p.Y < minY)
+				if(count == 0 || p.Y < minY)
 				{
 					minY = p.Y;
 				}
 
-				if(p.X > maxX)
+				if(count == 0 || p.X > maxX)
 				{
 					maxX = p.X;
 				}
 
-				if(p.Y > maxY)
+				if(count == 0 || p.Y > maxY)
 				{
 					maxY = p.Y;
 				}

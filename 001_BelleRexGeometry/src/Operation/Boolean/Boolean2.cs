@@ -62,15 +62,12 @@ namespace BelleRex.Geometry.Operation.Boolean
             {
                 //special case
                 HalfEdge twin = edge.TwinEdge;
-                bool needTrace = (edge.HasFaceToTheRight(face1) && twin.HasFaceToTheRight(face2))
-                                 || (edge.HasFaceToTheRight(face2) && twin.HasFaceToTheRight(face1));
-                if (needTrace)
-                {
-                    // The twin is marked visited so each shared boundary yields one loop, not a
-                    // second one running backwards.
-                    twin.Visited = true;
-                }
-
+                // Only forward edges are traced, so each boundary yields one loop, not a second one
+                // running backwards. A forward edge lies in a polygon when it carries that face or
+                // its twin does; a shared edge carries both faces itself.
+                bool needTrace = !edge.IsTwin
+                                 && (edge.HasFaceToTheRight(face1) || twin.HasFaceToTheRight(face1))
+                                 && (edge.HasFaceToTheRight(face2) || twin.HasFaceToTheRight(face2));
                 return needTrace;
             };
 

@@ -352,14 +352,11 @@ namespace BelleRex.Geometry.Operation.Simplify
 		{
 			SegmentsRemoved = 0;
 
-			// Test if closed
-			bool isClosed = points.First().Equals( points.Last() );
-
 			List<Point3d> simple = new List<Point3d>( points.Count );
 
 			// Create first point in list
 			int size = points.Count;
-			// This check comes after First()/Last(), which have already required a non-empty list.
+			// This check does not help: Last() below requires a non-empty list anyway.
 			if ( size > 0 )
 			{
 				simple.Add( points[ 0 ] );
@@ -408,14 +405,12 @@ namespace BelleRex.Geometry.Operation.Simplify
 				}
 			}
 
-			// An open list must end on its original last point; the check avoids adding it twice.
-			if ( !isClosed )
+			// The list must end on its original last point, closed or not; the check avoids adding
+			// it twice.
+			Point3d last = points.Last();
+			if ( !last.Equals( simple.Last() ) )
 			{
-				Point3d last = points.Last();
-				if ( !last.Equals( simple.Last() ) )
-				{
-					simple.Add( points.Last() );
-				}
+				simple.Add( points.Last() );
 			}
 
 			// Only for closed polycurves, check the junctions between the first and
