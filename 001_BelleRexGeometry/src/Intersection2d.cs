@@ -56,8 +56,8 @@ namespace BelleRex.Geometry
               result.IntersectPoints.Reverse();
             }
 
-            // truncate the first points not being greater than startParamLine
-            if (result.IntersectPoints[0].Curve1Parameter > startParam1)
+            // keep the first point not lying before startParamLine, and drop the other one
+            if (result.IntersectPoints[0].Curve1Parameter < startParam1)
             {
               result.IntersectPoints.RemoveAt(0);
             }
@@ -102,8 +102,8 @@ namespace BelleRex.Geometry
               result.IntersectPoints.Reverse();
             }
 
-            // truncate the first points not being greater than startParamArc
-            if (result.IntersectPoints[0].Curve1Parameter > startParam1)
+            // keep the first point not lying before startParamArc, and drop the other one
+            if (result.IntersectPoints[0].Curve1Parameter < startParam1)
             {
               result.IntersectPoints.RemoveAt(0);
             }
@@ -129,8 +129,8 @@ namespace BelleRex.Geometry
               result.IntersectPoints.Reverse();
             }
 
-            // truncate the first points not being greater than startParamArc
-            if (result.IntersectPoints[0].Curve1Parameter > startParam1)
+            // keep the first point not lying before startParamArc, and drop the other one
+            if (result.IntersectPoints[0].Curve1Parameter < startParam1)
             {
               result.IntersectPoints.RemoveAt(0);
             }
@@ -210,7 +210,7 @@ namespace BelleRex.Geometry
         return null;
       }
 
-      CurveCurveIntersectResult result = new CurveCurveIntersectResult(line, polyCurve);
+      CurveCurveIntersectResult result = new CurveCurveIntersectResult(polyCurve, line);
 
       // The padded boxes not overlapping means nothing can meet, so an empty result is returned
       // without testing any segments.
@@ -225,8 +225,8 @@ namespace BelleRex.Geometry
       bool isPolyCurveTrimmed = polyCurve.IsTrimmed();
       int numSegments = isPolyCurveTrimmed ? polyCurve.GetSegmentCount() : polyCurve.AllCurveSegments.Count;
       // The search starts at the segment that holds the start parameter, so earlier segments are
-      // never tested.
-      for (int i = polyCurve.GetSegmentIndex(startParamPolycurve); i < numSegments; i++)
+      // never tested. A trimmed polycurve counts its kept segments from the first one in range.
+      for (int i = polyCurve.GetSegmentIndex(startParamPolycurve) - polyCurve.GetSegmentIndex(polyCurve.ParameterRange.Start); i < numSegments; i++)
       {
         CurveCurveIntersectResult localResult = null;
 
@@ -242,7 +242,7 @@ namespace BelleRex.Geometry
         else if (polyCurveSegment is Arc2d)
         {
           localResult = IntersectLineArc(line, (polyCurveSegment as Arc2d));
-          // SwapCurves makes Curve1Parameter refer to the segment rather than to the line.
+          // SwapCurves makes Curve1Parameter refer to the segment and Curve2Parameter to the line.
           localResult.SwapCurves();
           // guarantee the intersection points are in ascending order in the arc parameter range
           if (localResult.IntersectPoints.Count > 1)
@@ -273,7 +273,7 @@ namespace BelleRex.Geometry
               IntersectPoint intersectPoint = new IntersectPoint(
                 localIntersectPoint.Point,
                 polyCurveParameterNormalized,
-                localIntersectPoint.Curve1Parameter);
+                localIntersectPoint.Curve2Parameter);
               result.Add(intersectPoint);
 
               // Terminate the search since we have found the first intersection point
@@ -291,7 +291,7 @@ namespace BelleRex.Geometry
         if (line.InRangeExtended(parameter))
         {
           // The empty polycurve has no extent, so 0.0 is used as its parameter.
-          IntersectPoint ip = new IntersectPoint(p, parameter, 0.0);
+          IntersectPoint ip = new IntersectPoint(p, 0.0, parameter);
           result.Add(ip);
         }
       }
@@ -411,7 +411,7 @@ namespace BelleRex.Geometry
         return null;
       }
 
-      CurveCurveIntersectResult result = new CurveCurveIntersectResult(arc, polyCurve);
+      CurveCurveIntersectResult result = new CurveCurveIntersectResult(polyCurve, arc);
 
       bool isBoundingBoxesOverlap = arc.BoundingBoxWithTolerance.IsOverlappingXY(polyCurve.BoundingBoxWithTolerance);
       if (!isBoundingBoxesOverlap)
@@ -422,8 +422,9 @@ namespace BelleRex.Geometry
       bool isPolyCurveTrimmed = polyCurve.IsTrimmed();
       int numSegments = isPolyCurveTrimmed ? polyCurve.GetSegmentCount() : polyCurve.AllCurveSegments.Count;
       // The search starts at the segment holding the start parameter and returns the first hit at
-      // or after it along the polycurve.
-      for (int i = polyCurve.GetSegmentIndex(startParamPolyCurve); i < numSegments; i++)
+      // or after it along the polycurve. A trimmed polycurve counts its kept segments from the
+      // first one in range.
+      for (int i = polyCurve.GetSegmentIndex(startParamPolyCurve) - polyCurve.GetSegmentIndex(polyCurve.ParameterRange.Start); i < numSegments; i++)
       {
         CurveCurveIntersectResult localResult = null;
 
@@ -436,10 +437,13 @@ namespace BelleRex.Geometry
         else if (polyCurveSegment is Arc2d)
         {
           localResult = IntersectArcArc(arc, (polyCurveSegment as Arc2d));
-          // SwapCurves makes Curve1Parameter refer to the polycurve segment, and the pair is then
-          // put in ascending segment order.
+          // SwapCurves makes Curve1Parameter refer to the polycurve segment.
           localResult.SwapCurves();
-          // guarantee the intersection points are in ascending order in the line parameter range
+        }
+
+        if (localResult != null && localResult.IntersectPoints.Count > 0)
+        {
+          // guarantee the intersection points are in ascending order in the segment parameter range
           if (localResult.IntersectPoints.Count > 1)
           {
             if (localResult.IntersectPoints[0].Curve1Parameter > localResult.IntersectPoints[1].Curve1Parameter)
@@ -447,10 +451,7 @@ namespace BelleRex.Geometry
               localResult.IntersectPoints.Reverse();
             }
           }
-        }
 
-        if (localResult != null && localResult.IntersectPoints.Count > 0)
-        {
           for (int j = 0; j < localResult.IntersectPoints.Count; j++)
           {
             IntersectPoint localIntersectPoint = localResult.IntersectPoints[j];
@@ -465,7 +466,7 @@ namespace BelleRex.Geometry
               IntersectPoint intersectPoint = new IntersectPoint(
                 localIntersectPoint.Point,
                 polyCurveParameterNormalized,
-                localIntersectPoint.Curve1Parameter);
+                localIntersectPoint.Curve2Parameter);
               result.Add(intersectPoint);
 
               // Terminate the search since we have found the first intersection point
@@ -481,7 +482,7 @@ namespace BelleRex.Geometry
         double parameter = arc.Parameter(p);
         if (arc.ParameterRange.InRange(parameter))
         {
-          IntersectPoint ip = new IntersectPoint(p, parameter, 0.0);
+          IntersectPoint ip = new IntersectPoint(p, 0.0, parameter);
           result.Add(ip);
         }
       }
@@ -623,8 +624,9 @@ namespace BelleRex.Geometry
       }
       bool isPolyCurveTrimmed = polyCurve1.IsTrimmed();
       int numSegments = isPolyCurveTrimmed ? polyCurve1.GetSegmentCount() : polyCurve1.AllCurveSegments.Count;
-      // Each remaining segment of polyCurve1 is intersected with the whole of polyCurve2.
-      for (int i = polyCurve1.GetSegmentIndex(startParamPolyCurve1); i < numSegments; i++)
+      // Each remaining segment of polyCurve1 is intersected with the whole of polyCurve2. A trimmed
+      // polyCurve1 counts its kept segments from the first one in range.
+      for (int i = polyCurve1.GetSegmentIndex(startParamPolyCurve1) - polyCurve1.GetSegmentIndex(polyCurve1.ParameterRange.Start); i < numSegments; i++)
       {
         CurveCurveIntersectResult localResult = null;
 
@@ -699,7 +701,7 @@ namespace BelleRex.Geometry
         double parameter = polyCurve2.Parameter(p);
         if (polyCurve2.ParameterRange.InRange(parameter))
         {
-          IntersectPoint ip = new IntersectPoint(p, parameter, 0.0);
+          IntersectPoint ip = new IntersectPoint(p, 0.0, parameter);
           result.Add(ip);
         }
       }
@@ -1518,7 +1520,7 @@ namespace BelleRex.Geometry
         double parameter = polyCurve2.Parameter(p);
         if (polyCurve2.ParameterRange.InRange(parameter))
         {
-          IntersectPoint ip = new IntersectPoint(p, parameter, 0.0);
+          IntersectPoint ip = new IntersectPoint(p, 0.0, parameter);
           result.Add(ip);
         }
       }
@@ -1617,9 +1619,15 @@ namespace BelleRex.Geometry
                   intersectPoint.Point.AreCloseXY(polyCurve.GetStartPoint()) ||
                   intersectPoint.Point.AreCloseXY(polyCurve.GetEndPoint());
 
+                // A vertex lying on another segment is met by both segments at that vertex, with
+                // the same parameters, so it is reported once.
+                bool alreadyFound = result.IntersectPoints.Exists(p =>
+                  ActiveTolerance.Tolerance.ParameterSpace.AreClose(p.Curve1Parameter, thisParam) &&
+                  ActiveTolerance.Tolerance.ParameterSpace.AreClose(p.Curve2Parameter, otherParam));
+
                 // On a closed chain, the point where the start meets the end is the closing joint,
                 // not a crossing, so it is not reported.
-                if (closed == false || isStartOrEnd == false)
+                if ((closed == false || isStartOrEnd == false) && !alreadyFound)
                 {
                   result.Add(new IntersectPoint(intersectPoint.Point, thisParam, otherParam));
                 }
@@ -2119,9 +2127,8 @@ namespace BelleRex.Geometry
         }
         else
         {
-          // In the slope branch above (|m| <= |l|), b is -2r, so c / (2r) is the root -c/b of the
-          // linear equation.
-          t1 = c / (2.0 * rad);
+          // With a near zero, the equation is linear and its root is -c/b.
+          t1 = -c / b;
           if (System.Math.Abs(m) > System.Math.Abs(l) && System.Math.Abs(l) < 1e-6)
           {
             t1 = 1e16;
@@ -2209,11 +2216,11 @@ namespace BelleRex.Geometry
         angT2 -= startAngle;
       }
 
-      // The arc parameter is the swept angle as a fraction of the arc's total sweep. Example: a 90
-      // degree arc hit 45 degrees from its start gives 0.5. Hits beyond the sweep land outside the
-      // range and are tested below.
-      double arcSpanParam1 = angT1 / arc.GetArcSweepAngle();
-      double arcSpanParam2 = angT2 / arc.GetArcSweepAngle();
+      // The arc parameter is the swept angle as a fraction of the arc's untrimmed sweep, as in
+      // Position. Example: a 90 degree arc hit 45 degrees from its start gives 0.5. Hits beyond
+      // the sweep land outside the range and are tested below.
+      double arcSpanParam1 = angT1 / arc.SweepAngle;
+      double arcSpanParam2 = angT2 / arc.SweepAngle;
       Point3d point1 = line.Position(p1XorY);
       Point3d point2 = line.Position(p2XorY);
       bool virtualIntersection = false;

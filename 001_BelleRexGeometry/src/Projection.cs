@@ -169,10 +169,10 @@ namespace BelleRex.Geometry
 			// the end point is used.
 			if ((extendStart && extendEnd) || (extendStart && currentDistanceOnVecP21 < lineLength) || ((extendEnd && currentDistanceOnVecP21 > 0) || (currentDistanceOnVecP21 >= 0 && currentDistanceOnVecP21 <= lineLength)))
 			{
-				// The parameter is the fraction of the line length, so 5 on a line of length 10
-				// gives 0.5 and 12 gives 1.2 when extended.
-				curveParam = (currentDistanceOnVecP21 / lineLength);
-				projPoint = p1 + vecP21 * curveParam;
+				// The fraction of the line length is mapped into the parameter range, so 5 on an
+				// untrimmed line of length 10 gives 0.5 and 12 gives 1.2 when extended.
+				curveParam = line.ParameterRange.Start + line.ParameterRange.Length() * currentDistanceOnVecP21 / lineLength;
+				projPoint = p1 + vecP21 * (currentDistanceOnVecP21 / lineLength);
 			}
 			else if (currentDistanceOnVecP21 > 0)
 			{
@@ -535,8 +535,8 @@ namespace BelleRex.Geometry
 			double lineLength = p1.Distance(p2);
 			if ((extendStart && extendEnd) || (extendStart && currentDistanceOnVecP12 < lineLength) || ((extendEnd && currentDistanceOnVecP12 > 0) || (currentDistanceOnVecP12 >= 0 && currentDistanceOnVecP12 <= lineLength)))
 			{
-				curveParam = (currentDistanceOnVecP12 / lineLength);
-				projPoint = p1 + vecP12 * curveParam;
+				curveParam = line.ParameterRange.Start + line.ParameterRange.Length() * currentDistanceOnVecP12 / lineLength;
+				projPoint = p1 + vecP12 * (currentDistanceOnVecP12 / lineLength);
 			}
 			else if (currentDistanceOnVecP12 > 0)
 			{

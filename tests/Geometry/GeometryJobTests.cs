@@ -233,6 +233,14 @@ namespace Tests.Geometry
       ProjectPoint end = Projection.ProjectPointOnCurve (line, P (12, 1)).ProjectPoints.Single ();
       Near (P (10, 0), end.Point);
       Assert.Equal (ProjectionType.EndPoint, end.ProjectionType);
+
+      var half = new Line2d (P (0, 0), P (10, 0));
+      half.Trim (new ParameterRange (0.5, 1));
+      Near (0.75, Projection.ProjectPointOnCurve (half, P (7.5, 3)).ProjectPoints.Single ().CurveParameter);
+      Near (P (7.5, 0), half.Split (P (7.5, 3)).Curve1.GetEndPoint ());
+      var half3d = new Line3d (P (0, 0), P (10, 0));
+      half3d.Trim (new ParameterRange (0.5, 1));
+      Near (0.75, Projection.ProjectPointOnCurve (half3d, P (7.5, 3)).ProjectPoints.Single ().CurveParameter);
     }
 
     [Fact]
@@ -252,6 +260,45 @@ namespace Tests.Geometry
       Near (1, xs[1]);
 
       Assert.Empty (Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 1), P (1, 1))).IntersectPoints);
+
+      var line = new Line2d (P (-2, 0), P (2, 0));
+      Near (0.25, Intersection2d.IntersectFirstCurveCurve (line, new Arc2d (P (0, 0), 1), 0).IntersectPoints.Single ().Curve1Parameter);
+      Near (0.75, Intersection2d.IntersectFirstCurveCurve (line, new Arc2d (P (0, 0), 1), 0.5).IntersectPoints.Single ().Curve1Parameter);
+      Near (1.0 / 6, Intersection2d.IntersectFirstCurveCurve (new Arc2d (P (0, 0), 1), new Arc2d (P (1, 0), 1), 0).IntersectPoints.Single ().Curve1Parameter);
+
+      var corner = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      CurveCurveIntersectResult first = Intersection2d.IntersectFirstCurveCurve (corner, new Line2d (P (8, 5), P (18, 5)), 0);
+      Assert.Same (corner, first.Curve1);
+      Near (1.5, first.IntersectPoints.Single ().Curve1Parameter);
+      Near (0.2, first.IntersectPoints.Single ().Curve2Parameter);
+      Assert.Equal (IntersectType.Transversal, first.IntersectPoints.Single ().IntersectType);
+
+      IntersectPoint onCircle = Intersection2d.IntersectFirstCurveCurve (corner, new Arc2d (P (5, 0), 1), 0).IntersectPoints.Single ();
+      Near (P (4, 0), onCircle.Point);
+      Near (0.4, onCircle.Curve1Parameter);
+
+      var path = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10), P (0, 10) });
+      path.Trim (new ParameterRange (1.5, 3));
+      IntersectPoint onTrimmed = Intersection2d.IntersectFirstCurveCurve (path, new Line2d (P (-5, 7), P (15, 7)), 1.5).IntersectPoints.Single ();
+      Near (P (10, 7), onTrimmed.Point);
+      Near (1.7, onTrimmed.Curve1Parameter);
+      IntersectPoint onEmpty = Intersection2d.IntersectFirstCurveCurve (new PolyCurve2d (P (5, 0)), new Line2d (P (0, 0), P (10, 0)), 0).IntersectPoints.Single ();
+      Near (0, onEmpty.Curve1Parameter);
+      Near (0.5, onEmpty.Curve2Parameter);
+
+      IntersectPoint emptyOnPoly = Intersection2d.IntersectCurveCurve (new PolyCurve2d (P (5, 0)), new PolyCurve2d (new[] { P (0, 0), P (10, 0) })).IntersectPoints.Single ();
+      Near (0, emptyOnPoly.Curve1Parameter);
+      Near (0.5, emptyOnPoly.Curve2Parameter);
+
+      var steep = Intersection2d.IntersectCurveCurve (new Line2d (P (-2, -2), P (0, 2)), new Arc2d (P (0, 0), 1)).IntersectPoints.Select (p => p.Point.X).OrderBy (x => x).ToList ();
+      Assert.Equal (2, steep.Count);
+      Near (-1, steep[0]);
+      Near (-0.6, steep[1]);
+
+      var quarter = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      quarter.Trim (new ParameterRange (0, 0.5));
+      Near (1.0 / 3, Intersection2d.IntersectCurveCurve (new Line2d (P (0.5, -2), P (0.5, 2)), quarter).IntersectPoints.Single ().Curve2Parameter);
+      Near (1.0 / 6, Intersection2d.IntersectCurveCurve (new Line2d (P (System.Math.Sqrt (3) / 2, -2), P (System.Math.Sqrt (3) / 2, 2)), quarter).IntersectPoints.Single ().Curve2Parameter);
     }
 
     [Fact]
@@ -264,6 +311,12 @@ namespace Tests.Geometry
       Near (2.5, System.Math.Max (ip.Curve1Parameter, ip.Curve2Parameter));
       Assert.True (bow.IsSelfIntersecting ());
       Assert.Equal (3, PolyCurveFactory.SeparateSelfIntersectingCurve (bow).Count);
+
+      var touch = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 5), P (5, 0), P (5, -5) });
+      IntersectPoint vertex = Intersection2d.SelfIntersectPolyCurve (touch).IntersectPoints.Single ();
+      Near (0.5, vertex.Curve1Parameter);
+      Near (3, vertex.Curve2Parameter);
+      Assert.Equal (3, PolyCurveFactory.SeparateSelfIntersectingCurve (touch).Count);
     }
 
     [Fact]
