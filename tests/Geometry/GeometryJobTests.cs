@@ -351,6 +351,23 @@ namespace Tests.Geometry
       Near (1, polyLine.Distance);
       Near (0.25, polyLine.Param1);
       Near (0.5, polyLine.Param2);
+
+      Near (0, Distance2d.Distance (new Line2d (P (-0.8, 0.4), P (-0.4, 1.2)), new Arc2d (P (0, 0), 1)));
+      Near (2, Distance2d.Distance (new Line2d (P (0, 0, 5), P (10, 0, 5)), new Line2d (P (0, 2, 5), P (10, 2, 5))));
+
+      var path3d = new PolyCurve3d (new[] { P (0, 0), P (10, 0), P (10, 10), P (0, 10) });
+      path3d.Trim (new ParameterRange (1.5, 3));
+      Near (1.7, Distance3d.Distance (new Line3d (P (5, 7, 1), P (15, 7, 1)), path3d).Param2);
+
+      var a = new Line3d (P (0, 0, 0), P (10, 0, 0));
+      Action<double, double, DistanceResult> check = (param1, param2, r) => { Near (param1, r.Param1); Near (param2, r.Param2); };
+      check (0, 0.5, Distance3d.Distance (a, new Line3d (P (-5, -2), P (-5, 2))));
+      check (1, 0.5, Distance3d.Distance (a, new Line3d (P (15, -2), P (15, 2))));
+      check (0.5, 1, Distance3d.Distance (new Line3d (P (15, -2), P (15, 2)), a));
+      check (0, 1, Distance3d.Distance (new Line3d (P (12, 3), P (14, 3)), a));
+      check (0, 0.2, Distance3d.Distance (new Line3d (P (2, 1), P (4, 5)), a));
+      check (1, 0.2, Distance3d.Distance (new Line3d (P (4, 5), P (2, 1)), a));
+      check (0.2, 1, Distance3d.Distance (a, new Line3d (P (4, 5), P (2, 1))));
     }
 
     [Fact]

@@ -162,24 +162,24 @@ namespace BelleRex.Geometry.Operation.Distance
             Math.Point3d l2P2 = line2.GetEndPoint();
             
             ProjectResult l1p1_projectResult = line1.Project(l2P1);
-            double distance = l2P1.Distance(l1p1_projectResult.ProjectPoints[0].Point);
+            double distance = l2P1.DistanceXY(l1p1_projectResult.ProjectPoints[0].Point);
             
             ProjectResult l1p2_projectResult = line1.Project(l2P2);
-            double tempDistance = l2P2.Distance(l1p2_projectResult.ProjectPoints[0].Point);
+            double tempDistance = l2P2.DistanceXY(l1p2_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
             }
 
             ProjectResult l2p1_projectResult = line2.Project(l1P1);
-            tempDistance = l1P1.Distance(l2p1_projectResult.ProjectPoints[0].Point);
+            tempDistance = l1P1.DistanceXY(l2p1_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
             }
 
             ProjectResult l2p2_projectResult = line2.Project(l1P2);
-            tempDistance = l1P2.Distance(l2p2_projectResult.ProjectPoints[0].Point);
+            tempDistance = l1P2.DistanceXY(l2p2_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -209,11 +209,11 @@ namespace BelleRex.Geometry.Operation.Distance
             // The projection can yield several candidates. They are sorted against the source
             // point before the first entry is used.
             l1p1_projectResult.Sort(a1p1);
-            double distance = a1p1.Distance(l1p1_projectResult.ProjectPoints[0].Point);
+            double distance = a1p1.DistanceXY(l1p1_projectResult.ProjectPoints[0].Point);
 
             ProjectResult l1p2_projectResult = line.Project(a1p2);
             l1p2_projectResult.Sort(a1p2);
-            double tempDistance = a1p2.Distance(l1p2_projectResult.ProjectPoints[0].Point);
+            double tempDistance = a1p2.DistanceXY(l1p2_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -221,7 +221,7 @@ namespace BelleRex.Geometry.Operation.Distance
 
             ProjectResult a1p1_projectResult = arc.Project(l1p1);
             a1p1_projectResult.Sort(l1p1);
-            tempDistance = l1p1.Distance(a1p1_projectResult.ProjectPoints[0].Point);
+            tempDistance = l1p1.DistanceXY(a1p1_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -229,7 +229,7 @@ namespace BelleRex.Geometry.Operation.Distance
 
             ProjectResult a1p2_projectResult = arc.Project(l1p2);
             a1p2_projectResult.Sort(l1p2);
-            tempDistance = l1p2.Distance(a1p2_projectResult.ProjectPoints[0].Point);
+            tempDistance = l1p2.DistanceXY(a1p2_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -258,7 +258,7 @@ namespace BelleRex.Geometry.Operation.Distance
                 {
                     ProjectResult radiusP1_projectResult = line.Project(radiusP1);
                     radiusP1_projectResult.Sort(radiusP1);
-                    tempDistance = radiusP1.Distance(radiusP1_projectResult.ProjectPoints[0].Point);
+                    tempDistance = radiusP1.DistanceXY(radiusP1_projectResult.ProjectPoints[0].Point);
                     if (tempDistance < distance)
                     {
                         distance = tempDistance;
@@ -285,11 +285,11 @@ namespace BelleRex.Geometry.Operation.Distance
 
             ProjectResult a1p1_projectResult = arc1.Project(a2p1);
             a1p1_projectResult.Sort(a2p1);
-            double distance = a2p1.Distance(a1p1_projectResult.ProjectPoints[0].Point);
+            double distance = a2p1.DistanceXY(a1p1_projectResult.ProjectPoints[0].Point);
 
             ProjectResult a1p2_projectResult = arc1.Project(a2p2);
             a1p2_projectResult.Sort(a2p2);
-            double tempDistance = a2p2.Distance(a1p2_projectResult.ProjectPoints[0].Point);
+            double tempDistance = a2p2.DistanceXY(a1p2_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -297,7 +297,7 @@ namespace BelleRex.Geometry.Operation.Distance
 
             ProjectResult a2p1_projectResult = arc2.Project(a1p1);
             a2p1_projectResult.Sort(a1p1);
-            tempDistance = a1p1.Distance(a2p1_projectResult.ProjectPoints[0].Point);
+            tempDistance = a1p1.DistanceXY(a2p1_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -305,7 +305,7 @@ namespace BelleRex.Geometry.Operation.Distance
 
             ProjectResult a2p2_projectResult = arc2.Project(a1p2);
             a2p2_projectResult.Sort(a1p2);
-            tempDistance = a1p2.Distance(a2p2_projectResult.ProjectPoints[0].Point);
+            tempDistance = a1p2.DistanceXY(a2p2_projectResult.ProjectPoints[0].Point);
             if (tempDistance < distance)
             {
                 distance = tempDistance;
@@ -709,9 +709,11 @@ namespace BelleRex.Geometry.Operation.Distance
 			//if both are on the same half plane determined by line1start point
 			if (d_l2p1 > 0 && d_l2p2 > 0)
 			{
-                // In this early return, Param1 is the parameter on line2 (the segment passed to
-                // DistancePointToLine) and Param2 is 0.
+                // In this early return, the start of line1 is nearest, so Param1 is 0, and Param2 is
+                // the parameter on line2 (the segment passed to DistancePointToLine).
                 distanceResult = Distance3d.DistancePointToLine(line2.GetStartPoint(), line2.GetEndPoint(), l1P1);
+                distanceResult.Param2 = distanceResult.Param1;
+                distanceResult.Param1 = 0.0;
                 return distanceResult;
 			}
 			
@@ -724,6 +726,8 @@ namespace BelleRex.Geometry.Operation.Distance
 			if (d_l2p3 > 0 && d_l2p4 > 0)
 			{
                 distanceResult = Distance3d.DistancePointToLine(line2.GetStartPoint(), line2.GetEndPoint(), l1P2);
+                distanceResult.Param2 = distanceResult.Param1;
+                distanceResult.Param1 = 1.0;
                 return distanceResult;
             }
 			
@@ -744,6 +748,7 @@ namespace BelleRex.Geometry.Operation.Distance
 			if (d_l1p3 > 0 && d_l1p4 > 0)
 			{
                 distanceResult = Distance3d.DistancePointToLine(line1.GetStartPoint(), line1.GetEndPoint(), l2P2);
+                distanceResult.Param2 = 1.0;
                 return distanceResult;
             }
 
@@ -762,6 +767,7 @@ namespace BelleRex.Geometry.Operation.Distance
             {
                 DistanceResult result1 = Distance3d.DistancePointToInfiniteLine(l1P1, l1P2, l2P1);
                 DistanceResult result2 = Distance3d.DistancePointToInfiniteLine(l1P1, l1P2, l2P2);
+                result2.Param2 = 1.0;
                 distanceResult = result1;
                 if (result2.Distance < result1.Distance)
                     distanceResult = result2;
@@ -777,6 +783,9 @@ namespace BelleRex.Geometry.Operation.Distance
                 distanceResult = result1;
                 if (result2.Distance < result1.Distance)
                     distanceResult = result2;
+                // The parameter found is on line2; line1 is met at the end that was measured.
+                distanceResult.Param2 = distanceResult.Param1;
+                distanceResult.Param1 = distanceResult == result1 ? 0.0 : 1.0;
                 return distanceResult;
             }
 
@@ -810,6 +819,9 @@ namespace BelleRex.Geometry.Operation.Distance
                 if (curveSeg is Curve.Line3d)
                 {
                     tempResult = Distance3d.DistanceLineLine(line, curveSeg as Curve.Line3d);
+                    // Param2 is moved from the segment piece onto the polycurve through the point
+                    // it gives, so a trimmed polycurve gets its own parameter too.
+                    tempResult.Param2 = polyCurve.Parameter(curveSeg.GetStartPoint() + tempResult.Param2 * (curveSeg.GetEndPoint() - curveSeg.GetStartPoint()));
                 }
                 else if (curveSeg is Curve.Arc3d)
                 {
@@ -825,10 +837,7 @@ namespace BelleRex.Geometry.Operation.Distance
                     // replacing it, so that instance is the one returned.
                     result.Distance = tempResult.Distance;
                     result.Param1 = tempResult.Param1;
-                    // Converts a segment-local parameter into a polycurve parameter, where the
-                    // integer part is the segment index. For example, parameter 0.25 on segment 2
-                    // becomes 2.25.
-                    result.Param2 = tempResult.Param2 + i;
+                    result.Param2 = tempResult.Param2;
                 }
                 // A distance of zero cannot be beaten, so the remaining segments are skipped.
                 if (result != null && result.Distance == 0)
