@@ -111,6 +111,16 @@ namespace Tests.Geometry
       var bulged = new PolyCurve2d (P (0, 0));
       bulged.AddControlPointLast (P (2, 0), 1.0);
       Near (P (1, 1), bulged.MoveByDistance (0, System.Math.PI / 2));
+      var placed = new PolyCurve2d (P (0, 0));
+      placed.AddSegmentLast (new Line2d (P (-20, -20), P (-10, -20)));
+      Near (P (5, 0), placed.Intersect (new Line2d (P (5, -1), P (5, 1))).IntersectPoints.Single ().Point);
+      var placed3d = new PolyCurve3d (P (0, 0));
+      placed3d.AddSegmentFirst (new Line3d (P (-20, -20), P (-10, -20)));
+      Near (P (-10, 0), placed3d.BoundingBox.LowerLeftCorner);
+      Near (P (0, 0), placed3d.BoundingBox.UpperRightCorner);
+      var arcFirst = new PolyCurve2d (new[] { P (0, 0), P (10, 0) });
+      arcFirst.AddControlPointFirst (P (0, 0, 5), 1);
+      Near (0.5, arcFirst.Parameter (P (5, 0)));
 
       var line = new Line2d (P (0, 0), P (10, 0));
       Assert.Equal (CurveSide.Left, line.PointOnSide (P (5, 1)));
@@ -139,6 +149,44 @@ namespace Tests.Geometry
       Assert.Equal (16, helix.GetSegmentCount ());
       Near (P (1, 0, 0), helix.GetStartPoint ());
       Near (P (1, 0, 2), helix.GetEndPoint ());
+      var leftHelix = PolyCurveFactory.CreateHelicalCurve (-1, 8, 8, 8, false, Matrix3d.Identity ());
+      Near (P (1, 0, 0), leftHelix.GetStartPoint ());
+      Near (10.074, leftHelix.Length (), 1e-3);
+
+      Func<BezierCurve3d> straight = () => {
+        var b = new BezierCurve3d ();
+        b.AddControlPoint (P (0, 0));
+        b.AddControlPoint (P (10, 0));
+        b.AddControlPoint (P (5, 0));
+        return b;
+      };
+      var seeded = new PolyCurve3d (straight ());
+      Assert.Equal (1, seeded.GetSegmentCount ());
+      Near (10, seeded.Length ());
+      var front = new PolyCurve3d (P (0, 0));
+      front.AddSegmentFirst (straight ());
+      Near (10, front.Length ());
+      var halved = straight ();
+      Near (10, halved.Length ());
+      Near (5, halved.Length (0, 0.5));
+      var quarterTrim = straight ();
+      quarterTrim.Trim (new ParameterRange (0, 0.25));
+      Near (0.25, quarterTrim.Copy ().ParameterRange.End);
+      var flattened = (BezierCurve3d) quarterTrim.Copy ();
+      flattened.RemoveTrimHistory ();
+      Near (P (2.5, 0), flattened.GetEndPoint ());
+      quarterTrim.Reverse ();
+      Near (P (2.5, 0), quarterTrim.GetStartPoint ());
+      Near (P (0, 0), quarterTrim.GetEndPoint ());
+      var bent = new BezierCurve3d ();
+      bent.AddControlPoint (P (0, 0));
+      bent.AddControlPoint (P (3, 1));
+      bent.AddControlPoint (P (1, 0));
+      bent.AddControlPoint (P (2, 0));
+      Assert.True (bent.IsPlanar ());
+
+      var quarterArc = new Arc3d (new Arc2d (P (1, 0), P (0, 1), P (0, 0), false));
+      Assert.True (new PolyCurve3d (quarterArc).EqualsCurve (quarterArc));
 
       var clockwise = new Arc3d (new Arc2d (P (0, 1), P (1, 0), P (0, 0), true));
       Near (P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5)), clockwise.MoveByDistance (0, System.Math.PI / 4));
@@ -184,6 +232,20 @@ namespace Tests.Geometry
       Curve2d back = Curve2dFactory.FromString (Curve2dFactory.Curve2dToString (poly));
       Near (P (10, 0), back.Position (1));
       Near (P (10, 10), back.GetEndPoint ());
+
+      var trimmed2d = new PolyCurve2d (Square (10));
+      trimmed2d.Trim (new ParameterRange (0.5, 2.5));
+      Assert.Equal ("5,0 10,0 10,10 5,10", Curve2dFactory.Curve2dToString (trimmed2d));
+      var trimmed3d = new PolyCurve3d (Square (10));
+      trimmed3d.Trim (new ParameterRange (0.5, 1.5));
+      foreach (Curve2d c in new[] { Curve2dFactory.Convert3dCurveTo2d (trimmed3d, 1), Curve2dFactory.ProjectCurve3dOntoXY (trimmed3d, 1), Curve2dFactory.ConvertCurveTo2d (trimmed3d) }) {
+        Near (10, c.Length ());
+        Near (P (5, 0), c.GetStartPoint ());
+        Near (P (10, 5), c.GetEndPoint ());
+      }
+      var corner = new PolyCurve3d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      corner.Trim (new ParameterRange (0, 1));
+      Assert.Empty (corner.Intersect (new Line3d (P (5, 5), P (15, 5)), Vector3d.Zaxis).IntersectPoints);
     }
 
     [Fact]
@@ -205,6 +267,36 @@ namespace Tests.Geometry
       Near (10, sub.Length ());
       Near (P (5, 0), sub.GetStartPoint ());
       Near (P (10, 5), sub.GetEndPoint ());
+
+      foreach (Curve path in new Curve[] { new PolyCurve2d (Square (10)), new PolyCurve3d (Square (10)) }) {
+        path.Trim (new ParameterRange (1.5, 3));
+        Near (P (10, 7), path.MoveByDistance (1.5, 2));
+        Near (P (7, 10), path.MoveByDistance (1.5, 8));
+        Near (P (3, 10), path.MoveByDistance (3, -3));
+        Assert.Equal (new[] { 1.5, 2, 3 }, path.Approximate (100));
+        List<Point3d> samples = path.PointApproximate (100);
+        Near (P (10, 5), samples[0]);
+        Near (P (0, 10), samples[2]);
+        path.UnTrim ();
+        path.Trim (new ParameterRange (0.5, 2.5));
+        Near (P (8, 0), path.MoveByDistance (0.5, 3));
+      }
+
+      Func<double, double, Curve[]> splitAtHalf = (start, end) => {
+        var split2d = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+        var split3d = new PolyCurve3d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+        split2d.Trim (new ParameterRange (start, end));
+        split3d.Trim (new ParameterRange (start, end));
+        split2d.InsertSplitAt (0.5);
+        split3d.InsertSplitAt (0.5);
+        return new Curve[] { split2d, split3d };
+      };
+      foreach (Curve c in splitAtHalf (0.2, 1.5)) {
+        Near (P (2, 0), c.GetStartPoint ());
+        Near (13, c.Length ());
+      }
+      foreach (Curve c in splitAtHalf (0, 0.8))
+        Near (P (8, 0), c.GetEndPoint ());
     }
 
     [Fact]
@@ -219,6 +311,18 @@ namespace Tests.Geometry
       var arc = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
       Curve arcLonger = ExtendCurve.ExtendEnd (arc, System.Math.PI / 2, ExtendMethods.Curvature);
       Near (P (-1, 0), arcLonger.GetEndPoint ());
+
+      var bezier = new BezierCurve3d ();
+      bezier.AddControlPoint (P (0, 0));
+      bezier.AddControlPoint (P (10, 0));
+      bezier.AddControlPoint (P (5, 0));
+      Near (12, ExtendCurve.ExtendStart (bezier, 2, ExtendMethods.Tangent).Length ());
+      foreach (Curve path in new Curve[] { new PolyCurve2d (Square (10)), new PolyCurve3d (Square (10)) }) {
+        path.Trim (new ParameterRange (1.5, 3));
+        Curve extended = ExtendCurve.ExtendStart (path, 2, ExtendMethods.Curvature);
+        Near (P (10, 3), extended.GetStartPoint ());
+        Near (17, extended.Length ());
+      }
     }
 
     [Fact]
@@ -379,6 +483,12 @@ namespace Tests.Geometry
       Near (P (10, 0), simple.GetEndPoint ());
 
       Assert.Equal (3, simplifier.Simplify (new List<Point3d> { P (0, 0), P (5, 1), P (10, 0) }).Count);
+
+      var ring = new PolyCurve2d (new[] { P (5, 0), P (10, 0), P (10, 10), P (0, 10), P (0, 0), P (5, 0) });
+      ring.RemoveCollinearLines ();
+      Near (3.5, ring.Parameter (P (5, 0)));
+      ring.AddControlPointLast (P (20, 0));
+      Near (P (10, 0), ring.AllCurveSegments.Last ().GetStartPoint ());
     }
 
     [Fact]

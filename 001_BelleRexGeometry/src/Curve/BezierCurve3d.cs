@@ -46,8 +46,8 @@ namespace BelleRex.Geometry.Curve
         private List<double> _internalParams;
         private double _internalLength;
         /// <summary>
-        /// Set by edits to the control points; Position, Length and RecalculateIfDirty rebuild
-        /// cached state only while it is set.
+        /// Set by edits to the control points and by trims; Position, Length and
+        /// RecalculateIfDirty rebuild cached state only while it is set.
         /// </summary>
         private bool _dirty;
 
@@ -67,7 +67,8 @@ namespace BelleRex.Geometry.Curve
             source._controlPoints.ForEach(cp => _controlPoints.Add(new BezierControlPoint(cp)));
             source._binomialList.ForEach(binomial => _binomialList.Add(binomial));
 
-            SetDefaultParameterRange();
+            paramRange = source.paramRange;
+            paramRangeHistory.AddRange(source.paramRangeHistory);
         }
 
         public Point3d P1
@@ -231,6 +232,8 @@ namespace BelleRex.Geometry.Curve
             List<Point3d> pointList = new List<Point3d>(); 
             _controlPoints.ForEach(a => pointList.Add(a.Position));
             boundingBox = new BoundingBox3d(pointList);
+            // Trims call this; the cached polycurve covers only the range at its last rebuild.
+            _dirty = true;
         }
 
         public override Point3d Position(double u)
@@ -274,7 +277,11 @@ namespace BelleRex.Geometry.Curve
         {
             // Three or fewer points always lie in one plane.
             if (_controlPoints.Count < 4) return true;
-            Plane? tryPlane = Plane.From3Points(_controlPoints[0].Position, _controlPoints[1].Position, _controlPoints[2].Position);
+            Plane? tryPlane = null;
+            for (int k = 2; k < _controlPoints.Count && tryPlane == null; k++)
+            {
+                tryPlane = Plane.From3Points(_controlPoints[0].Position, _controlPoints[k - 1].Position, _controlPoints[k].Position);
+            }
             if (tryPlane != null)
             {
                 for (int i = 3; i < _controlPoints.Count; i++)
@@ -283,9 +290,8 @@ namespace BelleRex.Geometry.Curve
                 }
                 return true;
             }
-            // If the first three points are collinear, no plane is formed and the curve is
-            // reported as not planar.
-            return false;
+            // No point pair forms a plane with the first point, so all points lie on one line.
+            return true;
         }
 
         public override void Transform(Matrix3d m)
@@ -300,6 +306,7 @@ namespace BelleRex.Geometry.Curve
 
         public override void RemoveTrimHistory()
         {
+            _controlPoints = ((BezierCurve3d)TrimCopy())._controlPoints;
             SetDefaultParameterRange();
             UpdateBoundingBox();
             this.paramRangeHistory.Clear();
@@ -307,6 +314,14 @@ namespace BelleRex.Geometry.Curve
 
         public override void Reverse()
         {
+            ParameterRange pr = paramRange;
+            paramRange.Start = 1.0 - pr.End;
+            paramRange.End = 1.0 - pr.Start;
+            for (int i = 0; i < paramRangeHistory.Count; i++)
+            {
+                pr = paramRangeHistory[i];
+                paramRangeHistory[i] = new ParameterRange(1.0 - pr.End, 1.0 - pr.Start);
+            }
             _controlPoints.Reverse();
             _dirty = true;
         }

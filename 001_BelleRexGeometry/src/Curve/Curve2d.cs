@@ -719,9 +719,10 @@ namespace BelleRex.Geometry.Curve
                         }
                     }
                 }
-                // The parameter range is recomputed because segments were merged or removed in
-                // place.
+                // The parameter range and the end points are recomputed because segments were
+                // merged or removed in place; a merge across the seam moves the start.
                 this.SetDefaultParameterRange();
+                (this as PolyCurve2d).RemoveTrimHistory();
             }
         }
     }

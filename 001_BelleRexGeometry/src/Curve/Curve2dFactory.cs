@@ -134,8 +134,10 @@ namespace BelleRex.Geometry.Curve
                 cp.Z = 0;
 
                 PolyCurve2d plCurve2d = new PolyCurve2d(cp);
-                foreach (Curve3d c3d in plCurve3d.AllCurveSegments)
+                int segCount = plCurve3d.GetSegmentCount();
+                for (int i = 0; i < segCount; i++)
                 {
+                    Curve3d c3d = plCurve3d.GetCurveSegmentCopy(i);
                     if (c3d is Line3d)
                     {
                         Line3d line = (Line3d)c3d;
@@ -227,8 +229,10 @@ namespace BelleRex.Geometry.Curve
             {
                 PolyCurve3d plCurve3d = curve3d as PolyCurve3d;
                 PolyCurve2d plCurve2d = new PolyCurve2d(plCurve3d.GetStartPoint());
-                foreach (Curve3d c3d in plCurve3d.AllCurveSegments)
+                int segCount = plCurve3d.GetSegmentCount();
+                for (int i = 0; i < segCount; i++)
                 {
+                    Curve3d c3d = plCurve3d.GetCurveSegmentCopy(i);
                     if (c3d is Line3d)
                     {
                         Line3d line = (Line3d)c3d;

@@ -177,9 +177,7 @@ namespace BelleRex.Geometry.Curve
         {
             Curve2d firstSeg = null;
 
-            // The check uses AreClose rather than AreCloseXY, unlike the matching append method,
-            // so Z also counts.
-            if (p.AreClose(p1))
+            if (p.AreCloseXY(p1))
                 return;
 
             // Add a line segment if the bulge is zero
@@ -240,9 +238,7 @@ namespace BelleRex.Geometry.Curve
 
             p2 = copy.GetEndPoint();
             SetDefaultParameterRange();
-            // The bounding box merges the argument's box from before the translation, so it can
-            // differ from the placed copy's box.
-            boundingBox.Merge(segment.BoundingBox);
+            boundingBox.Merge(copy.BoundingBox);
         }
 
         public void AddSegmentFirst(Curve2d segment)
@@ -283,7 +279,7 @@ namespace BelleRex.Geometry.Curve
             }
             p1 = copy.GetStartPoint();
             SetDefaultParameterRange();
-            boundingBox.Merge(segment.BoundingBox);
+            boundingBox.Merge(copy.BoundingBox);
         }
 
         public void InsertSplitAt( double u ) {
@@ -325,10 +321,11 @@ namespace BelleRex.Geometry.Curve
                             }
 
                             // Exactly one extra segment was added (the count starts at -1). The
-                            // end of the parameter range grows by one, and the saved trim ranges
-                            // are remapped so they keep pointing at the same geometry.
+                            // active range and the saved trim ranges are remapped so they keep
+                            // pointing at the same geometry.
                             if (numNewSegmentsAdded == 1) {
-                                paramRange.End = paramRange.End + 1;
+                                paramRange.Start = ParameterRange.UpdateParameterIfSplitAt(u, paramRange.Start);
+                                paramRange.End = ParameterRange.UpdateParameterIfSplitAt(u, paramRange.End);
                                 for (int k = 0; k < paramRangeHistory.Count; k++) {
                                     ParameterRange pr = paramRangeHistory[k];
                                     pr.Start = ParameterRange.UpdateParameterIfSplitAt(u, pr.Start);
@@ -716,6 +713,7 @@ namespace BelleRex.Geometry.Curve
                 dir = -1;
             }
 
+            int firstSegIdx = GetSegmentIndex(paramRange.Start);
             int startSegIdx = GetSegmentIndex(start);
             int endSegIdx = GetSegmentIndex(end);
 
@@ -728,11 +726,11 @@ namespace BelleRex.Geometry.Curve
 
             double travelDistLeft = distance;
             for(int i = startSegIdx; i != endSegIdx+dir; i+=dir) {
-                Curve2d seg = GetCurveSegmentCopy(i);
+                Curve2d seg = GetCurveSegmentCopy(i - firstSegIdx);
                 bool segWasTrimmed = false;
 
                 if(i == startSegIdx) {
-                    double utmp = GetInternalSegmentParameter(start);
+                    double utmp = seg.Parameter(Position(start));
 
                     ParameterRange tmpParamRange = new ParameterRange(utmp, seg.ParameterRange.End);
                     if (distance < 0) {
@@ -1046,6 +1044,7 @@ namespace BelleRex.Geometry.Curve
         public override List<double> Approximate(double sampleStep, bool forceSamplingOnLines) {
             List<double> p = new List<double>();
             bool tr = IsTrimmed();
+            int firstIdx = GetSegmentIndex(paramRange.Start);
             int numSegments = tr ? GetSegmentCount() : curveSegments.Count;
             for(int i=0; i<numSegments; i++) {
                 Curve2d c = tr ? GetCurveSegmentCopy(i) : curveSegments[i];
@@ -1055,7 +1054,7 @@ namespace BelleRex.Geometry.Curve
                     for(int j=0; j<cp.Count; j++) {
                         double u = cp[j];
                         double ct = c.ParameterRange.Normalize(u);
-                        double pt = i + ct;
+                        double pt = paramRange.Clamp(new ParameterRange(firstIdx + i, firstIdx + i + 1)).Value.Interpolate(ct);
                         p.Add(pt);
                     }
                     // If it's not the segment then we need to remove

@@ -93,7 +93,8 @@ namespace BelleRex.Geometry.Curve
 
         /// <summary>
         /// A segment with zero trimmed length adds no segment, but p1 and p2 still take its end
-        /// points. Segment types other than lines, arcs and polycurves also add nothing.
+        /// points. Segment types other than lines, arcs, Bézier curves and polycurves also add
+        /// nothing.
         /// </summary>
         public PolyCurve3d(Curve3d segment)
         {
@@ -109,7 +110,7 @@ namespace BelleRex.Geometry.Curve
             double seglength = segmentTrimmed.Length();
             if (ActiveTolerance.Tolerance.ModelSpace.IsNotZero(seglength))
             {
-                if (segmentTrimmed is Line3d || segmentTrimmed is Arc3d)
+                if (segmentTrimmed is Line3d || segmentTrimmed is Arc3d || segmentTrimmed is BezierCurve3d)
                 {
                     curveSegments.Add(segmentTrimmed as Curve3d);
                 }
@@ -223,8 +224,7 @@ namespace BelleRex.Geometry.Curve
 
             p2 = segmentTrimmed.GetEndPoint();
             SetDefaultParameterRange();
-            // Merges the box of the untranslated argument, not the moved copy.
-            boundingBox.Merge(segment.BoundingBox);
+            boundingBox.Merge(segmentTrimmed.BoundingBox);
         }
 
         public void AddSegmentLast(Curve2d segment)
@@ -237,9 +237,8 @@ namespace BelleRex.Geometry.Curve
         }
 
         /// <summary>
-        /// Prepends a copy of the segment, translated so that its end lands on p1. Only lines, arcs
-        /// and polycurves are inserted here; Bézier pieces are not. Prepending shifts every
-        /// existing segment's parameter by the number of inserted segments.
+        /// Prepends a copy of the segment, translated so that its end lands on p1. Prepending shifts
+        /// every existing segment's parameter by the number of inserted segments.
         /// </summary>
         public void AddSegmentFirst(Curve3d segment)
         {
@@ -269,7 +268,7 @@ namespace BelleRex.Geometry.Curve
             Matrix3d traslMtx = Matrix3d.Translate(p1.X - end.X, p1.Y - end.Y, p1.Z - end.Z);
             segmentTrimmed.Transform(traslMtx);
 
-            if (segmentTrimmed is Line3d || segmentTrimmed is Arc3d)
+            if (segmentTrimmed is Line3d || segmentTrimmed is Arc3d || segmentTrimmed is BezierCurve3d)
             {
                 curveSegments.Insert(0, segmentTrimmed as Curve3d);
             }
@@ -281,7 +280,7 @@ namespace BelleRex.Geometry.Curve
 
             p1 = segmentTrimmed.GetStartPoint();
             SetDefaultParameterRange();
-            boundingBox.Merge(segment.BoundingBox);
+            boundingBox.Merge(segmentTrimmed.BoundingBox);
         }
 
         public void AddSegmentFirst(Curve2d segment)
@@ -295,9 +294,9 @@ namespace BelleRex.Geometry.Curve
 
         /// <summary>
         /// Splits the segment containing u into two, adding one parameter unit. The split is made
-        /// only when both halves have positive length. Trim ranges in the history are remapped
-        /// through ParameterRange.UpdateParameterIfSplitAt, so they keep pointing at the same
-        /// geometry.
+        /// only when both halves have positive length. The active range and the trim ranges in the
+        /// history are remapped through ParameterRange.UpdateParameterIfSplitAt, so they keep
+        /// pointing at the same geometry.
         /// </summary>
         public void InsertSplitAt(double u)
         {
@@ -354,7 +353,8 @@ namespace BelleRex.Geometry.Curve
                             // count grew by exactly one.
                             if (countIns == 1)
                             {
-                                paramRange.End += 1;
+                                paramRange.Start = ParameterRange.UpdateParameterIfSplitAt(u, paramRange.Start);
+                                paramRange.End = ParameterRange.UpdateParameterIfSplitAt(u, paramRange.End);
                                 for (int i = 0; i < paramRangeHistory.Count; ++i)
                                 {
                                     ParameterRange r = paramRangeHistory[i];
@@ -817,6 +817,7 @@ namespace BelleRex.Geometry.Curve
                 dir = -1;
             }
 
+            int itFirst = GetSegmentIndex(paramRange.Start);
             int itBeg = GetSegmentIndex(start);
             int itEnd = GetSegmentIndex(end);
 
@@ -830,12 +831,12 @@ namespace BelleRex.Geometry.Curve
 
             for (int i = itBeg; i != itEnd + dir; i += dir)
             {
-                Curve3d internalSegment = GetCurveSegmentCopy(i);
+                Curve3d internalSegment = GetCurveSegmentCopy(i - itFirst);
                 bool bTrimmed = false;
 
                 if (i == itBeg)
                 {
-                    double sp = GetInternalSegmentParameter(start);
+                    double sp = internalSegment.Parameter(Position(start));
                     ParameterRange partRange = new ParameterRange(sp, internalSegment.ParameterRange.End);
                     if (distance < 0)
                     {
@@ -1046,9 +1047,9 @@ namespace BelleRex.Geometry.Curve
         }
 
         /// <summary>
-        /// Parameters from each segment are shifted by the segment index. The last sample of each
-        /// segment is dropped, except for the final segment, because it repeats the next segment's
-        /// first sample. An empty curve yields [0].
+        /// Parameters from each segment are mapped onto the segment's part of the parameter range.
+        /// The last sample of each segment is dropped, except for the final segment, because it
+        /// repeats the next segment's first sample. An empty curve yields [0].
         /// </summary>
         public override List<double> Approximate(double sampleStep, bool forceSamplingOnLines)
         {
@@ -1061,15 +1062,15 @@ namespace BelleRex.Geometry.Curve
                 if (curveSeg != null)
                 {
                     List<double> appSeg = curveSeg.Approximate(sampleStep, forceSamplingOnLines);
-                    int startAdd = i;
+                    int startAdd = GetSegmentIndex(paramRange.Start) + i;
                     // adjust parameters
                     for (int j = 0; j < appSeg.Count; ++j)
                     {
                         double spl = appSeg[j];
                         // back normalization
                         double normalizedPar = curveSeg.ParameterRange.Normalize(spl);
-                        // adjust with stepping integer for being added in the full parameters vector
-                        double val = startAdd + normalizedPar;
+                        // map onto the segment's part of the active range in the full parameters vector
+                        double val = paramRange.Clamp(new ParameterRange(startAdd, startAdd + 1)).Value.Interpolate(normalizedPar);
                         parameters.Add(val);
                     }
                     // skip last added on first index added next
@@ -1158,6 +1159,10 @@ namespace BelleRex.Geometry.Curve
             else if (curve is Line3d)
             {
                 result = (curve as Line3d).EqualsCurve(this);
+            }
+            else if (curve is Arc3d)
+            {
+                result = (curve as Arc3d).EqualsCurve(this);
             }
             return result;
         }

@@ -216,8 +216,7 @@ namespace BelleRex.Geometry.Curve
         public static PolyCurve3d CreateHelicalCurve(double radius, double totalHeight, double maxHeightPerRevolution, 
             int segmentsPerRevolution, bool clockwise, Matrix3d transformation)
         {
-            // The start point is placed before the absolute value is taken, so a negative radius
-            // starts on the negative X axis while later points use the positive radius.
+            radius = System.Math.Abs(radius);
             PolyCurve3d helix = new PolyCurve3d(new Point3d(radius, 0.0));
             // Fewer than 4 segments per turn is raised to 4, so a turn is never a degenerate
             // polygon.
@@ -225,7 +224,6 @@ namespace BelleRex.Geometry.Curve
             {
                 segmentsPerRevolution = 4;
             }
-            radius = System.Math.Abs(radius);
             maxHeightPerRevolution = System.Math.Abs(maxHeightPerRevolution);
             totalHeight = System.Math.Abs(totalHeight);
 

@@ -113,14 +113,13 @@ namespace BelleRex.Geometry.Operation.Extend
             }
             else if(curve is PolyCurve2d)
             {
-                PolyCurve2d polyCurve = curve as PolyCurve2d;
                 result = new PolyCurve2d(curve);
-                if(polyCurve.AllCurveSegments.Count > 0)
+                if(result.AllCurveSegments.Count > 0)
                 {
                     // Only the first segment of a polycurve follows its own curvature; the
                     // extended piece replaces that segment so the chain stays continuous.
                     Curve2d firstPoly = ExtendStartByCurvature2d(
-                        polyCurve.AllCurveSegments[0], distance);
+                        result.AllCurveSegments[0], distance);
                     result.RemoveFirstSegment();
                     result.AddSegmentFirst(firstPoly);
                 }
@@ -162,14 +161,13 @@ namespace BelleRex.Geometry.Operation.Extend
             }
             else if(curve is PolyCurve3d)
             {
-                PolyCurve3d polyCurve = curve as PolyCurve3d;
                 result = new PolyCurve3d(curve);
-                if(polyCurve.AllCurveSegments.Count > 0)
+                if(result.AllCurveSegments.Count > 0)
                 {
                     // The first segment is extended by itself and then swapped in, so only the
                     // start of the polycurve changes.
                     Curve3d firstPoly = ExtendStartByCurvature3d(
-                        polyCurve.AllCurveSegments[0], distance);
+                        result.AllCurveSegments[0], distance);
                     result.RemoveFirstSegment();
                     result.AddSegmentFirst(firstPoly);
                 }
