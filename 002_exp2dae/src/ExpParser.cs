@@ -290,6 +290,7 @@ namespace exp2dae
                                                 attLocal as Exp.Attributes.ExpAttributeMaterial;
 
                                             bool fileFound = false;
+                                            string texturePath = _TEXTUREPATH;
                                             if (m.FileName != "")
                                             {
                                                 if (File.Exists(_TEXTUREPATH + m.FileName))
@@ -299,94 +300,93 @@ namespace exp2dae
                                                 else if (File.Exists(Path + System.IO.Path.DirectorySeparatorChar + m.FileName))
                                                 {
                                                     fileFound = true;
+                                                    texturePath = Path + System.IO.Path.DirectorySeparatorChar;
                                                 }
                                             }
 
                                             if(fileFound)
                                             {
-                                                if (m.MixWithTexture)
+                                                if (!m.MixWithTexture ||
+                                                    m.R == 1.0 &&
+                                                    m.G == 1.0 &&
+                                                    m.B == 1.0)
                                                 {
-                                                    if (m.R == 1.0 &&
-                                                        m.G == 1.0 &&
-                                                        m.B == 1.0)
+                                                    string fn2 = m.FileName;
+
+                                                    if (fn2.EndsWith(".bmp"))
                                                     {
-                                                        string fn2 = m.FileName;
+                                                        fn2 = Program.RemoveExtension(fn2);
+                                                        fn2 += ".jpg";
 
-                                                        if (fn2.EndsWith(".bmp"))
+                                                        if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn2))
                                                         {
-                                                            fn2 = Program.RemoveExtension(fn2);
-                                                            fn2 += ".jpg";
-
-                                                            if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn2))
-                                                            {
-                                                                Image img = Image.FromFile(_TEXTUREPATH + m.FileName);
-                                                                img.Save(Path + System.IO.Path.DirectorySeparatorChar + fn2, ImageFormat.Jpeg);
-                                                            }
-
-                                                            m.FileName = fn2;
-                                                        }
-                                                        else
-                                                        {
-                                                            if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn2))
-                                                            {
-                                                                File.Copy(_TEXTUREPATH + m.FileName, Path + System.IO.Path.DirectorySeparatorChar + fn2);
-                                                            }
+                                                            Image img = Image.FromFile(texturePath + m.FileName);
+                                                            img.Save(Path + System.IO.Path.DirectorySeparatorChar + fn2, ImageFormat.Jpeg);
                                                         }
 
+                                                        m.FileName = fn2;
                                                     }
                                                     else
                                                     {
-                                                        string fn = m.FileName;
-
-                                                        fn = Program.RemoveExtension(fn);
-
-                                                        fn += "" + (int)(m.R * 255) + "" + (int)(m.G * 255) + "" + (int)(m.B * 255) + ".jpg";
-
-                                                        if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn))
+                                                        if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn2))
                                                         {
-                                                            Image img = Image.FromFile(_TEXTUREPATH + m.FileName);
+                                                            File.Copy(texturePath + m.FileName, Path + System.IO.Path.DirectorySeparatorChar + fn2);
+                                                        }
+                                                    }
 
-                                                            Bitmap bmp = new Bitmap(img);
-                                                            for (int y = 0; y < bmp.Height; y++)
+                                                }
+                                                else
+                                                {
+                                                    string fn = m.FileName;
+
+                                                    fn = Program.RemoveExtension(fn);
+
+                                                    fn += "" + (int)(m.R * 255) + "" + (int)(m.G * 255) + "" + (int)(m.B * 255) + ".jpg";
+
+                                                    if (!File.Exists(Path + System.IO.Path.DirectorySeparatorChar + fn))
+                                                    {
+                                                        Image img = Image.FromFile(texturePath + m.FileName);
+
+                                                        Bitmap bmp = new Bitmap(img);
+                                                        for (int y = 0; y < bmp.Height; y++)
+                                                        {
+                                                            for (int x = 0; x < bmp.Width; x++)
                                                             {
-                                                                for (int x = 0; x < bmp.Width; x++)
-                                                                {
-                                                                    Color pixelColor = bmp.GetPixel(x, y);
+                                                                Color pixelColor = bmp.GetPixel(x, y);
 
-                                                                    double r1 = (double) pixelColor.R/255;
-                                                                    double g1 = (double) pixelColor.G/255;
-                                                                    double b1 = (double) pixelColor.B/255;
+                                                                double r1 = (double) pixelColor.R/255;
+                                                                double g1 = (double) pixelColor.G/255;
+                                                                double b1 = (double) pixelColor.B/255;
 
-                                                                    double r2 = m.R*r1;
-                                                                    double g2 = m.G*g1;
-                                                                    double b2 = m.B*b1;
+                                                                double r2 = m.R*r1;
+                                                                double g2 = m.G*g1;
+                                                                double b2 = m.B*b1;
 
-                                                                    double r = r2;
-                                                                    double g = g2;
-                                                                    double b = b2;
+                                                                double r = r2;
+                                                                double g = g2;
+                                                                double b = b2;
 
-                                                                    Color c = Color.FromArgb(255,
-                                                                                             (int)
-                                                                                             (Math.Min(r*255, 255)),
-                                                                                             (int)
-                                                                                             (Math.Min(g*255, 255)),
-                                                                                             (int)
-                                                                                             (Math.Min(b*255,
-                                                                                                       255)));
-                                                                    bmp.SetPixel(x, y, c);
-                                                                }
+                                                                Color c = Color.FromArgb(255,
+                                                                                         (int)
+                                                                                         (Math.Min(r*255, 255)),
+                                                                                         (int)
+                                                                                         (Math.Min(g*255, 255)),
+                                                                                         (int)
+                                                                                         (Math.Min(b*255,
+                                                                                                   255)));
+                                                                bmp.SetPixel(x, y, c);
                                                             }
-
-                                                            img = Image.FromHbitmap(bmp.GetHbitmap());
-
-                                                            img.Save(Path + System.IO.Path.DirectorySeparatorChar + fn, ImageFormat.Jpeg);
                                                         }
 
-                                                        m.FileName = fn;
-                                                        m.R = 1.0;
-                                                        m.G = 1.0;
-                                                        m.B = 1.0;
+                                                        img = Image.FromHbitmap(bmp.GetHbitmap());
+
+                                                        img.Save(Path + System.IO.Path.DirectorySeparatorChar + fn, ImageFormat.Jpeg);
                                                     }
+
+                                                    m.FileName = fn;
+                                                    m.R = 1.0;
+                                                    m.G = 1.0;
+                                                    m.B = 1.0;
                                                 }
                                             }
                                             else

@@ -15,7 +15,7 @@ namespace exp2dae
         {
             string actualFileName = fileName;
             int value = actualFileName.LastIndexOf('.');
-            if (value != -1)
+            if (value > actualFileName.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }))
             {
                 actualFileName = actualFileName.Remove(value);
             }

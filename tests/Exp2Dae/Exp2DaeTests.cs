@@ -22,6 +22,12 @@ namespace Tests.Exp2Dae
     public Exp2DaeTests ()
     {
       Directory.CreateDirectory (dir);
+      Reset ();
+    }
+
+    // Every run of the converter starts with fresh singletons, as a new process does.
+    static void Reset ()
+    {
       foreach (var type in new[] { typeof (ColladaCollector), typeof (GlobalAttributes), typeof (ExpCollector) })
         type.GetField ("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
     }
@@ -40,12 +46,14 @@ namespace Tests.Exp2Dae
 
     static void Main (params string[] args)
     {
+      Reset ();
       typeof (ExpParser).Assembly.EntryPoint.Invoke (null, new object[] { args });
     }
 
     // Parses the lines as Program.Main does and returns the documents, reloaded from XML.
     XDocument[] Convert (params string[] lines)
     {
+      Reset ();
       var parser = new ExpParser (Write ("in.exp", lines), Path.Combine (dir, "in.dae"));
       parser.Path = dir;
       Assert.True (parser.Parse2 ());
@@ -87,6 +95,13 @@ namespace Tests.Exp2Dae
       var ids = doc.Descendants ().Select (e => (string)e.Attribute ("id")).Where (id => id != null).ToList ();
       foreach (var a in doc.Descendants ().Attributes ().Where (a => a.Name == "url" || a.Name == "target" || a.Name == "source"))
         Assert.Contains (a.Value.TrimStart ('#'), ids);
+
+      // A dot in a folder name is not an extension.
+      Directory.CreateDirectory (Path.Combine (dir, "v1.2"));
+      Main (Write (Path.Combine ("v1.2", "scene.exp"), File.ReadAllLines (exp)), Path.Combine (dir, "v1.2", "out"));
+      Assert.True (File.Exists (Path.Combine (dir, "v1.2", "out.dae")));
+      Main (Write (Path.Combine ("v1.2", "scene"), File.ReadAllLines (exp)));
+      Assert.True (File.Exists (Path.Combine (dir, "v1.2", "scene.dae")));
     }
 
     [Fact]
@@ -111,6 +126,7 @@ namespace Tests.Exp2Dae
         using (var g = Graphics.FromImage (white))
           g.Clear (Color.White);
         white.Save (textures + "wood.png", ImageFormat.Png);
+        white.Save (Path.Combine (dir, "stone.bmp"), ImageFormat.Bmp);
       }
       Directory.CreateDirectory (Path.Combine (dir, "out"));
       string exp = Write ("tex.exp", "TEXTUREPATH=" + textures, "#BEGIN", "MATERIALCOLOR=0.5,0.5,1,1,1", "TEXTUREFILENAME=wood.png",
@@ -126,6 +142,17 @@ namespace Tests.Exp2Dae
       }
       Assert.Equal ("TEXCOORDSET0", (string)doc.Descendants (C + "texture").Single ().Attribute ("texcoord"));
       Assert.Equal (3, doc.Descendants (C + "triangles").Single ().Elements (C + "input").Count ());
+
+      // A texture beside the output, without TEXTUREPATH, is read from there.
+      Main (Write ("stone.exp", "#BEGIN", "MATERIALCOLOR=1,1,1,1,1", "TEXTUREFILENAME=stone.bmp", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END"),
+        Path.Combine (dir, "stone.dae"));
+      Assert.Equal ("stone.jpg", XDocument.Load (Path.Combine (dir, "stone.dae")).Descendants (C + "init_from").First ().Value);
+      Assert.True (File.Exists (Path.Combine (dir, "stone.jpg")));
+      // A texture with mix 0 is copied as for a white colour.
+      Main (Write ("mix0.exp", "TEXTUREPATH=" + textures, "#BEGIN", "MATERIALCOLOR=1,1,1,1,0", "TEXTUREFILENAME=wood.png",
+        "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END"), Path.Combine (dir, "mix0.dae"));
+      Assert.Equal ("wood.png", XDocument.Load (Path.Combine (dir, "mix0.dae")).Descendants (C + "init_from").First ().Value);
+      Assert.True (File.Exists (Path.Combine (dir, "wood.png")));
     }
 
     [Theory]
@@ -143,6 +170,27 @@ namespace Tests.Exp2Dae
     {
       var doc = Convert ("#BEGIN", record, "#END").Single ();
       Assert.Equal (triangles, TriangleCount (doc));
+      // Moving the record rebuilds the same triangles.
+      var geometry = (ExpAttributeGeometry)ExpAttribute.GetAttribute (record);
+      geometry.Transform (BelleRex.Geometry.Math.Matrix3d.Identity ());
+      Assert.Equal (triangles * 3, geometry.TriangleIndices.Count);
+    }
+
+    [Theory]
+    [InlineData ("TRIANGLES=0,0,0,1000,0,0,0,1000,0", "CYLINDERNUMSEGS=3,0,0,0,100,100,1000")]
+    [InlineData ("CYLINDERNUMSEGS=3,0,0,0,100,100,1000", "TRIANGLES=0,0,0,1000,0,0,0,1000,0")]
+    public void TextureCoordinatesIndexEveryCornerOrNone (string first, string second)
+    {
+      var doc = Convert ("#BEGIN", first, second, "#END").Single ();
+      // The triangle has no texture coordinates, the cylinder has its own.
+      var triangles = doc.Descendants (C + "triangles").OrderBy (t => (int)t.Attribute ("count")).ToList ();
+      Assert.Equal (new[] { 1, 6 }, triangles.Select (t => (int)t.Attribute ("count")));
+      Assert.Equal (new[] { 2, 3 }, triangles.Select (t => t.Elements (C + "input").Count ()));
+      Assert.All (triangles, t => Assert.DoesNotContain ("-1", t.Element (C + "p").Value.Split (' ')));
+      // Placed as one block, they share one <triangles>, which then has no texture coordinates.
+      doc = Convert ("#BEGIN", "#GEOMETRY=\"m\"", first, second, "#END_GEOMETRY", "EXP_GEOMETRY,\"m\",1,0,0,0,0,1,0,0,0,0,1,0,0,0,0,1", "#END").Single ();
+      Assert.Equal (2, doc.Descendants (C + "triangles").Single ().Elements (C + "input").Count ());
+      Assert.Equal (7 * 3 * 2, doc.Descendants (C + "p").Single ().Value.Split (' ').Length);
     }
 
     [Fact]
@@ -172,6 +220,11 @@ namespace Tests.Exp2Dae
       Assert.All (placed, n => Assert.Equal ("#" + (string)doc.Descendants (C + "geometry").Single ().Attribute ("id"),
         (string)n.Element (C + "instance_geometry").Attribute ("url")));
       Assert.Empty (doc.Descendants (C + "node").Last ().Elements (C + "instance_geometry"));
+
+      // Without a ZREF the height is 0.
+      doc = Convert ("#BEGIN", "#GEOMETRY=\"box\"", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END_GEOMETRY",
+        "EXP_GEOMETRY,\"box\",1,0,0,500,0,1,0,0,0,0,1,0,0,0,0,1", "#END").Single ();
+      Assert.Equal (new double[] { 1, 0, 0, 0.5, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 }, Floats (doc.Descendants (C + "matrix").Single ()));
     }
 
     [Fact]
@@ -199,7 +252,7 @@ namespace Tests.Exp2Dae
     public void BlocksInheritColourAndZRef ()
     {
       var doc = Convert ("#BEGIN", "ZREF=1000", "MATERIALCOLOR=0,0,1,1,0", "TEXTUREFILENAME=",
-        "#BEGIN_3D", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END_3D",
+        "#BEGIN_3D", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#TREAD", "ZREF=5000", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END_TREAD", "#END_3D",
         "#BEGIN_WALL", "ZREF=3000", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END_WALL", "#END").Single ();
 
       var materialIds = doc.Descendants (C + "triangles").Select (t => (string)t.Attribute ("material")).Distinct ().ToList ();
@@ -209,7 +262,11 @@ namespace Tests.Exp2Dae
       Assert.Single (materialIds);
 
       var positions = doc.Descendants (C + "mesh").SelectMany (m => Floats (m.Descendants (C + "float_array").First ()));
-      Assert.Equal (new[] { 1.0, 3.0 }, positions.Where ((v, i) => i % 3 == 2).Distinct ().OrderBy (z => z));
+      Assert.Equal (new[] { 1.0, 3.0, 5.0 }, positions.Where ((v, i) => i % 3 == 2).Distinct ().OrderBy (z => z));
+
+      // A plain block inside a plain block ends at its own #END; the outer block goes on.
+      doc = Convert ("#BEGIN", "#BEGIN", "TRIANGLES=0,0,0,1000,0,0,0,1000,0", "#END", "TRIANGLES=0,0,1000,1000,0,1000,0,1000,1000", "#END").Single ();
+      Assert.Equal (new double[] { 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 1, 0, 1, 0, 1, 1 }, Floats (doc.Descendants (C + "float_array").First ()));
     }
   }
 }

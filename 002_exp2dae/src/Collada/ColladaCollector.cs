@@ -122,9 +122,10 @@ namespace exp2dae.Collada
 
                 // Raises the Z translation of the row-major 4x4 placement matrix (indices 3, 7 and
                 // 11 hold X, Y and Z) by the height offset. The list is changed in place, so the
-                // caller's Transformation list changes too. A ZRef attribute must have come
-                // earlier, or currentZRef is null.
-                matrix[11] += currentZRef.ZRef;
+                // caller's Transformation list changes too. Without an earlier ZRef attribute the
+                // offset is 0.
+                if (currentZRef != null)
+                    matrix[11] += currentZRef.ZRef;
 
                 Pair<ColladaGeometry, List<double>> pair = new Pair<ColladaGeometry, List<double>>(colladaGeometry, matrix);
                 ColladaToBeAdded.Add(pair);
@@ -178,12 +179,12 @@ namespace exp2dae.Collada
                             else
                                 normals = (i > 0) ? expItem.ExpAttributes[i - 1] as ExpAttributeNormals : null;
 
-                            bool hasTexCoords = texCoords != null;
+                            bool hasTexCoords = texCoords != null || (geo.TextCoords != null && geo.TextCoords.Count > 0);
 
                             ColladaGeometry colladaGeometry = null;
                             // The key joins the material string, "True" or "False" for texture
-                            // coordinates, and the item id. Geometry with and without texture
-                            // coordinates is therefore kept apart.
+                            // coordinates (given before the geometry or its own), and the item id.
+                            // Geometry with and without texture coordinates is therefore kept apart.
                             if (!ColladaGeometries.TryGetValue(currentColladaMaterial.SearchStringEffectAndMaterial + hasTexCoords + expItem.ExpID, out colladaGeometry))
                             {
                                 colladaGeometry = new ColladaGeometry();

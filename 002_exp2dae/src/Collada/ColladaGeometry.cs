@@ -76,9 +76,8 @@ namespace exp2dae.Collada
 
             Normals.AddRange(normals);
 
-            // This flag reflects only the most recent call, yet it decides whether every stored
-            // corner writes a texture index. Corners from earlier calls without coordinates keep
-            // -1.
+            // Every call on one instance shares the texture part of its key, so this flag holds for
+            // every stored corner.
             HasTextureCoordinates = expTextureCoordinates != null;
             if (HasTextureCoordinates)
             {
@@ -127,13 +126,13 @@ namespace exp2dae.Collada
             }
 
             // The instance registers itself with the collector only on its first call. The key
-            // combines material, whether a texture attribute was present, and the item ID, and an
+            // combines material, whether texture coordinates were present, and the item ID, and an
             // existing key is never overwritten.
             if (!GeneratedOnce)
             {
-                if (!ColladaCollector.Instance.ColladaGeometries.ContainsKey(ColladaMaterial.SearchStringEffectAndMaterial + (expTextureCoordinates != null).ToString() + expItem.ExpID))
+                if (!ColladaCollector.Instance.ColladaGeometries.ContainsKey(ColladaMaterial.SearchStringEffectAndMaterial + HasTextureCoordinates.ToString() + expItem.ExpID))
                 {
-                    ColladaCollector.Instance.ColladaGeometries.Add(ColladaMaterial.SearchStringEffectAndMaterial + (expTextureCoordinates != null).ToString() + expItem.ExpID, this);
+                    ColladaCollector.Instance.ColladaGeometries.Add(ColladaMaterial.SearchStringEffectAndMaterial + HasTextureCoordinates.ToString() + expItem.ExpID, this);
                 }
             }
 
@@ -157,6 +156,9 @@ namespace exp2dae.Collada
             var vertexOffset = Points.Count;
             var normalOffset = Normals.Count;
             var texCoordsOffset = TextureCoordinates.Count;
+            // All records of a placed block share one mesh, so texture coordinates are written only
+            // when every record has them.
+            var earlierHaveTexCoords = TriangleIndices.Count == 0 || HasTextureCoordinates;
 
             Points.AddRange(expGeometry.Points);
 
@@ -173,6 +175,7 @@ namespace exp2dae.Collada
                 HasTextureCoordinates = true;
                 TextureCoordinates.AddRange(expGeometry.TextCoords);
             }
+            HasTextureCoordinates &= earlierHaveTexCoords;
 
             //TriangleIndices
             for (var i = 0; i < expGeometry.TriangleIndices.Count; i++)

@@ -46,11 +46,15 @@ namespace exp2dae.Exp {
 		/// </summary>
 		public void Parse2(ref int contentIndex, List<string> mainContent) {
 			contentIndex++;
-			while (contentIndex < mainContent.Count && !(mainContent[contentIndex].StartsWith(EndString))) {
+			var innerBegins = 0;
+			while (contentIndex < mainContent.Count && !(mainContent[contentIndex].StartsWith(EndString) && innerBegins == 0)) {
+				if (mainContent[contentIndex].StartsWith(EndString))
+					innerBegins--;
 				var item = GetItem(contentIndex, mainContent);
-				// A plain block directly inside another plain block is not nested. Only its start
-				// line is skipped, and its contents are read into the outer block.
+				// A plain block directly inside another plain block is not nested. Its start and
+				// end lines are skipped, and its contents are read into the outer block.
 				if (item != null && this.StartString == "#BEGIN" && item.StartString == "#BEGIN") {
+					innerBegins++;
 					contentIndex++;
 					continue;
 				}
@@ -63,12 +67,13 @@ namespace exp2dae.Exp {
 						item.ExpAttributes.Add(GlobalAttributes.Instance.CurrentMaterial.Copy());
 					if (GlobalAttributes.Instance.CurrentTexture.IsDefined)
 						item.ExpAttributes.Add(GlobalAttributes.Instance.CurrentTexture.Copy());
+					// The height reference is taken before the child parses, so a height set inside
+					// the child's own children does not replace it. It is added only when the child
+					// declares no height itself, and is put first in the list.
+					var inheritedZRef = GlobalAttributes.Instance.CurrentZRef;
 					item.Parse2(ref contentIndex, mainContent);
-					// The height reference is read after the child has parsed, so a height the
-					// child declares itself takes priority. The inherited one is put first in the
-					// list.
-					if (!item.HasAttributeDefined(AttributeType.ZRef) && GlobalAttributes.Instance.CurrentZRef.IsDefined) {
-						item.ExpAttributes.Insert(0, GlobalAttributes.Instance.CurrentZRef.Copy());
+					if (!item.HasAttributeDefined(AttributeType.ZRef) && inheritedZRef.IsDefined) {
+						item.ExpAttributes.Insert(0, inheritedZRef.Copy());
 					}
 				}
 				else {

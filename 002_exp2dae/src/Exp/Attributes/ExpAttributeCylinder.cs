@@ -35,14 +35,11 @@ namespace exp2dae.Exp.Attributes
     {
       TextCoords = new List<Point2d>();
       TextCoords.Add(new Point2d(0, 0));
-
-      Segments = 20;
     }
 
     public ExpAttributeCylinder(ExpAttributeCylinder source)
       : base(source)
     {
-      Segments = 20;
     }
 
     public override ExpAttribute Copy()
