@@ -439,6 +439,8 @@ namespace Tests.Geometry
       Assert.True (inside);
       Near (P (0.25, 0.5), mesh.Position (0.25, 0.5));
       Assert.All (((IndexedTriangleMesh) mesh.Offset (2)).Points, p => Near (2, System.Math.Abs (p.Z)));
+      mesh.Transform (Matrix3d.RotateX (Angle.Degrees90));
+      Assert.All (((IndexedTriangleMesh) mesh.Offset (1)).Points, p => Near (-1, p.Y));
 
       var soup = new IndexedTriangleMesh (new[] { P (0, 0), P (1, 0), P (1, 1), P (0, 0), P (1, 1), P (0, 1) });
       Assert.Equal (4, soup.NumberOfPoints);
@@ -459,6 +461,13 @@ namespace Tests.Geometry
     {
       var ruled = new RuledSurface (new Line3d (P (0, 0, 0), P (1, 0, 0)), new Line3d (P (0, 1, 1), P (1, 1, 1)));
       Near (P (0.5, 0.5, 0.5), ruled.Position (0.5, 0.5));
+      var arcs = new RuledSurface (new Arc3d (Angle.FromDegrees (0), Angle.FromDegrees (90), P (0, 0), 10, false), new Arc3d (Angle.FromDegrees (0), Angle.FromDegrees (90), P (0, 0), 20, false));
+      foreach (RuledSurface offset in new[] { (RuledSurface) arcs.Offset (1), (RuledSurface) arcs.OffsetWithoutControl (1) })
+      {
+        Near (P (10 * System.Math.Sqrt (0.5), 10 * System.Math.Sqrt (0.5), 1), offset.Curve1.Position (offset.Curve1.ParameterRange.Middle ()), 0.01);
+        Near (P (20 * System.Math.Sqrt (0.5), 20 * System.Math.Sqrt (0.5), 1), offset.Curve2.Position (offset.Curve2.ParameterRange.Middle ()), 0.01);
+        Near (P (0, 20, 1), offset.Curve2.GetEndPoint ());
+      }
 
       var rect = new RectangularSurface (P (0, 0), Vector3d.Xaxis, Vector3d.Yaxis, 4, 2);
       Near (P (2, 1), rect.Position (0.5, 0.5));
@@ -485,6 +494,27 @@ namespace Tests.Geometry
       Near (P (0, 0, 1), path.GetStartPoint ());
       Near (P (10, 0, 1), path.Position (1));
       Near (P (10, 10, 1), path.GetEndPoint ());
+
+      var profile = new Line3d (P (-1, 0, 0), P (1, 0, 0));
+      Func<double, double, Matrix3d> frame = (x, y) => { Matrix3d m = Matrix3d.Rotate (-Vector3d.Zaxis, Vector3d.Xaxis, Vector3d.Yaxis, Vector3d.Zaxis); m.SetTranslate (x, y, 0); return m; };
+      var straight = new OrientedSweepSurface (profile, Enumerable.Range (0, 7).Select (i => frame (i * 0.5, 0)).ToList ());
+      straight.ExtendEnd (2, 0.5);
+      Assert.Equal (Enumerable.Range (0, 11).Select (i => i * 0.5), straight.OrientedSweepCurve.Select (m => System.Math.Round ((m * Point3d.Origin).X, 6)));
+      var bent = new OrientedSweepSurface (profile, new List<Matrix3d> { frame (0, 0), frame (5, 0), frame (5.5, 0), frame (6, 0.5), frame (6, 1) });
+      bent.ExtendEnd (0.5, 0.5);
+      Assert.Equal (6, bent.OrientedSweepCurve.Count);
+      Near (P (6, 0.5), bent.OrientedSweepCurve[3] * Point3d.Origin);
+      Near (P (6, 1.5), bent.SweepCurve.GetEndPoint ());
+
+      var line = new PolyCurve3d (new[] { P (0, 0, 0), P (10, 0, 0), P (20, 0, 0) });
+      Matrix3d f = Matrix3d.Rotate (-Vector3d.Zaxis, Vector3d.Xaxis);
+      var fromSweep = new OrientedSweepSurface (new SweepSurface (profile, line, f, f));
+      Near (P (10, 0, 0), fromSweep.OrientedSweepCurve[1] * Point3d.Origin);
+      Near (P (20, 0, -1), fromSweep.Position (1, 0));
+
+      Curve3d traced = new SweepSurface (profile, line, Matrix3d.Identity (), Matrix3d.Identity ()).SweepPoint (P (1, 0, 0), 5);
+      Near (P (0, 0, 1), traced.GetStartPoint ());
+      Near (P (20, 0, 1), traced.GetEndPoint ());
     }
 
     [Fact]

@@ -779,6 +779,7 @@ namespace BelleRex.Geometry.Surface
 
 				//Dirty all normal in the triangles (remove cached value)
 				Parallel.ForEach(triangles, triangle => triangle.DirtyNormal());
+				smoothNormals = null;
 
 				//Update boundingbox
 				BoundingBox = new BoundingBox3d(pointList.Select((o) => o.Point));

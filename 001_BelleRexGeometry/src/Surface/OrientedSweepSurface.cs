@@ -87,7 +87,7 @@ namespace BelleRex.Geometry.Surface
 
             foreach (double v in parameters)
             {
-                Matrix3d m = sweepSurface.Orientation(v, 0.0);
+                Matrix3d m = sweepSurface.Orientation(sweepSurface.SweepCurve.ParameterRange.Normalize(v), 0.0);
                 _OrientedSweepCurve.Add(m);
             }
 
@@ -438,8 +438,8 @@ namespace BelleRex.Geometry.Surface
                 Vector3d vAB = ptAtBase - ptAtB;
                 double distAB = vAB.Length();
 
-                // The end uses a threshold of 1.0, unlike 0.1 at the start.
-                if (distAB < 1.0)
+                // The end uses the same threshold of 0.1 as the start.
+                if (distAB < 0.1)
                 {
                     _OrientedSweepCurve.RemoveAt(_OrientedSweepCurve.Count - 2);
                     continue;

@@ -126,8 +126,8 @@ namespace BelleRex.Geometry.Surface
 
 		public override Surface Offset(double offsetDistance)
 		{
-			// Each curve is sampled once per unit of parameter. OffsetCommon depends on this,
-			// because it evaluates curve positions at the integer sample indices.
+			// Only the sample counts are used; OffsetCommon evaluates each curve at the sample's
+			// fraction of the curve's own parameter range.
 			List<Point3d> orgPoints1 = curve1.PointApproximate(1);
 			List<Point3d> orgPoints2 = curve2.PointApproximate(1);
 			List<OffsetDataPoint> offsetDataPoints1Orig = new List<OffsetDataPoint>(orgPoints1.Count);
@@ -312,10 +312,8 @@ namespace BelleRex.Geometry.Surface
 				// curve2. Example: 11 samples and i = 5 give fraction 0.5.
 				double paramForCurve2 = ii / (double)(points1.Count - 1);
 				double paramForCurve1 = curve2.ParameterRange.Interpolate(paramForCurve2);
-				// The sample index is used directly as the curve1 parameter. This assumes curve1's
-				// range starts at 0 with one sample per unit, as the one-per-unit sampling
-				// produces.
-				double param1 = (double)ii;
+				// The same fraction is mapped onto curve1's own range.
+				double param1 = curve1.ParameterRange.Interpolate(paramForCurve2);
 				Point3d pointOnCurve1 = curve1.Position(param1);
 				Point3d pointOnCurve2 = curve2.Position(paramForCurve1);
 				Vector3d cordVector = pointOnCurve2 - pointOnCurve1;
@@ -388,7 +386,7 @@ namespace BelleRex.Geometry.Surface
 			{
 				double paramForCurve1 = ii / (double)(points2.Count - 1);
 				double paramForCurve2 = curve1.ParameterRange.Interpolate(paramForCurve1);
-				double param2 = (double)ii;
+				double param2 = curve2.ParameterRange.Interpolate(paramForCurve1);
 				Point3d pointOnCurve1 = curve1.Position(paramForCurve2);
 				Point3d pointOnCurve2 = curve2.Position(param2);
 				Vector3d cordVector = pointOnCurve2 - pointOnCurve1;

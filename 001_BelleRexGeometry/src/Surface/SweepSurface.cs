@@ -151,21 +151,18 @@ namespace BelleRex.Geometry.Surface
                 Point3d pt = _SweepCurve.Position(t);
                 Matrix3d m = new Matrix3d(q);
                 Vector3d Z = m * Vector3d.Zaxis;
-                // End samples keep the pure slerped orientation; only interior samples are turned
-                // so the local -Z follows the path tangent.
-                if (i > 0 && i < numPoints - 1)
+                // Every sample, the ends included, is turned so the local -Z follows the path
+                // tangent, as in Position and Orientation.
+                Vector3d ptg = _SweepCurve.Tangent(t);
+                Vector3d ptg1, ptg2;
+                if (_SweepCurve.GetTangentsAtPoint(t, out ptg1, out ptg2))
                 {
-                    Vector3d ptg = _SweepCurve.Tangent(t);
-                    Vector3d ptg1, ptg2;
-                    if (_SweepCurve.GetTangentsAtPoint(t, out ptg1, out ptg2))
-                    {
-                        // At a corner the two one-sided tangents are summed to give the bisecting
-                        // direction; unlike the surface methods, the sum is not normalized here.
-                        ptg = ptg1 + ptg2;
-                    }
-                    // Turns the slerped frame so its -Z axis lines up with the path tangent.
-                    m = Matrix3d.Rotate(-Z, ptg) * m;
+                    // At a corner the two one-sided tangents are summed to give the bisecting
+                    // direction; unlike the surface methods, the sum is not normalized here.
+                    ptg = ptg1 + ptg2;
                 }
+                // Turns the slerped frame so its -Z axis lines up with the path tangent.
+                m = Matrix3d.Rotate(-Z, ptg) * m;
                 m.SetTranslate(new Vector3d(pt));
                 // Translation is set after the rotation, so the profile point is rotated about the
                 // path point, not the origin.
