@@ -677,6 +677,32 @@ namespace Tests.Geometry
         new List<Matrix3d> { Matrix3d.Translate (0, 0, 0) * turn, Matrix3d.Translate (10, 0, 0) * turn, Matrix3d.Translate (20, 0, 0) * turn });
       Near (P (10, 1, 0), level.Position (0.5, 0));
       Near (P (10, 1, 0), new VerticalizedOrientedSweepSurface (level, Vector3d.Zaxis).Position (0.5, 0));
+
+      Matrix3d along = Matrix3d.Rotate (-Vector3d.Zaxis, Vector3d.Xaxis, Vector3d.Yaxis, Vector3d.Zaxis);
+      var profile = new Line3d (P (-1, 0, 0), P (1, 0, 0));
+      var straight = new OrientedSweepSurface (profile, Enumerable.Range (0, 5).Select (i => Matrix3d.Translate (i, 0, 0) * along).ToList ());
+      Surface copied = new VerticalizedOrientedSweepSurface (straight, true, true).Copy ();
+      Assert.Equal (new[] { 0.0, 4, 0, 1 }, new[] { copied.ParameterRange.URange.Start, copied.ParameterRange.URange.End, copied.ParameterRange.VRange.Start, copied.ParameterRange.VRange.End });
+      var ramp = new OrientedSweepSurface (profile, Enumerable.Range (0, 10).Select (i => Matrix3d.Translate (20 * System.Math.Cos (i * System.Math.PI / 18), 20 * System.Math.Sin (i * System.Math.PI / 18), i * 2.0 / 9)
+        * Matrix3d.RotateZ (Angle.FromRadians (i * System.Math.PI / 18 + System.Math.PI / 2)) * along).ToList ());
+      var bezier = new VerticalizedOrientedSweepSurface (ramp, new BezierArcConfig (), new BezierArcConfig (), true, true, 0.3);
+      Near (0.3, ((VerticalizedOrientedSweepSurface) bezier.Copy ()).GetProfileHeight ());
+      double z = bezier.Position (0.25, 1).Z;
+      bezier.UpDirection = Vector3d.Zaxis;
+      Near (z, bezier.Position (0.25, 1).Z);
+      bezier.OrientedSweepSurface = ramp;
+      Near (z, bezier.Position (0.25, 1).Z);
+
+      var moved = new VerticalizedOrientedSweepSurface (straight, true, true);
+      moved.Transform (Matrix3d.Translate (0, 0, 5));
+      Near (P (0, 0, 5), moved.SweepCurve.GetStartPoint ());
+      moved.OrientedSweepSurface = ramp;
+      Near (P (20, 0, 0), moved.SweepCurve.GetStartPoint ());
+
+      var upY = new VerticalizedOrientedSweepSurface (straight, Vector3d.Yaxis, true, true);
+      var offset = (VerticalizedOrientedSweepSurface) upY.Offset (0);
+      Assert.Equal (1, offset.UpDirection.Y);
+      Near (upY.Position (0, 0), offset.Position (0, 0));
     }
   }
 }

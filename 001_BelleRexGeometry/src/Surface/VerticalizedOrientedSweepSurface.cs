@@ -99,6 +99,8 @@ namespace BelleRex.Geometry.Surface
 			BezierArcConfigLarger = sweepSurface.BezierArcConfigLarger;
 			BezierArcConfigSmaller = sweepSurface.BezierArcConfigSmaller;
 			BezierDefined = sweepSurface.BezierDefined;
+			_ProfileHeightSource = sweepSurface._ProfileHeightSource;
+			paramRange2d = sweepSurface.paramRange2d;
 		}
 		public OrientedSweepSurface OrientedSweepSurface
 		{
@@ -109,7 +111,12 @@ namespace BelleRex.Geometry.Surface
 			set
 			{
 				_OrientedSweepSurface = value;
-				InitSurface(_UpDirection);
+				_ProfileCurve = _OrientedSweepSurface.ProfileCurve;
+				_SweepCurve = _OrientedSweepSurface.SweepCurve;
+				if (BezierDefined)
+					InitSurfaceWithBezier(_UpDirection);
+				else
+					InitSurface(_UpDirection);
 			}
 		}
 		public UniformCurveSurface UniformCurveSurface
@@ -128,7 +135,10 @@ namespace BelleRex.Geometry.Surface
 			set
 			{
 				_UpDirection = value;
-				InitSurface(_UpDirection);
+				if (BezierDefined)
+					InitSurfaceWithBezier(_UpDirection);
+				else
+					InitSurface(_UpDirection);
 			}
 		}
 		public void InitSurfaceWithBezier(Vector3d upDirection)
@@ -888,12 +898,13 @@ namespace BelleRex.Geometry.Surface
 		public override Surface Offset(double offsetDistance)
 		{
 			// The offset surface is rebuilt without Bézier settings and with both compensations
-			// on.
-			return new VerticalizedOrientedSweepSurface(_OrientedSweepSurface.Offset(offsetDistance) as OrientedSweepSurface, true, true);
+			// on, keeping the up direction.
+			return new VerticalizedOrientedSweepSurface(_OrientedSweepSurface.Offset(offsetDistance) as OrientedSweepSurface, _UpDirection, true, true);
 		}
 		public override void Transform(Matrix3d m)
 		{
 			_OrientedSweepSurface.Transform(m);
+			_SweepCurve = _OrientedSweepSurface.SweepCurve;
 			// The up direction is turned with the surface so later rebuilds use the moved frame.
 			_UpDirection = m * _UpDirection;
 			_UniformCurveSurface.Transform(m);
