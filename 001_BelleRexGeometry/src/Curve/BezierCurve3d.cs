@@ -284,7 +284,7 @@ namespace BelleRex.Geometry.Curve
             }
             if (tryPlane != null)
             {
-                for (int i = 3; i < _controlPoints.Count; i++)
+                for (int i = 1; i < _controlPoints.Count; i++)
                 {
                     if (tryPlane.Value.PointOnSide(_controlPoints[i].Position) != PointOnPlaneSide.OnPlane) return false;
                 }
