@@ -117,6 +117,16 @@ namespace Tests.Geometry
       Assert.Equal (CurveSide.Right, line.PointOnSide (P (5, -1)));
       Assert.Equal (CurveSide.On, line.PointOnSide (P (5, 0)));
       Assert.Equal (CurveSide.OnInvalidRange, line.PointOnSide (P (15, 0)));
+
+      var extended = new Line2d (P (0, 0), P (10, 0));
+      extended.Trim (new ParameterRange (0.2, 0.8));
+      extended.LineExtend = CurveExend.CurveExtendStart;
+      Assert.True (extended.InRangeExtended (0.1));
+      var reversed = new Line2d (P (0, 0), P (10, 0));
+      reversed.LineExtend = CurveExend.CurveExtendStart;
+      reversed.Reverse ();
+      Assert.Equal (CurveSide.On, reversed.PointOnSide (P (-5, 0)));
+      Assert.Equal (CurveSide.OnInvalidRange, reversed.PointOnSide (P (15, 0)));
     }
 
     [Fact]
@@ -142,6 +152,16 @@ namespace Tests.Geometry
 
       var clockwise = new Arc3d (new Arc2d (P (0, 1), P (1, 0), P (0, 0), true));
       Near (P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5)), clockwise.MoveByDistance (0, System.Math.PI / 4));
+
+      var extended = new Line3d (P (0, 0), P (10, 0));
+      extended.Trim (new ParameterRange (0.2, 0.8));
+      extended.LineExtend = CurveExend.CurveExtendStart;
+      Assert.True (extended.InRangeExtended (0.1));
+      var reversed = new Line3d (P (0, 0), P (10, 0));
+      reversed.LineExtend = CurveExend.CurveExtendStart;
+      reversed.Reverse ();
+      Assert.Equal (CurveSide.On, reversed.PointOnSide (P (-5, 0)));
+      Assert.Equal (CurveSide.OnInvalidRange, reversed.PointOnSide (P (15, 0)));
     }
 
     [Fact]
@@ -252,6 +272,11 @@ namespace Tests.Geometry
       Near (1, xs[1]);
 
       Assert.Empty (Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 1), P (1, 1))).IntersectPoints);
+
+      var extended = new Line2d (P (0, 0), P (10, 0));
+      extended.Trim (new ParameterRange (0.2, 0.8));
+      extended.LineExtend = CurveExend.CurveExtendStart;
+      Near (P (1, 0), Intersection2d.IntersectCurveCurve (extended, new Line2d (P (1, -1), P (1, 1))).IntersectPoints.Single ().Point);
     }
 
     [Fact]

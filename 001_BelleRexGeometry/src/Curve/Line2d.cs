@@ -513,6 +513,8 @@ namespace BelleRex.Geometry.Curve
 
             // The points are swapped last, after the ranges have been remapped.
             Util.Swap(ref _P1, ref _P2);
+            // The extended end moves with its point.
+            _LineExtend = (_LineExtend == CurveExend.CurveExtendStart) ? CurveExend.CurveExtendEnd : ((_LineExtend == CurveExend.CurveExtendEnd) ? CurveExend.CurveExtendStart : _LineExtend);
         }
 
         /// <summary>
@@ -681,12 +683,12 @@ namespace BelleRex.Geometry.Curve
             else if (this.LineExtend == CurveExend.CurveExtendStart)
             {
                 ParameterRange pr = this.ParameterRange;
-                return pr.InRange(param) || param < 0.0;
+                return pr.InRange(param) || param < pr.Start;
             }
 
-            // The remaining case is an extension at the end only, where parameters above 1 are
-            // accepted.
-            return (ParameterRange.InRange(param) || param > 1.0);
+            // The remaining case is an extension at the end only, where parameters above the
+            // range end are accepted.
+            return (ParameterRange.InRange(param) || param > ParameterRange.End);
         }
 
         #endregion

@@ -371,6 +371,7 @@ namespace BelleRex.Geometry.Curve
             }
 
             Util.Swap(ref _P1, ref _P2);
+            _LineExtend = (_LineExtend == CurveExend.CurveExtendStart) ? CurveExend.CurveExtendEnd : ((_LineExtend == CurveExend.CurveExtendEnd) ? CurveExend.CurveExtendStart : _LineExtend);
         }
 
 
@@ -483,8 +484,8 @@ namespace BelleRex.Geometry.Curve
         }
 
         /// <summary>
-        /// With an extended start, any param below 0 counts; with an extended end, any param above
-        /// 1 counts.
+        /// With an extended start, any param below the range start counts; with an extended end,
+        /// any param above the range end counts.
         /// </summary>
         public bool InRangeExtended(double param)
         {
@@ -498,11 +499,11 @@ namespace BelleRex.Geometry.Curve
             }
             else if (LineExtend == CurveExend.CurveExtendStart)
             {
-                return ParameterRange.InRange(param) || param < 0;
+                return ParameterRange.InRange(param) || param < ParameterRange.Start;
             }
             else
             {
-                return ParameterRange.InRange(param) || param > 1;
+                return ParameterRange.InRange(param) || param > ParameterRange.End;
             }            
         }
 	}
