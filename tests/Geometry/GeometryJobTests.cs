@@ -175,6 +175,10 @@ namespace Tests.Geometry
       Line2d tangent = LineFactory.CreateLine (P (0, 0), 1, P (10, 0), 1);
       Near (P (0, 1), tangent.GetStartPoint ());
       Near (P (10, 1), tangent.GetEndPoint ());
+
+      var upright = new Circle (P (1, 0, 0), P (0, 0, 1), P (-1, 0, 0));
+      Near (P (0, 0, 0), upright.Center);
+      Near (1, upright.Radius);
     }
     [Fact]
     public void J11_FitArcsAndLinesToPoints ()

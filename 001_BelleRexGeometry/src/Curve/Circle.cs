@@ -52,14 +52,6 @@ namespace BelleRex.Geometry.Curve
 
         public Circle(Point3d p1, Point3d p2, Point3d p3)
         {
-            if (Predicates.Collinear(p1, p2, p3))
-            {
-                // An invalid circle is marked by an undefined centre and a NaN radius; IsValid
-                // checks for exactly that.
-                MakeInvalid();
-                return;
-            }
-
             Plane? plane = Plane.From3Points(p1, p2, p3);
             if (plane != null)
             {
