@@ -118,6 +118,36 @@ namespace Tests.Geometry
       Assert.Equal (CurveSide.On, line.PointOnSide (P (5, 0)));
       Assert.Equal (CurveSide.OnInvalidRange, line.PointOnSide (P (15, 0)));
 
+      double h = System.Math.Sqrt (0.5);
+      var quarter = new Arc2d (P (0, 1), Angle.Degrees90, P (0, 0), false);
+      Near (0, quarter.Parameter (quarter.GetStartPoint ()));
+      Near (System.Math.PI / 4, quarter.Length (quarter.GetStartPoint (), P (-h, h)));
+
+      var rising = new Arc2d (P (1, 0), P (-1, 0, 10), P (0, 0), false);
+      rising.Trim (new ParameterRange (0.5, 1));
+      Near (5, rising.Position (0.5).Z);
+
+      var circle = new Arc2d (P (0, 0), 1);
+      circle.Trim (new ParameterRange (0, 0.5));
+      Assert.False (circle.IsClosed ());
+      Assert.False (circle.IsPointInside (P (0, 0.5), out bool onBorder));
+
+      var firstHalf = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      firstHalf.Trim (new ParameterRange (0, 0.5));
+      Assert.False (firstHalf.IsPointInArcSector (P (-h, h)));
+      Near (2.2316, firstHalf.Distance (P (-2, 0.01)), 1e-4);
+      Assert.Equal (CurveSide.OnInvalidRange, firstHalf.PointOnSide (P (-1, 0)));
+
+      var moved = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
+      moved.P2 = P (-1, 0);
+      Near (P (-1, 0), moved.GetEndPoint ());
+
+      var swapped = new Arc2d (P (2, 0), P (0, 2), P (0, 0), false);
+      swapped.Transform (new Matrix3d (0, 1, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1));
+      Near (P (0, 2), swapped.GetStartPoint ());
+      Near (P (2, 0), swapped.GetEndPoint ());
+      Near (P (System.Math.Sqrt (2), System.Math.Sqrt (2)), swapped.Position (0.5));
+
       var extended = new Line2d (P (0, 0), P (10, 0));
       extended.Trim (new ParameterRange (0.2, 0.8));
       extended.LineExtend = CurveExend.CurveExtendStart;
@@ -152,6 +182,29 @@ namespace Tests.Geometry
 
       var clockwise = new Arc3d (new Arc2d (P (0, 1), P (1, 0), P (0, 0), true));
       Near (P (System.Math.Sqrt (0.5), System.Math.Sqrt (0.5)), clockwise.MoveByDistance (0, System.Math.PI / 4));
+      Near (P (1, 0), Point3d.Origin + clockwise.GetStartTangent ());
+      Near (P (0, -1), Point3d.Origin + clockwise.GetEndTangent ());
+      Near (0, clockwise.Parameter (clockwise.GetStartPoint ()));
+      Assert.Equal (CurveSide.On, clockwise.PointOnSide (clockwise.GetStartPoint ()));
+
+      double h = System.Math.Sqrt (0.5);
+      var half = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      half.Trim (new ParameterRange (0.5, 1));
+      var fromTrimmed = new Arc3d (half);
+      Near (P (-1, 0), fromTrimmed.GetEndPoint ());
+      Near (System.Math.PI / 2, fromTrimmed.Length ());
+
+      var trimmed = new Arc3d (new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false));
+      trimmed.Trim (new ParameterRange (0.5, 1));
+      Near (P (-h, -h), Point3d.Origin + trimmed.Tangent (0.75));
+      Near (1, trimmed.Parameter (P (-1, 0)));
+      Near (0.5, trimmed.Parameter (P (0, 1)));
+      Assert.Equal (CurveSide.On, trimmed.PointOnSide (P (-h, h)));
+      Near (P (-0.38268, 0.92388), trimmed.MoveByDistance (0.5, System.Math.PI / 8), 1e-5);
+
+      var up = new Arc3d (Vector3d.Xaxis, Vector3d.Zaxis, Angle.Degrees0, Angle.Degrees90, P (0, 0), 1, false);
+      var down = new Arc3d (Vector3d.Xaxis, -Vector3d.Zaxis, Angle.Degrees0, Angle.Degrees90, P (0, 0), 1, false);
+      Assert.False (up.EqualsCurve (down));
 
       var extended = new Line3d (P (0, 0), P (10, 0));
       extended.Trim (new ParameterRange (0.2, 0.8));
@@ -229,6 +282,22 @@ namespace Tests.Geometry
       Near (10, sub.Length ());
       Near (P (5, 0), sub.GetStartPoint ());
       Near (P (10, 5), sub.GetEndPoint ());
+
+      var half = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      half.Trim (new ParameterRange (0.5, 1));
+      half.RemoveTrimHistory ();
+      Near (P (-1, 0), half.GetEndPoint ());
+      Near (System.Math.PI / 2, half.Length ());
+
+      SplitResult rising = new Arc2d (P (1, 0), P (-1, 0, 10), P (0, 0), false).Split (0.5);
+      Near (P (0, 1, 5), rising.Curve1.GetEndPoint ());
+      Near (P (0, 1, 5), rising.Curve2.GetStartPoint ());
+
+      for (int i = 0; i < 24; i++)
+      {
+        var circle = new Arc2d (P (System.Math.Cos (i * System.Math.PI / 12), System.Math.Sin (i * System.Math.PI / 12)), Angle.Degrees360, P (0, 0), false);
+        Near (2 * System.Math.PI, circle.TrimCopy ().Length ());
+      }
     }
 
     [Fact]
@@ -243,6 +312,11 @@ namespace Tests.Geometry
       var arc = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
       Curve arcLonger = ExtendCurve.ExtendEnd (arc, System.Math.PI / 2, ExtendMethods.Curvature);
       Near (P (-1, 0), arcLonger.GetEndPoint ());
+
+      var clockwise = new Arc3d (new Arc2d (P (0, 1), P (1, 0), P (0, 0), true));
+      Near (P (-1, 1), ExtendCurve.ExtendStart (clockwise, 1, ExtendMethods.Tangent).GetStartPoint ());
+      var counter = new Arc3d (new Arc2d (P (1, 0), P (0, 1), P (0, 0), false));
+      Near (P (-1, 1), ExtendCurve.ExtendEnd (counter, 1, ExtendMethods.Tangent).GetEndPoint ());
     }
 
     [Fact]
@@ -257,6 +331,19 @@ namespace Tests.Geometry
       ProjectPoint end = Projection.ProjectPointOnCurve (line, P (12, 1)).ProjectPoints.Single ();
       Near (P (10, 0), end.Point);
       Assert.Equal (ProjectionType.EndPoint, end.ProjectionType);
+
+      double h = System.Math.Sqrt (0.5);
+      var trimmed = new Arc3d (new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false));
+      trimmed.Trim (new ParameterRange (0.5, 1));
+      ProjectPoint onArc3d = trimmed.Project (P (-2, 2)).ProjectPoints.Single ();
+      Near (P (-h, h), onArc3d.Point);
+      Near (0.75, onArc3d.CurveParameter);
+
+      var firstHalf = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      firstHalf.Trim (new ParameterRange (0, 0.5));
+      ProjectPoint onArc2d = firstHalf.Project (P (-2, 0.01)).ProjectPoints.Single ();
+      Near (P (0, 1), onArc2d.Point);
+      Near (0.5, onArc2d.CurveParameter);
     }
 
     [Fact]
@@ -276,6 +363,16 @@ namespace Tests.Geometry
       Near (1, xs[1]);
 
       Assert.Empty (Intersection2d.IntersectCurveCurve (new Line2d (P (0, 0), P (1, 0)), new Line2d (P (0, 1), P (1, 1))).IntersectPoints);
+
+      CurveCurveIntersectResult arcs = Intersection2d.IntersectCurveCurve (new Arc2d (Angle.Degrees0, Angle.Degrees180, P (0, 0), 1, false), new Arc2d (Angle.Degrees90, Angle.Degrees0, P (0, 0), 1, false));
+      Near (P (1, 0), arcs.IntersectPoints.Single ().Point);
+      IntersectCurve overlap = arcs.IntersectCurves.Single ();
+      Near (P (0, 1), overlap.Curve.GetStartPoint ());
+      Near (P (-1, 0), overlap.Curve.GetEndPoint ());
+      Near (0.5, overlap.Curve1ParameterRange.Start);
+      Near (1, overlap.Curve1ParameterRange.End);
+      Near (0, overlap.Curve2ParameterRange.Start);
+      Near (1.0 / 3, overlap.Curve2ParameterRange.End);
 
       var extended = new Line2d (P (0, 0), P (10, 0));
       extended.Trim (new ParameterRange (0.2, 0.8));

@@ -53,6 +53,7 @@ namespace BelleRex.Geometry.Curve
                 }
 
                 _P2 = _CenterPoint + Vector3d.Normalize(value - _CenterPoint) * _Radius;
+                _SweepAngle = CalculateArcSweepAngle(_P1, _P2, _CenterPoint);
             }
         }
         /// <summary>
@@ -452,7 +453,7 @@ namespace BelleRex.Geometry.Curve
             }
             
             // Get sweep angle
-            Angle sweepAngle = this.SweepAngle;
+            Angle sweepAngle = GetArcSweepAngle();
 
             bool result = false;
             if (_Clockwise)
@@ -609,16 +610,8 @@ namespace BelleRex.Geometry.Curve
             
             Point3d pos = _CenterPoint + _Radius * V;
 
-            // Z is interpolated linearly from _P1.Z to _P2.Z across the current range. An empty or
-            // inverted range leaves every position at _P1.Z.
-            if (paramRange.End > paramRange.Start)
-            {
-                pos.Z = Util.Interpolate(_P1.Z, _P2.Z, (u - paramRange.Start) / (paramRange.End - paramRange.Start));
-            }
-            else
-            {
-                pos.Z = _P1.Z;
-            }
+            // Z is interpolated linearly from _P1.Z to _P2.Z by u, as on a line.
+            pos.Z = Util.Interpolate(_P1.Z, _P2.Z, u);
 
             return pos;
         }
@@ -715,12 +708,14 @@ namespace BelleRex.Geometry.Curve
                 {
                     // In the clockwise case the angle is measured the other way round, so 360
                     // minus the counter-clockwise angle is used.
-                    param = (Angle.Degrees360 - ang) / _SweepAngle;
+                    ang = Angle.Degrees360 - ang;
                 }
-                else
+                // An angle within the tolerance of a full turn is the start itself.
+                if (ActiveTolerance.Tolerance.AngleSpace.AreClose(ang.InRadians, Angle.Degrees360.InRadians))
                 {
-                    param = ang / _SweepAngle;
+                    ang = Angle.Degrees0;
                 }
+                param = ang / _SweepAngle;
             }
             
             return param;
@@ -779,7 +774,7 @@ namespace BelleRex.Geometry.Curve
         public override bool IsClosed()
         {
             // Only an exact 360 degree sweep counts as closed.
-            bool result = _SweepAngle == Angle.Degrees360;
+            bool result = GetArcSweepAngle() == Angle.Degrees360;
             return result;
         }
         /// <summary>
@@ -950,7 +945,7 @@ namespace BelleRex.Geometry.Curve
 
             // Check if we have a pure mirror matrix 
             // if so, invert rotation direction
-            double x = m[0, 0] * m[1, 1];
+            double x = m[0, 0] * m[1, 1] - m[0, 1] * m[1, 0];
             if (x < 0)
             {
                 _Clockwise = !_Clockwise;
@@ -1018,6 +1013,7 @@ namespace BelleRex.Geometry.Curve
             Point3d endPoint = GetEndPoint();
             _P1 = startPoint;
             _P2 = endPoint;
+            _SweepAngle = GetArcSweepAngle();
             SetDefaultParameterRange();
             UpdateBoundingBox();
             paramRangeHistory.Clear();
@@ -1028,7 +1024,9 @@ namespace BelleRex.Geometry.Curve
         /// <returns></returns>
         public override Curve TrimCopy()
         {
-            return new Arc2d(GetStartPoint(), GetEndPoint(), _CenterPoint, _Clockwise);
+            Curve arc = Copy();
+            arc.RemoveTrimHistory();
+            return arc;
         }
 
         /// <summary>

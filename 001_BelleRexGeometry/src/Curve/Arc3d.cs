@@ -61,7 +61,7 @@ namespace BelleRex.Geometry.Curve
 		/// and Y axes.
 		/// </summary>
 		public Arc3d(Arc2d arc)
-            : this(arc.GetStartAngle(), arc.SweepAngle, arc.CenterPoint, arc.Radius, arc.Clockwise)
+            : this(arc.GetStartAngle(), arc.GetArcSweepAngle(), arc.CenterPoint, arc.Radius, arc.Clockwise)
         {
         }  
         
@@ -242,24 +242,28 @@ namespace BelleRex.Geometry.Curve
         }
 
 		/// <summary>
-		/// Unlike Position, the angle here advances by the trimmed sweep from GetArcSweepAngle. The
-		/// result is the counter-clockwise unit tangent and is not flipped for clockwise arcs.
+		/// As in Position, the angle advances by the full sweep. The result is the unit tangent in
+		/// the direction of travel.
 		/// </summary>
 		public override BelleRex.Geometry.Math.Vector3d Tangent(double u)
         {
             BelleRex.Geometry.Math.Angle a = _StartAngle;
             if (_Clockwise)
             {
-                a -= (GetArcSweepAngle() * u);
+                a -= (_SweepAngle * u);
             }
             else
             {
-                a += (GetArcSweepAngle() * u);
+                a += (_SweepAngle * u);
             }
             double theta = a.InRadians;
             double cos = System.Math.Cos(theta);
             double sin = System.Math.Sin(theta);            
             BelleRex.Geometry.Math.Vector3d v1 = -sin * _XAxis + cos * _YAxis;
+            if (_Clockwise)
+            {
+                v1 *= -1;
+            }
             return v1;
         }
 
@@ -386,14 +390,14 @@ namespace BelleRex.Geometry.Curve
                     {
                         // Clockwise arcs measure the angle the other way round, so it is taken
                         // from 360.
-                        paramValue = (BelleRex.Geometry.Math.Angle.Degrees360 - angle) / GetArcSweepAngle();
+                        angle = BelleRex.Geometry.Math.Angle.Degrees360 - angle;
                     }
-                    else
+                    // An angle within the tolerance of a full turn is the start itself.
+                    if (ActiveTolerance.Tolerance.AngleSpace.AreClose(angle.InRadians, BelleRex.Geometry.Math.Angle.Degrees360.InRadians))
                     {
-                        // The divisor is the trimmed sweep, while Position uses the full sweep.
-                        // The two agree only when paramRange is 0 to 1.
-                        paramValue = angle / GetArcSweepAngle();
-                    }                    
+                        angle = BelleRex.Geometry.Math.Angle.Degrees0;
+                    }
+                    paramValue = angle / _SweepAngle;
                 }
             }
             return paramValue;
@@ -419,7 +423,7 @@ namespace BelleRex.Geometry.Curve
                 Angle sweepAngle = BelleRex.Geometry.Math.Angle.FromRadians(distance / _Radius);
                 // The sign of the distance carries through, so a negative distance gives a
                 // negative step.
-                double u = sweepAngle / GetArcSweepAngle();                
+                double u = sweepAngle / _SweepAngle;                
                 pt = this.Position(start + u);                
             }
             else if (distance < 0.0)
@@ -670,9 +674,8 @@ namespace BelleRex.Geometry.Curve
                 Point3d p1 = this.GetStartPoint();
                 Point3d p2 = this.GetEndPoint();
                 Point3d arcp1 = arc.GetEndPoint();
-                // Start and end points are compared only in XY, while center, direction and radius
-                // are compared in full. A reversed copy of the same arc is not equal.
-                eq = arc.GetStartPoint().AreCloseXY(p1) && arcp1.AreCloseXY(p2) && arc._CenterPoint.AreClose(this._CenterPoint) && arc._Clockwise == this._Clockwise &&
+                // All points are compared in full. A reversed copy of the same arc is not equal.
+                eq = arc.GetStartPoint().AreClose(p1) && arcp1.AreClose(p2) && arc._CenterPoint.AreClose(this._CenterPoint) && arc._Clockwise == this._Clockwise &&
                         ActiveTolerance.Tolerance.ModelSpace.AreClose(arc._Radius, this._Radius);                
             }
             else if (curve is PolyCurve3d)
