@@ -26,6 +26,14 @@ namespace Tests.Geometry
       Assert.True (tree.Remove (5));
       Assert.False (tree.Contains (5));
       Assert.Equal (new[] { 1, 3, 7, 9 }, tree.ToArray ());
+
+      var small = new RedBlackTree<int> ((a, b) => a.CompareTo (b)) { 1, 3, 5 };
+      var array = new int[5];
+      small.CopyTo (array, 2);
+      Assert.Equal (new[] { 0, 0, 1, 3, 5 }, array);
+      var list = new List<int> { 100, 200 };
+      list.AddRange (small);
+      Assert.Equal (new[] { 100, 200, 1, 3, 5 }, list);
     }
 
     [Fact]

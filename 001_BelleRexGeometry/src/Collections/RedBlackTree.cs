@@ -632,30 +632,24 @@ namespace BelleRex.Geometry.Collections
             {
                 throw new ArgumentNullException();
             }
-            if (arrayIndex >= _Count || arrayIndex < 0)
+            if (arrayIndex < 0)
             {
                 throw new ArgumentOutOfRangeException();
             }
-            // Items before arrayIndex in tree order are skipped and the rest written from
-            // array[0], so arrayIndex counts from the tree's start, not the array's. An empty tree
-            // always throws here, since any index is at least Count.
-            if (array.Length < _Count - arrayIndex)
+            if (array.Length - arrayIndex < _Count)
             {
                 throw new ArgumentException();
             }
 
             RedBlackItem<T> item = _Root;
-            while (!item.Left.Nil)
+            while (!item.Nil && !item.Left.Nil)
             {
                 item = item.Left;
             }
 
             for (int i = 0; i < _Count; i++)
             {
-                if (i >= arrayIndex)
-                {
-                    array[i - arrayIndex] = item.Key;
-                }
+                array[arrayIndex + i] = item.Key;
 
                 item = TraverseNext(item);
             }
