@@ -13,6 +13,7 @@ using BelleRex.Geometry.Operation.ConvexHull;
 using BelleRex.Geometry.Operation.Distance;
 using BelleRex.Geometry.Operation.Extend;
 using BelleRex.Geometry.Operation.Search;
+using BelleRex.Geometry.Operation.Search.Quadtree;
 using BelleRex.Geometry.Operation.Simplify;
 using BelleRex.Geometry.Operation.Tessellation;
 using BelleRex.Geometry.Surface;
@@ -512,6 +513,58 @@ namespace Tests.Geometry
       collector.SetSelectionArea (new BoundingBox3d (P (4, 0), P (6, 3.5)));
       curves.Query (collector);
       Assert.Equal ("near", collector.NearestValues[typeof (string)].References.Single ());
+
+      Func<SearchCollector> around = () =>
+      {
+        var c = new SearchCollector ();
+        c.AddNearestSelectionType (typeof (string));
+        c.AddAreaSelectionType (typeof (string));
+        c.SetTypeNearest (SearchCollector.QueryTypeNearest.NearestInRectangle);
+        c.SetTypeArea (SearchCollector.QueryTypeArea.AreaRectangle);
+        c.SetSelectionArea (new BoundingBox3d (P (-5, -5), P (5, 5)));
+        return c;
+      };
+      // A point's squared distance against a curve's plain distance.
+      var mixed = new SearchStructure ();
+      mixed.Add (new SearchValue (P (2, 0), "point"));
+      mixed.Add (new SearchValue (new Line2d (P (-10, 3), P (10, 3)), "line"));
+      mixed.Query (collector = around ());
+      Assert.Equal ("point", collector.NearestValues[typeof (string)].References.Single ());
+      mixed.Clear ();
+      mixed.Add (new SearchValue (P (0.6, 0), "point"));
+      mixed.Add (new SearchValue (new Line2d (P (-10, 0.5), P (10, 0.5)), "line"));
+      mixed.Query (collector = around ());
+      Assert.Equal ("line", collector.NearestValues[typeof (string)].References.Single ());
+
+      var multi = new QuadValue (new List<Point3d> { P (1, 0), P (10, 0) }, "multi");
+      multi.DistanceTo (P (0, 0));
+      Near (P (1, 0), multi.ClosestPoint);
+      Near (25, multi.DistanceTo (P (10, 5)));
+
+      var pair = new SearchStructure ();
+      pair.Add (new SearchValue { QuadValue = new QuadValue (new List<Point3d> { P (1, 0), P (4, 0) }, "multi") });
+      pair.Query (collector = around ());
+      Assert.Equal ("multi", collector.AreaValues[typeof (string)].Single ().References.Single ());
+      var manager = new QuadTreeManager ();
+      manager.Add (new QuadValue (new List<Point3d> { P (1, 0), P (4, 0) }, "multi"));
+      manager.Query (collector = around ());
+      Assert.Equal ("multi", collector.AreaValues[typeof (string)].Single ().References.Single ());
+      Assert.Equal ("multi", collector.NearestValues[typeof (string)].References.Single ());
+
+      var cells = new QuadTreeManager (2);
+      List<QuadValue> values = new[] { P (0.5, 0.5), P (-0.5, -0.5), P (0, 0) }.Select (p => new QuadValue (p, "q")).ToList ();
+      cells.Add (values);
+      cells.Update ();
+      Assert.True (cells.RootCell.FindCell (P (-0.5, -0.5)).RemoveValue (values[0]));
+      Assert.Equal (2, cells.RootCell.GetNumberOfValues ());
+
+      var removed = new SearchValue (new Line2d (P (0, 0), P (1, 0)), "line");
+      curves.Add (removed);
+      curves.Update ();
+      curves.BFSearchManager.RemoveValue (removed.BFValue);
+      curves.Query (collector = around ());
+      Assert.DoesNotContain (removed.BFValue, curves.BFSearchManager.Values);
+      Assert.DoesNotContain (removed, collector.AreaValues[typeof (string)]);
     }
 
     [Fact]

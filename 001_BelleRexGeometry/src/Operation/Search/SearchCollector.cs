@@ -332,7 +332,7 @@ namespace BelleRex.Geometry.Operation.Search
                                         _NearestValues[refType] = bfValue.SearchValue;
                                     }
                                     else if (searchValue.QuadValue != null &&
-                                        searchValue.QuadValue.PrevClose > bfValue.PrevClose)
+                                        System.Math.Sqrt(searchValue.QuadValue.PrevClose) > bfValue.PrevClose)
                                     {
                                         _NearestValues[refType] = bfValue.SearchValue;
                                     }
@@ -436,6 +436,14 @@ namespace BelleRex.Geometry.Operation.Search
                 {
                     QuadValue quadValue = _CollectedQuadValues[i];
 
+                    // The Collected flag is reset so the next query can collect this value again.
+                    // From here on, the results use the referenced value.
+                    if (quadValue.QuadReference != null)
+                    {
+                        quadValue.QuadReference.Collected = false;
+                        quadValue = quadValue.QuadReference;
+                    }
+
                     // Creates the SearchValue wrapper the first time it is needed and links it
                     // both ways, so the results can be traced back to their QuadValue.
                     if (quadValue.SearchValue == null)
@@ -444,14 +452,6 @@ namespace BelleRex.Geometry.Operation.Search
                         newSV.Undefined = false;
                         quadValue.SearchValue = newSV;
                         newSV.QuadValue = quadValue;
-                    }
-
-                    // The Collected flag is reset so the next query can collect this value again.
-                    // From here on, the results use the referenced value.
-                    if (quadValue.QuadReference != null)
-                    {
-                        quadValue.QuadReference.Collected = false;
-                        quadValue = quadValue.QuadReference;
                     }
 
                     // Resets the distance so that the following DistanceTo calls set it again for
@@ -492,7 +492,7 @@ namespace BelleRex.Geometry.Operation.Search
                                     _NearestValues[refType] = quadValue.SearchValue;
                                 }
                                 else if (searchValue.BFValue != null &&
-                                    searchValue.BFValue.PrevClose > quadValue.DistanceTo(_SelectionArea.CenterPoint))
+                                    searchValue.BFValue.PrevClose > System.Math.Sqrt(quadValue.DistanceTo(_SelectionArea.CenterPoint)))
                                 {
                                     _NearestValues[refType] = quadValue.SearchValue;
                                 }
@@ -511,18 +511,18 @@ namespace BelleRex.Geometry.Operation.Search
                     {
                         QuadValue quadValue = _CollectedQuadValues[i];
 
+                        if (quadValue.QuadReference != null)
+                        {
+                            quadValue.QuadReference.Collected = false;
+                            quadValue = quadValue.QuadReference;
+                        }
+
                         if (quadValue.SearchValue == null)
                         {
                             SearchValue newSV = new SearchValue();
                             newSV.Undefined = false;
                             quadValue.SearchValue = newSV;
                             newSV.QuadValue = quadValue;
-                        }
-
-                        if (quadValue.QuadReference != null)
-                        {
-                            quadValue.QuadReference.Collected = false;
-                            quadValue = quadValue.QuadReference;
                         }
 
 
@@ -550,18 +550,18 @@ namespace BelleRex.Geometry.Operation.Search
                     {
                         QuadValue quadValue = _CollectedQuadValues[i];
 
+                        if (quadValue.QuadReference != null)
+                        {
+                            quadValue.QuadReference.Collected = false;
+                            quadValue = quadValue.QuadReference;
+                        }
+
                         if (quadValue.SearchValue == null)
                         {
                             SearchValue newSV = new SearchValue();
                             newSV.Undefined = false;
                             quadValue.SearchValue = newSV;
                             newSV.QuadValue = quadValue;
-                        }
-
-                        if (quadValue.QuadReference != null)
-                        {
-                            quadValue.QuadReference.Collected = false;
-                            quadValue = quadValue.QuadReference;
                         }
 
                         quadValue.PrevClose = Double.MaxValue;
@@ -587,7 +587,7 @@ namespace BelleRex.Geometry.Operation.Search
                                         _NearestValues[refType] = quadValue.SearchValue;
                                     }
                                     else if (searchValue.BFValue != null &&
-                                        searchValue.BFValue.PrevClose > quadValue.DistanceTo(_SelectionArea.CenterPoint))
+                                        searchValue.BFValue.PrevClose > System.Math.Sqrt(quadValue.DistanceTo(_SelectionArea.CenterPoint)))
                                     {
                                         _NearestValues[refType] = quadValue.SearchValue;
                                     }

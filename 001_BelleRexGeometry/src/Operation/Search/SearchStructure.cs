@@ -41,10 +41,8 @@ namespace BelleRex.Geometry.Operation.Search
         {
             // Values whose point is NaN, undefined or infinite are dropped without notice; ones
             // without a QuadValue are always queued.
-            if (searchValue.QuadValue != null)
+            if (searchValue.QuadValue != null && searchValue.QuadValue.Points.Count == 0)
             {
-                // Multi-point values have an undefined single Point, so this test also drops them
-                // here.
                 if (searchValue.QuadValue.Point.IsNan() ||
                     searchValue.QuadValue.Point.IsUndefined() ||
                     double.IsInfinity(searchValue.QuadValue.Point.X) ||
@@ -65,7 +63,7 @@ namespace BelleRex.Geometry.Operation.Search
             for (int i = searchValues.Count - 1; i >= 0; --i)
             {
                 SearchValue search = searchValues[i];
-                if (search.QuadValue != null)
+                if (search.QuadValue != null && search.QuadValue.Points.Count == 0)
                 {
                     if (search.QuadValue.Point.IsNan() ||
                         search.QuadValue.Point.IsUndefined() ||

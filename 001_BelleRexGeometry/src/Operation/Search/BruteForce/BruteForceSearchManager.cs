@@ -27,6 +27,7 @@ namespace BelleRex.Geometry.Operation.Search.BruteForce
 
 		public void RemoveValue(BruteForceValue bfValue)
 		{
+			Values.Remove(bfValue);
 		}
 	}
 }

@@ -183,7 +183,7 @@ namespace BelleRex.Geometry.Operation.Search.Quadtree
 			}
 			else if (_Parent != null)
 			{
-				_Parent.RemoveValue(value);
+				valueFound = _Parent.RemoveValue(value);
 			}
 			return valueFound;
 		}

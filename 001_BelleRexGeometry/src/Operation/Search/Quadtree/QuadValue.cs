@@ -183,8 +183,7 @@ namespace BelleRex.Geometry.Operation.Search.Quadtree
         }
 
         /// <summary>
-        /// Returns squared distance, so 3 and 4 apart gives 25, not 5. With several points
-        /// PrevClose keeps the minimum across calls, so it never grows between queries.
+        /// Returns squared distance, so 3 and 4 apart gives 25, not 5.
         /// </summary>
         public Double DistanceTo(Point3d reference)
         {
@@ -194,15 +193,17 @@ namespace BelleRex.Geometry.Operation.Search.Quadtree
                 double dy;
                 double dist;
 
+                _PrevClose = double.MaxValue;
                 foreach (Point2d p in _Points)
                 {
                     dx = p.X - reference.X;
                     dy = p.Y - reference.Y;
                     dist = dx * dx + dy * dy;
-                    _PrevClose = System.Math.Min(_PrevClose, dist);
-                    // Set on every point rather than only on a new minimum, so after the loop it
-                    // holds the last point in the list.
-                    ClosestPoint = new Point3d(p);
+                    if (dist < _PrevClose)
+                    {
+                        _PrevClose = dist;
+                        ClosestPoint = new Point3d(p);
+                    }
                 }
             }
             else
