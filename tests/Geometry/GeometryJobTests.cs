@@ -659,6 +659,13 @@ namespace Tests.Geometry
           .Where (e => e.Length () > 1e-9).ToList ();
         Assert.Equal (4, edges.Count);
         Assert.All (edges, e => Assert.True (e.GetEndPoint ().AreClose (P (5, 5)) || e.GetStartPoint ().AreClose (P (5, 5))));
+
+        var pentagon = new PolyCurve2d (new[] { P (4, 31), P (17, 37), P (24, 29), P (39, 26), P (25, 9), P (4, 31) });
+        List<Line2d> arcs = new BelleRex.Geometry.Operation.StraightSkeleton.StraightSkeleton (g, pentagon).SkeletonEdges
+          .Where (e => e.Length () > 1e-9).ToList ();
+        Assert.Equal (7, arcs.Count);
+        Func<Line2d, Line2d, bool> apart = (a, b) => new[] { a.GetStartPoint (), a.GetEndPoint () }.All (p => !p.AreClose (b.GetStartPoint ()) && !p.AreClose (b.GetEndPoint ()));
+        Assert.DoesNotContain (arcs, a => arcs.Any (b => apart (a, b) && a.Intersect (b).HasIntersectionPoints ()));
       }
     }
 

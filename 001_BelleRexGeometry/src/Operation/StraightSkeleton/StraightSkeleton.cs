@@ -508,7 +508,7 @@ namespace BelleRex.Geometry.Operation.StraightSkeleton
                     SplitPoint first = splitPoints[0];
 
                     IntersectionEvent e = new IntersectionEvent(first.p, EventType.Split);
-                    e.Distance = v.Point.Distance(e.Point);
+                    e.Distance = v.NextEdge.Distance(e.Point);
                     e.VertexB = v;
                     e.VertexA = v;
                     e.OppositeEdge = first.oppositeEdge;
