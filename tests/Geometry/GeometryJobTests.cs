@@ -682,6 +682,30 @@ namespace Tests.Geometry
       int before = triangulator.DCEL.Vertices.Count;
       triangulator.RunRuppertsAlgorithm (Angle.FromDegrees (20), 0.5, 0.01);
       Assert.True (triangulator.DCEL.Vertices.Count > before);
+
+      Func<DCELFace, double> area = f => 0.5 * (f.OuterComponent.Next.Origin.Point - f.OuterComponent.Origin.Point).Cross (f.OuterComponent.Prev.Origin.Point - f.OuterComponent.Origin.Point).Z;
+      // A merge vertex (hexagon) and an end vertex whose upper neighbour's helper is a merge vertex (pentagon).
+      foreach (var polygon in new[] { Tuple.Create (new[] { P (13, 36), P (0, 19), P (6, 8), P (38, 14), P (30, 38), P (11, 24) }, 4, 661.5),
+                                      Tuple.Create (new[] { P (25, 12), P (36, 31), P (19, 18), P (12, 33), P (11, 19) }, 3, 167.5) })
+      {
+        triangulator.CreateTriangulationFromSimplePolygon (polygon.Item1.ToList ());
+        List<DCELFace> bounded = triangulator.DCEL.Faces.Where (f => f.OuterComponent != null).ToList ();
+        Assert.Equal (polygon.Item2, bounded.Count (f => f.IsTriangular));
+        Assert.Equal (polygon.Item2, bounded.Count);
+        Near (polygon.Item3, bounded.Sum (area));
+      }
+
+      var dcel = new DCEL ();
+      dcel.CreateFromSimplePolygon (Square (4));
+      DCELFace square = dcel.Faces.Single (f => f.OuterComponent != null);
+      Near (P (2, 2), square.QuadValue.Point);
+      dcel.AddDiagonal (dcel.Vertices.Single (v => v.Point.AreClose (P (0, 0))), dcel.Vertices.Single (v => v.Point.AreClose (P (4, 4))));
+      square.RecalculateBoundingBox ();
+      Near (P (8 / 3.0, 4 / 3.0), square.QuadValue.Point);
+      Near (P (8 / 3.0, 4 / 3.0), square.Centroid);
+      DCELFace fresh = dcel.Faces.Last ();
+      fresh.RecalculateBoundingBox ();
+      Near (P (4 / 3.0, 8 / 3.0), fresh.QuadValue.Point);
     }
 
     [Fact]

@@ -37,8 +37,6 @@ namespace BelleRex.Geometry.Operation.Tessellation
     {
       get 
       {
-        // Dirty is also cleared by RecalculateBoundingBox, so after that call this cached value is
-        // not rebuilt even if the centroid is stale.
         if (Dirty)
         {
           RecalculateCentroid();
@@ -242,7 +240,6 @@ namespace BelleRex.Geometry.Operation.Tessellation
       }
       else
         BoundingBox = new BoundingBox2d(0f, 0f, 0f, 0f);
-      Dirty = false;
     }
   }
 }

@@ -390,7 +390,7 @@ namespace BelleRex.Geometry.Operation.Tessellation
                     case VertexType.End:
                         {
                             {
-                                if (vertex.Next.VertexType() == VertexType.Merge)
+                                if (this.GetHelper(vertex.Next).VertexType() == VertexType.Merge)
                                 {
                                     dcel.AddDiagonal(vertex.Origin, this.GetHelper(vertex.Next).Origin);
                                 }
@@ -580,9 +580,7 @@ namespace BelleRex.Geometry.Operation.Tessellation
                                 {
                                     dcel.AddDiagonal(vertex.Origin, this.GetHelper(closest).Origin);
                                 }
-                                // nnem may come from cT here, so its Key is the Prev edge rather
-                                // than closest; the helper is set on that key as written.
-                                this.SetHelper(nnem.Key, vertex);
+                                this.SetHelper(closest, vertex);
                             }
                             break;
                         }
