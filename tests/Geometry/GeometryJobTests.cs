@@ -677,6 +677,13 @@ namespace Tests.Geometry
       Assert.Equal (2, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
       Assert.True (triangulator.InsertPointInTriangle (P (3, 1), null));
       Assert.Equal (4, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
+      // Points outside the box of the triangle centroids.
+      foreach (Point3d inside in new[] { P (1, 2), P (7, 1), P (0.5, 7.5) })
+      {
+        triangulator.CreateTriangulationFromSimplePolygon (Square (8));
+        Assert.True (triangulator.InsertPointInTriangle (inside));
+        Assert.Equal (4, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
+      }
 
       triangulator.CreateTriangulationFromSimplePolygon (new[] { P (0, 0), P (10, 0), P (10, 0.5), P (0, 0.5) }.Select (p => Tuple.Create (p, (object) null)).ToList ());
       int before = triangulator.DCEL.Vertices.Count;

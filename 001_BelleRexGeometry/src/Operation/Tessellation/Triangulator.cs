@@ -119,8 +119,8 @@ namespace BelleRex.Geometry.Operation.Tessellation
             {
                 QuadCell cell = dcel.QuadTreeTriangleCentroids.RootCell.FindCell(point);
 
-                // A point outside the quadtree root has no cell and cannot be placed.
-                if (cell == null) return false;
+                // A point outside the quadtree root has no cell, so the search starts from the root.
+                if (cell == null) cell = dcel.QuadTreeTriangleCentroids.RootCell;
 
                 BoundingBox3d b = new BoundingBox3d(point - (Vector3d.Xaxis * cell.Area.SizeX + Vector3d.Yaxis * cell.Area.SizeY),
                         point + (Vector3d.Xaxis * cell.Area.SizeX + Vector3d.Yaxis * cell.Area.SizeY));
