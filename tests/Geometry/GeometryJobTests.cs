@@ -684,6 +684,12 @@ namespace Tests.Geometry
         Assert.True (triangulator.InsertPointInTriangle (inside));
         Assert.Equal (4, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
       }
+      foreach (Point3d[] inserted in new[] { new[] { P (3, 3.5) }, new[] { P (1, 6), P (1, 4) } })
+      {
+        triangulator.CreateTriangulationFromSimplePolygon (Square (8));
+        Assert.All (inserted, p => Assert.True (triangulator.InsertPointInTriangle (p)));
+        Assert.All (triangulator.DCEL.Vertices, v => Assert.Same (v, v.IncidentEdge.Origin));
+      }
 
       triangulator.CreateTriangulationFromSimplePolygon (new[] { P (0, 0), P (10, 0), P (10, 0.5), P (0, 0.5) }.Select (p => Tuple.Create (p, (object) null)).ToList ());
       int before = triangulator.DCEL.Vertices.Count;

@@ -386,6 +386,7 @@ namespace BelleRex.Geometry.Operation.Tessellation
 				hEdge3Face1.Origin = vertexNew;
 				hEdge3Face2.Origin = vertexNew;
 				hEdge3Face3.Origin = vertexNew;
+				vertexNew.IncidentEdge = hEdge3Face1;
 
 				// Each new spoke runs from a corner to the new vertex. Pairing the second edge of
 				// one triangle with the third edge of the next closes the fan around vertexNew.
@@ -831,6 +832,8 @@ namespace BelleRex.Geometry.Operation.Tessellation
 					face2.Dirty = true;
 
 					//Change the Origin
+					hEdge1.Origin.IncidentEdge = hEdge5;
+					hEdge4.Origin.IncidentEdge = hEdge2;
 					hEdge1.Origin = vertex4;
 					hEdge4.Origin = vertex2;
 
