@@ -691,6 +691,12 @@ namespace Tests.Geometry
         Assert.All (triangulator.DCEL.Vertices, v => Assert.Same (v, v.IncidentEdge.Origin));
       }
 
+      triangulator.CreateTriangulationFromSimplePolygon (Square (8));
+      bool onBorder;
+      DCELFace start = triangulator.DCEL.Faces.Single (f => f.IsPointInside (P (7, 2), out onBorder));
+      Assert.Same (triangulator.DCEL.Faces.Single (f => f.IsPointInside (P (1, 6), out onBorder)), triangulator.DCEL.FindFace (start, P (1, 6)));
+      Assert.Null (triangulator.DCEL.FindFace (start, P (20, 6)));
+
       triangulator.CreateTriangulationFromSimplePolygon (new[] { P (0, 0), P (10, 0), P (10, 0.5), P (0, 0.5) }.Select (p => Tuple.Create (p, (object) null)).ToList ());
       int before = triangulator.DCEL.Vertices.Count;
       triangulator.RunRuppertsAlgorithm (Angle.FromDegrees (20), 0.5, 0.01);

@@ -212,8 +212,9 @@ namespace BelleRex.Geometry.Operation.Tessellation
 		}
 
 		/// <summary>
-		/// Returns the face when the point is inside it or on its boundary. Otherwise it calls
-		/// itself with the same face and the same point.
+		/// Returns the face when the point is inside it or on its boundary. Otherwise it steps to
+		/// the neighbouring face across the edge that the way from the face's centroid to the point
+		/// crosses, and returns null when there is none.
 		/// </summary>
 		public DCELFace FindFace(DCELFace face, Point3d point)
 		{
@@ -223,12 +224,21 @@ namespace BelleRex.Geometry.Operation.Tessellation
 			{
 				return face;
 			}
-			else
+			else if (face.OuterComponent != null)
 			{
-				DCELFace innerFace = face;
-
-				return FindFace(innerFace, point);
+				face.RecalculateCentroid();
+				DCELHalfEdge halfEdge = face.OuterComponent;
+				do
+				{
+					if (AreLinesIntersecting(halfEdge.Origin.Point, halfEdge.Next.Origin.Point, face.Centroid, point))
+					{
+						return FindFace(halfEdge.Twin.IncidentFace, point);
+					}
+					halfEdge = halfEdge.Next;
+				}
+				while (halfEdge != face.OuterComponent);
 			}
+			return null;
 		}
 
 		/// <summary>
