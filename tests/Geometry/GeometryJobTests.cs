@@ -13,6 +13,7 @@ using BelleRex.Geometry.Operation.ConvexHull;
 using BelleRex.Geometry.Operation.Distance;
 using BelleRex.Geometry.Operation.Extend;
 using BelleRex.Geometry.Operation.Search;
+using BelleRex.Geometry.Operation.Search.Quadtree;
 using BelleRex.Geometry.Operation.Simplify;
 using BelleRex.Geometry.Operation.Tessellation;
 using BelleRex.Geometry.Surface;
@@ -875,6 +876,58 @@ namespace Tests.Geometry
       collector.SetSelectionArea (new BoundingBox3d (P (4, 0), P (6, 3.5)));
       curves.Query (collector);
       Assert.Equal ("near", collector.NearestValues[typeof (string)].References.Single ());
+
+      Func<SearchCollector> around = () =>
+      {
+        var c = new SearchCollector ();
+        c.AddNearestSelectionType (typeof (string));
+        c.AddAreaSelectionType (typeof (string));
+        c.SetTypeNearest (SearchCollector.QueryTypeNearest.NearestInRectangle);
+        c.SetTypeArea (SearchCollector.QueryTypeArea.AreaRectangle);
+        c.SetSelectionArea (new BoundingBox3d (P (-5, -5), P (5, 5)));
+        return c;
+      };
+      // A point's squared distance against a curve's plain distance.
+      var mixed = new SearchStructure ();
+      mixed.Add (new SearchValue (P (2, 0), "point"));
+      mixed.Add (new SearchValue (new Line2d (P (-10, 3), P (10, 3)), "line"));
+      mixed.Query (collector = around ());
+      Assert.Equal ("point", collector.NearestValues[typeof (string)].References.Single ());
+      mixed.Clear ();
+      mixed.Add (new SearchValue (P (0.6, 0), "point"));
+      mixed.Add (new SearchValue (new Line2d (P (-10, 0.5), P (10, 0.5)), "line"));
+      mixed.Query (collector = around ());
+      Assert.Equal ("line", collector.NearestValues[typeof (string)].References.Single ());
+
+      var multi = new QuadValue (new List<Point3d> { P (1, 0), P (10, 0) }, "multi");
+      multi.DistanceTo (P (0, 0));
+      Near (P (1, 0), multi.ClosestPoint);
+      Near (25, multi.DistanceTo (P (10, 5)));
+
+      var pair = new SearchStructure ();
+      pair.Add (new SearchValue { QuadValue = new QuadValue (new List<Point3d> { P (1, 0), P (4, 0) }, "multi") });
+      pair.Query (collector = around ());
+      Assert.Equal ("multi", collector.AreaValues[typeof (string)].Single ().References.Single ());
+      var manager = new QuadTreeManager ();
+      manager.Add (new QuadValue (new List<Point3d> { P (1, 0), P (4, 0) }, "multi"));
+      manager.Query (collector = around ());
+      Assert.Equal ("multi", collector.AreaValues[typeof (string)].Single ().References.Single ());
+      Assert.Equal ("multi", collector.NearestValues[typeof (string)].References.Single ());
+
+      var cells = new QuadTreeManager (2);
+      List<QuadValue> values = new[] { P (0.5, 0.5), P (-0.5, -0.5), P (0, 0) }.Select (p => new QuadValue (p, "q")).ToList ();
+      cells.Add (values);
+      cells.Update ();
+      Assert.True (cells.RootCell.FindCell (P (-0.5, -0.5)).RemoveValue (values[0]));
+      Assert.Equal (2, cells.RootCell.GetNumberOfValues ());
+
+      var removed = new SearchValue (new Line2d (P (0, 0), P (1, 0)), "line");
+      curves.Add (removed);
+      curves.Update ();
+      curves.BFSearchManager.RemoveValue (removed.BFValue);
+      curves.Query (collector = around ());
+      Assert.DoesNotContain (removed.BFValue, curves.BFSearchManager.Values);
+      Assert.DoesNotContain (removed, collector.AreaValues[typeof (string)]);
     }
 
     [Fact]
@@ -969,6 +1022,13 @@ namespace Tests.Geometry
           .Where (e => e.Length () > 1e-9).ToList ();
         Assert.Equal (4, edges.Count);
         Assert.All (edges, e => Assert.True (e.GetEndPoint ().AreClose (P (5, 5)) || e.GetStartPoint ().AreClose (P (5, 5))));
+
+        var pentagon = new PolyCurve2d (new[] { P (4, 31), P (17, 37), P (24, 29), P (39, 26), P (25, 9), P (4, 31) });
+        List<Line2d> arcs = new BelleRex.Geometry.Operation.StraightSkeleton.StraightSkeleton (g, pentagon).SkeletonEdges
+          .Where (e => e.Length () > 1e-9).ToList ();
+        Assert.Equal (7, arcs.Count);
+        Func<Line2d, Line2d, bool> apart = (a, b) => new[] { a.GetStartPoint (), a.GetEndPoint () }.All (p => !p.AreClose (b.GetStartPoint ()) && !p.AreClose (b.GetEndPoint ()));
+        Assert.DoesNotContain (arcs, a => arcs.Any (b => apart (a, b) && a.Intersect (b).HasIntersectionPoints ()));
       }
     }
 
@@ -980,11 +1040,54 @@ namespace Tests.Geometry
       Assert.Equal (2, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
       Assert.True (triangulator.InsertPointInTriangle (P (3, 1), null));
       Assert.Equal (4, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
+      // Points outside the box of the triangle centroids.
+      foreach (Point3d inside in new[] { P (1, 2), P (7, 1), P (0.5, 7.5) })
+      {
+        triangulator.CreateTriangulationFromSimplePolygon (Square (8));
+        Assert.True (triangulator.InsertPointInTriangle (inside));
+        Assert.Equal (4, triangulator.DCEL.Faces.Count (f => f.IsTriangular));
+      }
+      foreach (Point3d[] inserted in new[] { new[] { P (3, 3.5) }, new[] { P (1, 6), P (1, 4) } })
+      {
+        triangulator.CreateTriangulationFromSimplePolygon (Square (8));
+        Assert.All (inserted, p => Assert.True (triangulator.InsertPointInTriangle (p)));
+        Assert.All (triangulator.DCEL.Vertices, v => Assert.Same (v, v.IncidentEdge.Origin));
+      }
+
+      triangulator.CreateTriangulationFromSimplePolygon (Square (8));
+      bool onBorder;
+      DCELFace start = triangulator.DCEL.Faces.Single (f => f.IsPointInside (P (7, 2), out onBorder));
+      Assert.Same (triangulator.DCEL.Faces.Single (f => f.IsPointInside (P (1, 6), out onBorder)), triangulator.DCEL.FindFace (start, P (1, 6)));
+      Assert.Null (triangulator.DCEL.FindFace (start, P (20, 6)));
 
       triangulator.CreateTriangulationFromSimplePolygon (new[] { P (0, 0), P (10, 0), P (10, 0.5), P (0, 0.5) }.Select (p => Tuple.Create (p, (object) null)).ToList ());
       int before = triangulator.DCEL.Vertices.Count;
       triangulator.RunRuppertsAlgorithm (Angle.FromDegrees (20), 0.5, 0.01);
       Assert.True (triangulator.DCEL.Vertices.Count > before);
+
+      Func<DCELFace, double> area = f => 0.5 * (f.OuterComponent.Next.Origin.Point - f.OuterComponent.Origin.Point).Cross (f.OuterComponent.Prev.Origin.Point - f.OuterComponent.Origin.Point).Z;
+      // A merge vertex (hexagon) and an end vertex whose upper neighbour's helper is a merge vertex (pentagon).
+      foreach (var polygon in new[] { Tuple.Create (new[] { P (13, 36), P (0, 19), P (6, 8), P (38, 14), P (30, 38), P (11, 24) }, 4, 661.5),
+                                      Tuple.Create (new[] { P (25, 12), P (36, 31), P (19, 18), P (12, 33), P (11, 19) }, 3, 167.5) })
+      {
+        triangulator.CreateTriangulationFromSimplePolygon (polygon.Item1.ToList ());
+        List<DCELFace> bounded = triangulator.DCEL.Faces.Where (f => f.OuterComponent != null).ToList ();
+        Assert.Equal (polygon.Item2, bounded.Count (f => f.IsTriangular));
+        Assert.Equal (polygon.Item2, bounded.Count);
+        Near (polygon.Item3, bounded.Sum (area));
+      }
+
+      var dcel = new DCEL ();
+      dcel.CreateFromSimplePolygon (Square (4));
+      DCELFace square = dcel.Faces.Single (f => f.OuterComponent != null);
+      Near (P (2, 2), square.QuadValue.Point);
+      dcel.AddDiagonal (dcel.Vertices.Single (v => v.Point.AreClose (P (0, 0))), dcel.Vertices.Single (v => v.Point.AreClose (P (4, 4))));
+      square.RecalculateBoundingBox ();
+      Near (P (8 / 3.0, 4 / 3.0), square.QuadValue.Point);
+      Near (P (8 / 3.0, 4 / 3.0), square.Centroid);
+      DCELFace fresh = dcel.Faces.Last ();
+      fresh.RecalculateBoundingBox ();
+      Near (P (4 / 3.0, 8 / 3.0), fresh.QuadValue.Point);
     }
 
     [Fact]
