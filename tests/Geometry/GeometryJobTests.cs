@@ -158,6 +158,14 @@ namespace Tests.Geometry
       var moved = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
       moved.P2 = P (-1, 0);
       Near (P (-1, 0), moved.GetEndPoint ());
+      var startMoved = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
+      startMoved.P1 = P (0, -1);
+      Near (P (0, 1), startMoved.GetEndPoint ());
+      Near (System.Math.PI, startMoved.Length ());
+      var resweptHalf = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
+      resweptHalf.Trim (new ParameterRange (0, 0.5));
+      resweptHalf.SweepAngle = Angle.Degrees90;
+      Near (P (0, 1), resweptHalf.P2);
 
       var swapped = new Arc2d (P (2, 0), P (0, 2), P (0, 0), false);
       swapped.Transform (new Matrix3d (0, 1, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1));
@@ -595,6 +603,14 @@ namespace Tests.Geometry
       var path3d = new PolyCurve3d (new[] { P (0, 0), P (10, 0), P (10, 10), P (0, 10) });
       path3d.Trim (new ParameterRange (1.5, 3));
       Near (1.7, Distance3d.Distance (new Line3d (P (5, 7, 1), P (15, 7, 1)), path3d).Param2);
+      DistanceResult trimmedFirst = Distance3d.Distance (path3d, new PolyCurve3d (new[] { P (15, 7, 1), P (25, 7, 1) }));
+      Near (System.Math.Sqrt (26), trimmedFirst.Distance);
+      Near (1.7, trimmedFirst.Param1);
+      var trimmedLine = new Line3d (P (0, 0, 0), P (10, 0, 0));
+      trimmedLine.Trim (new ParameterRange (0.5, 1));
+      DistanceResult trimmedLines = Distance3d.Distance (trimmedLine, new Line3d (P (7.5, 5, 1), P (7.5, 10, 1)));
+      Near (0.75, trimmedLines.Param1);
+      Near (0, trimmedLines.Param2);
 
       var a = new Line3d (P (0, 0, 0), P (10, 0, 0));
       Action<double, double, DistanceResult> check = (param1, param2, r) => { Near (param1, r.Param1); Near (param2, r.Param2); };
@@ -737,6 +753,19 @@ namespace Tests.Geometry
       Near (P (10, 0), samples.Last ());
       List<double> arcParams = new Arc2d (P (0, 0), 10).Approximate (1.0);
       Assert.InRange (arcParams.Count, 60, 70);
+
+      var trimmed2d = new PolyCurve2d (Square (10));
+      trimmed2d.Trim (new ParameterRange (0.5, 2.5));
+      var trimmed3d = new PolyCurve3d (Square (10));
+      trimmed3d.Trim (new ParameterRange (0.5, 2.5));
+      foreach (Curve trimmedPath in new Curve[] { trimmed2d, trimmed3d }) {
+        List<double> maxDifferenceParams = trimmedPath.ApproximateWithMaxDifference (0.1);
+        Near (0.5, maxDifferenceParams.First ());
+        Near (2.5, maxDifferenceParams.Last ());
+        List<Point3d> maxDifferencePoints = trimmedPath.PointApproximateWithMaxDifference (0.1);
+        Near (P (5, 0), maxDifferencePoints.First ());
+        Near (P (5, 10), maxDifferencePoints.Last ());
+      }
     }
 
     [Fact]

@@ -35,6 +35,7 @@ namespace BelleRex.Geometry.Curve
                 // The given point is projected radially onto the circle. A point at the centre has
                 // no direction to project along.
                 _P1 = _CenterPoint + Vector3d.Normalize(value - _CenterPoint) * _Radius;
+                _SweepAngle = CalculateArcSweepAngle(_P1, _P2, _CenterPoint);
             }
         }
         /// <summary>
@@ -86,10 +87,10 @@ namespace BelleRex.Geometry.Curve
             get { return _SweepAngle; }
             set 
             {
-                // The sweep is clamped to [0, 360] degrees. The end point is then moved to match
-                // it, while the start and centre stay fixed.
+                // The sweep is clamped to [0, 360] degrees. The end point is then moved to the end
+                // of the whole sweep, while the start and centre stay fixed.
                 _SweepAngle = (value > Angle.Degrees360) ? Angle.Degrees360 : ((value < Angle.Degrees0) ? Angle.Degrees0 : value);
-                _P2 = GetEndPoint();
+                _P2 = Position(1.0);
             }
         }
         /// <summary>

@@ -1011,6 +1011,7 @@ namespace BelleRex.Geometry.Curve
         public override List<double> ApproximateWithMaxDifference(double maxDifference) {
             List<double> p = new List<double>();
             bool tr = IsTrimmed();
+            int firstIdx = GetSegmentIndex(paramRange.Start);
             int numSegments = tr ? GetSegmentCount() : curveSegments.Count;
             for(int i=0; i<numSegments; i++) {
                 Curve2d c = tr ? GetCurveSegmentCopy(i) : curveSegments[i];
@@ -1019,10 +1020,10 @@ namespace BelleRex.Geometry.Curve
                 
                     for(int j=0; j<cp.Count; j++) {
                         double u = cp[j];
-                        // Each segment's sample parameter is mapped into this curve's parameter
-                        // space as index plus a normalised fraction.
+                        // Each segment's sample parameter is mapped onto the segment's part of the
+                        // active range in this curve's parameter space.
                         double ct = c.ParameterRange.Normalize(u);
-                        double pt = i + ct;
+                        double pt = paramRange.Clamp(new ParameterRange(firstIdx + i, firstIdx + i + 1)).Value.Interpolate(ct);
                         p.Add(pt);
                     }
                     // If it's not the segment then we need to remove

@@ -1101,15 +1101,15 @@ namespace BelleRex.Geometry.Curve
                 if (curveSeg != null)
                 {
                     List<double> appSeg = curveSeg.ApproximateWithMaxDifference(maxDifference);
-                    int startAdd = i;
+                    int startAdd = GetSegmentIndex(paramRange.Start) + i;
                     // adjust parameters
                     for (int j = 0; j < appSeg.Count; ++j)
                     {
                         double spl = appSeg[j];
                         // back normalization
                         double normalizedPar = curveSeg.ParameterRange.Normalize(spl);
-                        // adjust with stepping integer for being added in the full parameters vector
-                        double val = startAdd + normalizedPar;
+                        // map onto the segment's part of the active range in the full parameters vector
+                        double val = paramRange.Clamp(new ParameterRange(startAdd, startAdd + 1)).Value.Interpolate(normalizedPar);
                         parameters.Add(val);
                     }
                     // skip last added on first index added next

@@ -692,6 +692,15 @@ namespace BelleRex.Geometry.Operation.Distance
         public static DistanceResult DistanceLineLine(Curve.Line3d line1, Curve.Line3d line2)
 		{
             DistanceResult distanceResult = new DistanceResult();
+            // Trimmed lines are measured as their untrimmed pieces, and the piece fractions are
+            // mapped into each line's own parameter range.
+            if (line1.IsTrimmed() || line2.IsTrimmed())
+            {
+                distanceResult = DistanceLineLine(line1.TrimCopy() as Curve.Line3d, line2.TrimCopy() as Curve.Line3d);
+                distanceResult.Param1 = line1.ParameterRange.Interpolate(distanceResult.Param1);
+                distanceResult.Param2 = line2.ParameterRange.Interpolate(distanceResult.Param2);
+                return distanceResult;
+            }
 
 			Math.Point3d l1P1 = line1.GetStartPoint();
             Math.Point3d l1P2 = line1.GetEndPoint();
@@ -900,6 +909,9 @@ namespace BelleRex.Geometry.Operation.Distance
                 if (curveSeg is Curve.Line3d)
                 {
                     resultSeg = Distance3d.DistanceLinePolyCurve(curveSeg as Curve.Line3d, polyCurve2);
+                    // Param1 is moved from the segment piece onto polyCurve1 through the point it
+                    // gives, as DistanceLinePolyCurve does for Param2.
+                    resultSeg.Param1 = polyCurve1.Parameter(curveSeg.GetStartPoint() + resultSeg.Param1 * (curveSeg.GetEndPoint() - curveSeg.GetStartPoint()));
                 }
                 else if (curveSeg is Curve.Arc3d)
                 {
@@ -912,10 +924,9 @@ namespace BelleRex.Geometry.Operation.Distance
                 else if (resultSeg != null && resultSeg.Distance < result.Distance)
                 {
                     result.Distance = resultSeg.Distance;
-                    // The segment of polyCurve1 is the first argument here, so its index is added
-                    // to Param1. Param2 already comes back in polyCurve2's segment-indexed form
-                    // from DistanceArcPolyCurve or DistanceLinePolyCurve.
-                    result.Param1 = resultSeg.Param1 + i;
+                    // Param2 already comes back in polyCurve2's form from DistanceArcPolyCurve or
+                    // DistanceLinePolyCurve.
+                    result.Param1 = resultSeg.Param1;
                     result.Param2 = resultSeg.Param2;
                 }
                 if (result != null && result.Distance == 0)
