@@ -99,7 +99,7 @@ namespace BelleRex.Geometry.Convert
             // The last sampled point is always replaced by the first, whether or not the contour
             // was already closed. This assumes the final sample is the closing point; an open
             // contour loses its real last point.
-            if (p.Count < 3) return null;
+            if (p.Count <= 3) return null;
 
             // HACK - make closed if it is not!
             p.RemoveAt(p.Count - 1); p.Add(p[0]);
@@ -108,13 +108,13 @@ namespace BelleRex.Geometry.Convert
             ILinearRing<TCoordinate> r = _GeoFactory.CreateLinearRing(c);
 
             List<ILinearRing<TCoordinate>> holes = new List<ILinearRing<TCoordinate>>();
-            // Holes that are null or sample to fewer than three points are skipped. They do not
+            // Holes that are null or sample to three or fewer points are skipped. They do not
             // void the whole polygon.
             foreach (PolyCurve2d pc in face.Holes)
             {
                 if (pc == null) continue;
                 List<Point3d> q = pc.PointApproximate(sampleStep);
-                if (q.Count < 3) continue;
+                if (q.Count <= 3) continue;
                 // HACK - make closed if it is not!
                 q.RemoveAt(q.Count - 1); q.Add(q[0]);
 
