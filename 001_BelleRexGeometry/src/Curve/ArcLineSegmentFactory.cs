@@ -130,6 +130,10 @@ namespace BelleRex.Geometry.Curve
                                 }
                             }
                         }
+                        else
+                        {
+                            start = ExtractSegments(pointList, start, end - 1);
+                        }
                     }
                     else
                     {
