@@ -301,7 +301,7 @@ namespace BelleRex.Geometry.Curve
                 cp.Position = m * cp.Position;
             }
             RecalcBinomials();
-            _dirty = true;
+            UpdateBoundingBox();
         }
 
         public override void RemoveTrimHistory()
