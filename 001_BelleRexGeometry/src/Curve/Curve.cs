@@ -741,7 +741,7 @@ namespace BelleRex.Geometry.Curve
         /// <summary>
         /// lengthParameter is a fraction of the arc length. Values of 0 or less map to the range
         /// start and values of 1 or more map to the range end. For length 10, a value of 0.25 walks
-        /// 2.5 from parameter 0.
+        /// 2.5 from the range start.
         /// </summary>
         public double Interpolate(double lengthParameter)
         {
@@ -753,8 +753,8 @@ namespace BelleRex.Geometry.Curve
                 return paramRange.End;
 
             double dist = this.Length() *lengthParameter;
-            // The walk starts at parameter 0 rather than at ParameterRange.Start.
-            Point3d p = MoveByDistance(0, dist);
+            // The walk starts at ParameterRange.Start.
+            Point3d p = MoveByDistance(paramRange.Start, dist);
 
             paramDomain = this.Parameter(p);
 
