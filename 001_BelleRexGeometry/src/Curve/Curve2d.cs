@@ -451,8 +451,9 @@ namespace BelleRex.Geometry.Curve
                         ParameterRange oldRange = curve2.GetTrimHistory()[0];
                         end = oldRange.End;
                     }
-                    firstInterP2 = end - firstInterP2;
-                    lastInterP2 = end - lastInterP2;
+                    double mirroredFirst = end - lastInterP2;
+                    lastInterP2 = end - firstInterP2;
+                    firstInterP2 = mirroredFirst;
                 }
                 // The path is this curve up to the first crossing, then the other curve between
                 // the crossings, then this curve from the last crossing on.
