@@ -420,6 +420,10 @@ namespace BelleRex.Geometry.Math
         // Premultiply an in-place matrix.
         public void PreMultiply(Matrix2d other)
         {
+            if ((object)other == (object)this)
+            {
+                other = new Matrix2d(this);
+            }
             {
                 double a, b, c;
                 for (int i = 0; i < 3; i++)
@@ -437,6 +441,10 @@ namespace BelleRex.Geometry.Math
         // Postmultiply an in-place matrix.
         public void PostMultiply(Matrix2d other)
         {
+            if ((object)other == (object)this)
+            {
+                other = new Matrix2d(this);
+            }
             {
                 double a, b, c;
                 for (int i = 0; i < 3; i++)
