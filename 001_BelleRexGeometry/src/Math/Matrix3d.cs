@@ -949,14 +949,14 @@ namespace BelleRex.Geometry.Math
 				else
 				{
 					// WARNING.  Not a unique solution.
-					thetaX = -Angle.FromRadians(System.Math.Atan2(-this.mat[2, 0], this.mat[2, 2]));
+					thetaX = -Angle.FromRadians(System.Math.Atan2(this.mat[2, 0], this.mat[2, 2]));
 					thetaY = Angle.Degrees0;
 				}
 			}
 			else
 			{
 				// WARNING.  Not a unique solution.
-				thetaX = Angle.FromRadians(System.Math.Atan2(-this.mat[2, 0], this.mat[2, 2]));
+				thetaX = Angle.FromRadians(System.Math.Atan2(this.mat[2, 0], this.mat[2, 2]));
 				thetaY = Angle.Degrees0;
 			}
 		}
@@ -975,14 +975,14 @@ namespace BelleRex.Geometry.Math
 				else
 				{
 					// WARNING.  Not a unique solution.
-					thetaY = -Angle.FromRadians(System.Math.Atan2(-this.mat[0, 1], this.mat[0, 0]));
+					thetaY = -Angle.FromRadians(System.Math.Atan2(this.mat[0, 1], this.mat[0, 0]));
 					thetaZ = Angle.Degrees0;
 				}
 			}
 			else
 			{
 				// WARNING.  Not a unique solution.
-				thetaY = Angle.FromRadians(System.Math.Atan2(-this.mat[0, 1], this.mat[0, 0]));
+				thetaY = Angle.FromRadians(System.Math.Atan2(this.mat[0, 1], this.mat[0, 0]));
 				thetaZ = Angle.Degrees0;
 			}
 		}
@@ -1053,7 +1053,7 @@ namespace BelleRex.Geometry.Math
 				else
 				{
 					// WARNING.  Not a unique solution.
-					thetaZ = -Angle.FromRadians(System.Math.Atan2(-this.mat[0, 1], this.mat[0, 2]));
+					thetaZ = Angle.FromRadians(System.Math.Atan2(-this.mat[0, 1], -this.mat[0, 2]));
 					thetaX = Angle.Degrees0;
 				}
 			}
@@ -1227,6 +1227,10 @@ namespace BelleRex.Geometry.Math
 		/// <param name="other"></param>
 		public void PreMultiply(Matrix3d other)
 		{
+			if ((object)other == (object)this)
+			{
+				other = new Matrix3d(this);
+			}
 			// Computes this = other * this one column at a time. All four new values come from the
 			// old column before SetColumn overwrites it, and no other column reads it afterwards.
 			for (int colNum = 0; colNum < 4; ++colNum)
@@ -1242,6 +1246,10 @@ namespace BelleRex.Geometry.Math
 		/// <param name="other"></param>
 		public void PostMultiply(Matrix3d other)
 		{
+			if ((object)other == (object)this)
+			{
+				other = new Matrix3d(this);
+			}
 			// Computes this = this * other one row at a time. Each row is read in full before
 			// SetRow replaces it.
 			for (int rowNum = 0; rowNum < 4; ++rowNum)
