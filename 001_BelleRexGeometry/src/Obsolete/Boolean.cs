@@ -474,6 +474,13 @@ namespace BelleRex.Geometry.Obsolete
             {
                 CurveParamOwner cpo = paramDic[curve];
                 List<IntsecPoint> parasList = cpo.paramsList;
+                // An outline with no cuts is a closed loop; cutting it at the middle gives two
+                // pieces with distinct ends, so it still enters the graph.
+                if (parasList.Count == 0)
+                {
+                    double mid = curve.ParameterRange.Middle();
+                    parasList.Add(new IntsecPoint(curve.Position(mid), mid));
+                }
                 // Parameters must be ascending so that consecutive cuts bound a forward piece; n
                 // cut points give n+1 pieces.
                 parasList.Sort(delegate(IntsecPoint ip1, IntsecPoint ip2) { return ip1.param.CompareTo(ip2.param); });
