@@ -40,27 +40,27 @@ namespace BelleRex.Geometry.Operation.Boolean
             LineIntersect2 li1 = new LineIntersect2(sweepLine, new Line2(a.Origin.Point, a.Destination.Point));
             // An edge lying on the sweep line has no single crossing X, so its larger end X is
             // used as the key.
-            LineIntersect2.Codes code1 = li1.Intersect(true); // They must intersect since sweepline has an horizontal infinite length
+            li1.Intersect(true); // They must intersect since sweepline has an horizontal infinite length
             BigNum liX1;
-            if (code1 == LineIntersect2.Codes.Coincidental)
+            if (a.Origin.Point.Y == this.SweepLineY && a.Destination.Point.Y == this.SweepLineY)
             {
                 // Must be the edge of a target face coinciding with the clipper edge - but we dont know which
                 // is the leftmost - take that one with the rightmost corner - it will be the same for both targetEdge and clipEdge
-                var left = li1.IntersectLine.P0;
-                liX1 = Predicates.Max(left.X, li1.IntersectLine.P1.X);
+                var left = a.Origin.Point;
+                liX1 = Predicates.Max(left.X, a.Destination.Point.X);
             }
             else
                 liX1 = li1.IntersectPoint.Value.X;
 
             LineIntersect2 li2 = new LineIntersect2(sweepLine, new Line2(b.Origin.Point, b.Destination.Point));
-            LineIntersect2.Codes code2 = li2.Intersect(true); // They must intersect since sweepline has an horizontal infinite length
+            li2.Intersect(true); // They must intersect since sweepline has an horizontal infinite length
             BigNum liX2;
-            if (code2 == LineIntersect2.Codes.Coincidental)
+            if (b.Origin.Point.Y == this.SweepLineY && b.Destination.Point.Y == this.SweepLineY)
             {
                 // Must be the edge of a target face coinciding with the clipper edge - but wie dont know which
                 // is the leftmost - take that one with the rightmost corner - it will be the same for both targetEdge and clipEdge
-                var left = li2.IntersectLine.P0;
-                liX2 = Predicates.Max(left.X, li2.IntersectLine.P1.X);
+                var left = b.Origin.Point;
+                liX2 = Predicates.Max(left.X, b.Destination.Point.X);
             }
             else
                 liX2 = li2.IntersectPoint.Value.X;
