@@ -745,6 +745,7 @@ namespace BelleRex.Geometry.Operation.Boolean
                 HalfEdge segI = segi;
 
                 HalfEdge segJ = segI;
+                bool segIRemoved = false;
                 // Each new edge is tested against every active edge, not only its neighbours in
                 // the sweep.
                 foreach (HalfEdge st in statusDict.Values)
@@ -752,10 +753,16 @@ namespace BelleRex.Geometry.Operation.Boolean
                     segJ = st;
                     bool removed = false;
                     IntersectEdges(segJ, segI, out removed);
+                    if (removed)
+                    {
+                        segIRemoved = true;
+                        break;
+                    }
                 }
 
                 //Add segI to status tree
-                statusDict.Add(segI, segI);
+                if (!segIRemoved)
+                    statusDict.Add(segI, segI);
             }
         }
 
