@@ -422,8 +422,8 @@ namespace BelleRex.Geometry.Operation.Buffer.NTS
             var geometryFactory = new GeometryFactory<Coordinate>(new CoordinateSequenceFactory(new CoordinateFactory()));
             NTSGeometryConverter<Coordinate> converter = new NTSGeometryConverter<Coordinate>(geometryFactory);
 
-            // Unfortunately in NTS the buffer function only works with positive values so we need to use positive values
-            distance = System.Math.Abs(distance);
+            // The arc sampling depends only on the size of the offset, so it uses the absolute distance
+            double absDistance = System.Math.Abs(distance);
 
             Face2d resultingBuffer = null;
 
@@ -458,7 +458,7 @@ namespace BelleRex.Geometry.Operation.Buffer.NTS
             int quadSegments = 2;
             if (bufferOptions.SampleStepForArcs > 0.0)
             {
-                quadSegments = 1 + (int)(distance * System.Math.PI / 2.0 / bufferOptions.SampleStepForArcs);
+                quadSegments = 1 + (int)(absDistance * System.Math.PI / 2.0 / bufferOptions.SampleStepForArcs);
                 quadSegments = System.Math.Max(2, quadSegments);
             }
 
