@@ -147,6 +147,7 @@ namespace BelleRex.Geometry.Operation.Search
 
         private List<BruteForceValue> _CollectedBFValues = new List<BruteForceValue>(); 
         private List<BruteForceValue> _CollectedBFInsideValues = new List<BruteForceValue>();
+        private List<bool> _CollectedBFInArea = new List<bool>();
 
         /// <summary>
         /// Results are added to the existing dictionaries, so call ClearAllValues between queries.
@@ -156,6 +157,7 @@ namespace BelleRex.Geometry.Operation.Search
         {
             _CollectedBFValues.Clear();
             _CollectedBFInsideValues.Clear();
+            _CollectedBFInArea.Clear();
 
 
             foreach (BruteForceValue bfValue in bfSearchManager.Values)
@@ -170,12 +172,13 @@ namespace BelleRex.Geometry.Operation.Search
                     // PrevClose is read further down. It holds the distance that DistanceTo
                     // computed just above it.
                     bool valueUsed = false;
+                    bool nearestUsed = false;
 
                     // In rectangle-nearest mode, any curve whose box overlaps the selection
                     // becomes a candidate. Distance is compared later.
                     if (_QueryNearest == QueryTypeNearest.NearestInRectangle)
                     {
-                        valueUsed = true;
+                        nearestUsed = true;
                     }
 
                     if (_QueryNearest == QueryTypeNearest.NearestInCircle)
@@ -184,7 +187,7 @@ namespace BelleRex.Geometry.Operation.Search
                         // which is half the width of the box.
                         if (bfValue.PrevClose <= _SelectionArea.SizeX / 2)
                         {
-                            valueUsed = true;
+                            nearestUsed = true;
                         }
                     }
 
@@ -260,9 +263,10 @@ namespace BelleRex.Geometry.Operation.Search
                         }
                     }
 
-                    if (valueUsed)
+                    if (valueUsed || nearestUsed)
                     {
                         _CollectedBFValues.Add(bfValue);
+                        _CollectedBFInArea.Add(valueUsed);
                     }
 
                     // A PrevClose of Double.MaxValue means no distance was found. In that case the
@@ -290,7 +294,7 @@ namespace BelleRex.Geometry.Operation.Search
                     BruteForceValue bfValue = _CollectedBFValues[i];
 
 
-                    if (_QueryArea != QueryTypeArea.None && _AreaValues.Keys.Count != 0)
+                    if (_CollectedBFInArea[i] && _QueryArea != QueryTypeArea.None && _AreaValues.Keys.Count != 0)
                     {
                         for (int typeIndex = 0; typeIndex < _AreaValues.Keys.Count; typeIndex++)
                         {
@@ -406,6 +410,7 @@ namespace BelleRex.Geometry.Operation.Search
         #region Quadree Collect
 
         private List<QuadValue> _CollectedQuadValues = new List<QuadValue>();
+        private List<bool> _CollectedQuadInArea = new List<bool>();
 
         /// <summary>
         /// Point values from the quadtree. The nearest comparison can also replace a hit stored
@@ -414,6 +419,7 @@ namespace BelleRex.Geometry.Operation.Search
         public void Collect(QuadCell quadCell)
         {
             _CollectedQuadValues.Clear();
+            _CollectedQuadInArea.Clear();
 
             // The inside search has no effect here; only area and nearest queries walk the tree.
             if ((_QueryArea == QueryTypeArea.None && _QueryNearest == QueryTypeNearest.None) ||
@@ -458,7 +464,7 @@ namespace BelleRex.Geometry.Operation.Search
                     // this query.
                     quadValue.PrevClose = Double.MaxValue;
 
-                    for (int typeIndex = 0; typeIndex < _AreaValues.Keys.Count; typeIndex++)
+                    for (int typeIndex = 0; _CollectedQuadInArea[i] && typeIndex < _AreaValues.Keys.Count; typeIndex++)
                     {
                         Type refType = _AreaValues.Keys.ElementAt(typeIndex);
 
@@ -526,7 +532,7 @@ namespace BelleRex.Geometry.Operation.Search
                         }
 
 
-                        for (int typeIndex = 0; typeIndex < _AreaValues.Keys.Count; typeIndex++)
+                        for (int typeIndex = 0; _CollectedQuadInArea[i] && typeIndex < _AreaValues.Keys.Count; typeIndex++)
                         {
                             Type refType = _AreaValues.Keys.ElementAt(typeIndex);
 
@@ -685,6 +691,7 @@ namespace BelleRex.Geometry.Operation.Search
                     continue;
                 }
                 inSelectionArea = false;
+                bool inArea = false;
 
                 if ((_QueryArea & QueryTypeArea.AreaRectangle) == QueryTypeArea.AreaRectangle ||
                     _QueryNearest == QueryTypeNearest.NearestInRectangle)
@@ -692,6 +699,7 @@ namespace BelleRex.Geometry.Operation.Search
                     if (_SelectionArea.IsPointInside(quadValue.Point))
                     {
                         inSelectionArea = true;
+                        inArea |= (_QueryArea & QueryTypeArea.AreaRectangle) == QueryTypeArea.AreaRectangle;
                     }
                 }
                 if ((_QueryArea & QueryTypeArea.AreaCircle) == QueryTypeArea.AreaCircle ||
@@ -702,12 +710,14 @@ namespace BelleRex.Geometry.Operation.Search
                     if (quadValue.Point.DistanceXY(_SelectionArea.CenterPoint) < _SelectionArea.SizeX / 2)
                     {
                         inSelectionArea = true;
+                        inArea |= (_QueryArea & QueryTypeArea.AreaCircle) == QueryTypeArea.AreaCircle;
                     }
                 }
 
                 if (inSelectionArea)
                 {
                     _CollectedQuadValues.Add(quadValue);
+                    _CollectedQuadInArea.Add(inArea);
 
                     if (quadValue.QuadReference != null)
                     {
