@@ -577,10 +577,14 @@ namespace BelleRex.Geometry
 			{
 				ProjectResult segmentProj = null;
 				Curve3d curveSegment = isTrimmedCurve ? polyCurve.GetCurveSegmentCopy(i) : polyCurve.AllCurveSegments[i];
-				// Only line segments are projected here; any other segment type adds no points.
+				// Line and arc segments are projected here; any other segment type adds no points.
 				if (curveSegment is Line3d)
 				{
 					segmentProj = Projection.ProjectPointOnLine3d(curveSegment as Line3d, p);
+				}
+				else if (curveSegment is Arc3d)
+				{
+					segmentProj = Projection.ProjectPointOnArc3d(curveSegment as Arc3d, p);
 				}
 
 				if (segmentProj != null)
