@@ -335,6 +335,10 @@ namespace BelleRex.Geometry.Surface {
                 vertexIndices[1] = vertexIndices[2];
                 vertexIndices[2] = t;
 
+                int n = neighbourTriangles[0];
+                neighbourTriangles[0] = neighbourTriangles[2];
+                neighbourTriangles[2] = n;
+
                 if (!normalVector.IsUndefined()) {
                     normalVector.MultiplyWithScalar(-1.0);
                 }
@@ -363,6 +367,7 @@ namespace BelleRex.Geometry.Surface {
                 vertexIndices[0] = index0;
                 vertexIndices[1] = index1;
                 vertexIndices[2] = index2;
+                normalVector = Vector3d.Undefined;
             }
         }
 
