@@ -898,6 +898,7 @@ namespace BelleRex.Geometry.Surface
 
 			//Fill search structure		
 			List<SearchValue> searchValues = pointList
+				.Where((o) => o.TriangleIndices.Any())
 				.Select((pt) => new SearchValue(pt.Point, pt))
 				.ToList();
 			searchStructure.Add(searchValues);
