@@ -51,7 +51,7 @@ namespace BelleRex.Geometry.Surface
 		[System.Runtime.Serialization.OnDeserialized]
 		internal void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
 		{
-			plane = InitPlane(points);
+			InitFromPointList(points);
 		}
 
 		private Plane InitPlane(List<Point3d> pointList)
