@@ -1193,6 +1193,29 @@ namespace NorvaNo {
         }
 
         public void Dispose() {
+            bool lockTaken = false;
+            try {
+                System.Threading.Monitor.Enter(this, ref lockTaken);
+                // Ends every remaining connection and releases the connection point, leaving the
+                // provider in its uninitialised state.
+                if ((m_ConnectionPoint != null)) {
+                    int Cnt = m_aEventSinkHelpers.Count;
+                    int I;
+                    _NorvaNoEvents_SinkHelper SinkHelper;
+                    for (I = 0; (I < Cnt); I = (I + 1)) {
+                        SinkHelper = ((_NorvaNoEvents_SinkHelper)m_aEventSinkHelpers[I]);
+                        m_ConnectionPoint.Unadvise(SinkHelper.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+            finally {
+                if (lockTaken) {
+                    System.Threading.Monitor.Exit(this);
+                }
+            }
             GC.SuppressFinalize(this);
         }
     }
