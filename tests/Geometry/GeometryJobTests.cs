@@ -63,6 +63,33 @@ namespace Tests.Geometry
       Point3d moved = m * P (4, 5, 6);
       Assert.True (m.Invert ());
       Near (P (4, 5, 6), m * moved);
+
+      // At gimbal lock (middle turn exactly 90 degrees) the factored angles must still rebuild the matrix.
+      Func<double, Angle> D = Angle.FromDegrees;
+      Angle x, y, z;
+      Matrix3d f = Matrix3d.RotateX (D (30)) * Matrix3d.RotateZ (D (90)) * Matrix3d.RotateY (D (25));
+      f.FactorRotationAsXZY (out x, out y, out z);
+      Near (f * P (1, 2, 3), Matrix3d.RotateX (x) * Matrix3d.RotateZ (z) * Matrix3d.RotateY (y) * P (1, 2, 3));
+      f = Matrix3d.RotateY (D (30)) * Matrix3d.RotateX (D (90)) * Matrix3d.RotateZ (D (25));
+      f.FactorRotationAsYXZ (out x, out y, out z);
+      Near (f * P (1, 2, 3), Matrix3d.RotateY (y) * Matrix3d.RotateX (x) * Matrix3d.RotateZ (z) * P (1, 2, 3));
+      f = Matrix3d.RotateZ (D (30)) * Matrix3d.RotateY (D (-90)) * Matrix3d.RotateX (D (25));
+      f.FactorRotationAsZYX (out x, out y, out z);
+      Near (f * P (1, 2, 3), Matrix3d.RotateZ (z) * Matrix3d.RotateY (y) * Matrix3d.RotateX (x) * P (1, 2, 3));
+
+      // Squaring in place, with the matrix as both operands.
+      Matrix3d sq = Matrix3d.RotateZ (D (90)) * Matrix3d.Translate (1, 2, 3);
+      Point3d squared = sq * (sq * P (5, 1));
+      sq.Multiply (sq, sq);
+      Near (squared, sq * P (5, 1));
+      sq = Matrix3d.RotateZ (D (90)) * Matrix3d.Translate (1, 2, 3);
+      sq.PostMultiply (sq);
+      Near (squared, sq * P (5, 1));
+      Matrix2d sq2 = Matrix2d.Rotate (D (90)) * Matrix2d.Translate (1, 2);
+      Point2d squared2 = sq2 * (sq2 * new Point2d (5, 1));
+      sq2.Multiply (sq2, sq2);
+      Near (squared2.X, (sq2 * new Point2d (5, 1)).X);
+      Near (squared2.Y, (sq2 * new Point2d (5, 1)).Y);
     }
 
     [Fact]
@@ -199,6 +226,8 @@ namespace Tests.Geometry
       Near (0.5, bezier.Parameter (bezier.Position (0.5)), 0.01);
       Assert.Equal (CurveSide.On, bezier.PointOnSide (P (1, 0.5)));
       Near (0.5, bezier.Distance (P (1, 1)), 0.01);
+      bezier.Transform (Matrix3d.Scale (2));
+      Near (P (4, 2), bezier.BoundingBox.UpperRightCorner);
 
       var helix = PolyCurveFactory.CreateHelicalCurve (1, 2, 1, 8, false, Matrix3d.Identity ());
       Assert.Equal (16, helix.GetSegmentCount ());
@@ -310,6 +339,15 @@ namespace Tests.Geometry
       Assert.IsType<Line2d> (segments.Last ());
       Near (100, ((Arc2d) segments.First ()).Radius, 0.5);
       Near (P (-100, -100), segments.Last ().GetEndPoint ());
+
+      var lineThenArc = new List<Point3d> ();
+      for (int i = 0; i <= 4; i++)
+        lineThenArc.Add (P (10 * i, 0));
+      for (int i = 1; i <= 10; i++)
+        lineThenArc.Add (P (40 + 100 * System.Math.Sin (i * 0.1), 100 - 100 * System.Math.Cos (i * 0.1)));
+      List<Curve2d> old = new ArcLineSegmentFactory ().IdentifySegmentsOld (lineThenArc);
+      Assert.IsType<Line2d> (old.First ());
+      Near (P (10, 0), old.First ().GetEndPoint ());
     }
 
     [Fact]
@@ -353,6 +391,13 @@ namespace Tests.Geometry
       Near (3, line.Length ());
       line.UnTrim ();
       Near (10, line.Length ());
+      line.TrimStart (0.5);
+      Near (-0.2, line.Interpolate (0.2));
+      line.UnTrim ();
+
+      PolyCurve2d replaced = line.ReplaceWhereIntersect (new PolyCurve2d (new[] { P (8, -1), P (8, 1), P (2, 1), P (2, -1) }));
+      Near (12, replaced.Length ());
+      Near (P (10, 0), replaced.GetEndPoint ());
 
       var poly = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
       Curve sub = poly.ExtractSubCurve (0.5, 1.5);
@@ -471,6 +516,12 @@ namespace Tests.Geometry
       ProjectPoint onArc2d = firstHalf.Project (P (-2, 0.01)).ProjectPoints.Single ();
       Near (P (0, 1), onArc2d.Point);
       Near (0.5, onArc2d.CurveParameter);
+
+      var bend = new PolyCurve3d (new Line3d (P (0, 0), P (10, 0)));
+      bend.AddSegmentLast (new Arc3d (new Arc2d (P (10, 0), P (10, 10), P (10, 5), false)));
+      ProjectPoint onBend = Projection.ProjectPointOnCurve (bend, P (16, 5)).ProjectPoints.Single ();
+      Near (P (15, 5), onBend.Point);
+      Near (1.5, onBend.CurveParameter);
     }
 
     [Fact]
@@ -698,6 +749,22 @@ namespace Tests.Geometry
       Near (25, Area (Boolean2.Intersect (poly (Rect (0, 0, 10, 10)), poly (Rect (0, 0, 5, 5)))));
       Near (100, Area (Boolean2.Intersect (poly (Rect (0, 0, 10, 10)), poly (Rect (0, 0, 10, 10)))));
       Near (8, Area (Boolean2.Intersect (poly (new PolyCurve2d (new[] { P (0, 0), P (4, 0), P (0, 4), P (0, 0) })), poly (Rect (0, 0, 4, 4)))));
+
+      // Sweep noding: a new edge along an active one is cut to (0,10)-(0,5)-(0,0)-(0,-5).
+      var graph = new OverlayGraph ();
+      graph.Insert (new R.Point2 (0, 10, 0), new R.Point2 (0, 0, 0), new Face[0]);
+      graph.Insert (new R.Point2 (0, 5, 0), new R.Point2 (0, -5, 0), new Face[0]);
+      graph.MakeNoded2 ();
+      Assert.Equal (3, graph.HalfEdges.Count (e => !e.IsTwin));
+      // An edge on the sweep line is keyed by its right end, also beyond x = 1000.
+      Func<double, double, double, double, HalfEdge> edge = (x0, y0, x1, y1) =>
+        new HalfEdge { Origin = new Vertex (new R.Point2 (x0, y0, 0)), Destination = new Vertex (new R.Point2 (x1, y1, 0)) };
+      var sweep = new EdgesOnSweepLineComparer ();
+      Assert.Equal (1, sweep.Compare (edge (500, 0, 1500, 0), edge (1200, -5, 1200, 5)));
+      Assert.Equal (1, sweep.Compare (edge (2000, 0, 3000, 0), edge (2500, -5, 2500, 5)));
+
+      Assert.Equal (2, BelleRex.Geometry.Obsolete.Boolean.Or (new Face2d (Rect (0, 0, 2, 2)), new Face2d (Rect (5, 0, 7, 2))).Count);
+      Near (4, Assert.Single (BelleRex.Geometry.Obsolete.Boolean.And (new Face2d (Rect (0, 0, 4, 4)), new Face2d (Rect (1, 1, 3, 3)))).ComputeFaceArea ());
     }
 
     [Fact]
@@ -808,6 +875,20 @@ namespace Tests.Geometry
       var soup = new IndexedTriangleMesh (new[] { P (0, 0), P (1, 0), P (1, 1), P (0, 0), P (1, 1), P (0, 1) });
       Assert.Equal (4, soup.NumberOfPoints);
       Assert.Equal (2, soup.NumberOfTriangles);
+
+      var stray = new IndexedTriangleMesh (new[] { P (0, 0), P (1, 0), P (1, 1), P (0, 1), P (0.75, 0.2) }, new[] { 0, 1, 2, 0, 2, 3 });
+      stray.GetClosestTriangle (P (0.75, 0.2, 5), out index, out inside);
+      Assert.Equal (0, index);
+      Assert.True (inside);
+
+      IndexedTriangle first = UnitSquareMesh ().GetTriangleByIndex (0);
+      first.Reverse ();
+      Assert.Equal (1, first.GetNeighbourIndex (0));
+      Assert.Equal (-1, first.GetNeighbourIndex (2));
+      IndexedTriangle tilted = new IndexedTriangleMesh (new[] { P (0, 0), P (1, 0), P (0, 1), P (0, 0, 1) }, new[] { 0, 1, 2 }).GetTriangleByIndex (0);
+      Near (1, tilted.NormalVector.Z);
+      tilted.SetCornerPointIndices (0, 1, 3);
+      Near (-1, tilted.NormalVector.Y);
     }
 
     [Fact]
@@ -927,6 +1008,20 @@ namespace Tests.Geometry
       mixed.Add (new SearchValue (new Line2d (P (-10, 0.5), P (10, 0.5)), "line"));
       mixed.Query (collector = around ());
       Assert.Equal ("line", collector.NearestValues[typeof (string)].References.Single ());
+      // A nearest candidate that is no area hit stays out of the area list: a curve crossing the
+      // rectangle, a point inside the rectangle but outside the area circle.
+      mixed.Clear ();
+      mixed.Add (new SearchValue (new Line2d (P (1, 1), P (2, 1)), "inside"));
+      mixed.Add (new SearchValue (new Line2d (P (-10, 3), P (10, 3)), "crossing"));
+      mixed.Query (collector = around ());
+      Assert.Equal ("inside", collector.AreaValues[typeof (string)].Single ().References.Single ());
+      mixed.Clear ();
+      mixed.Add (new SearchValue (P (1, 1), "centre"));
+      mixed.Add (new SearchValue (P (4, 4), "corner"));
+      collector = around ();
+      collector.SetTypeArea (SearchCollector.QueryTypeArea.AreaCircle);
+      mixed.Query (collector);
+      Assert.Equal ("centre", collector.AreaValues[typeof (string)].Single ().References.Single ());
 
       var multi = new QuadValue (new List<Point3d> { P (1, 0), P (10, 0) }, "multi");
       multi.DistanceTo (P (0, 0));

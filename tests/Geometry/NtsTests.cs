@@ -46,6 +46,7 @@ namespace Tests.Geometry
 
       Assert.Equal (100 + 40 + System.Math.PI, buffer.ComputeFaceArea (), 1);
       Assert.Equal (144, Buffer2d.Buffer (Square (0, 0, 10), 1, 0.1, false).ComputeFaceArea (), 6);
+      Assert.Equal (64, Buffer2d.Buffer (Square (0, 0, 10), -1, 0.1, false).ComputeFaceArea (), 6);
     }
 
     [Fact]
@@ -147,6 +148,7 @@ namespace Tests.Geometry
       Face2d square = Square (0, 0, 10);
 
       Assert.Null (converter.Face2dToPolygon (new Face2d (), 1));
+      Assert.Null (converter.Face2dToPolygon (new Face2d (Ring (0, 0, 4, 0)), 1));
       Assert.Null (Buffer2d.Buffer ((Face2d)null, 1, 0.1, true));
       Assert.Empty (Boolean2.Subtract (square, new Face2d ()).FaceList);
       Assert.False (Boolean2.Intersects (square, new Face2d ()));

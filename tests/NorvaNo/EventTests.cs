@@ -73,5 +73,24 @@ namespace Tests.NorvaNo
 
       Assert.Equal (0, calls);
     }
+
+    [Fact]
+    public void DisposedProviderDeliversNoMoreEvents ()
+    {
+      var player = new StandInPlayer ();
+      var events = Events (player);
+      int calls = 0;
+      events.add_Click ((ref int i) => calls++);
+      events.add_ObjectLoaded (() => calls++);
+
+      // Only a real COM object passes Marshal.ReleaseComObject; on the stand-in it throws after
+      // every sink is unadvised.
+      Assert.Throws<ArgumentException> (() => ((IDisposable)events).Dispose ());
+      int index = 0;
+      player.RaiseClick (ref index);
+      player.RaiseObjectLoaded ();
+
+      Assert.Equal (0, calls);
+    }
   }
 }
