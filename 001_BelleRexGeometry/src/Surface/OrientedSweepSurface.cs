@@ -205,8 +205,8 @@ namespace BelleRex.Geometry.Surface
         }
 
         /// <summary>
-        /// Same frame blend as SweepPoint, but without the end clamp, so u at the end may index one
-        /// frame past the list.
+        /// Same frame blend as SweepPoint. GetSegmentIndex keeps u at the end on the last segment, so
+        /// segment + 1 is at most the last frame.
         /// </summary>
         public override Matrix3d Orientation(double u, double v)
         {

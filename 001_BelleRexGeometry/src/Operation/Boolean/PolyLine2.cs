@@ -104,8 +104,8 @@ namespace BelleRex.Geometry.Operation.Boolean
 				Points.Add(pseg);
 			}
 
-			// Shares the same BoundingBox reference as the source. Both the source's and the
-			// copy's Add then Merge into one object.
+			// BoundingBox2 is a struct, so the copy takes the source's box by value; the two do
+			// not share it.
 			this.BoundingBox = poly.BoundingBox;
 			this.clockwiseComputed = false;
 		}
