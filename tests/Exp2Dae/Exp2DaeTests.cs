@@ -187,10 +187,19 @@ namespace Tests.Exp2Dae
       Assert.Equal (new[] { 1, 6 }, triangles.Select (t => (int)t.Attribute ("count")));
       Assert.Equal (new[] { 2, 3 }, triangles.Select (t => t.Elements (C + "input").Count ()));
       Assert.All (triangles, t => Assert.DoesNotContain ("-1", t.Element (C + "p").Value.Split (' ')));
-      // Placed as one block, they share one <triangles>, which then has no texture coordinates.
+      // Placed as one block, they share one <triangles>; the triangle samples one (0,0) coordinate.
       doc = Convert ("#BEGIN", "#GEOMETRY=\"m\"", first, second, "#END_GEOMETRY", "EXP_GEOMETRY,\"m\",1,0,0,0,0,1,0,0,0,0,1,0,0,0,0,1", "#END").Single ();
-      Assert.Equal (2, doc.Descendants (C + "triangles").Single ().Elements (C + "input").Count ());
-      Assert.Equal (7 * 3 * 2, doc.Descendants (C + "p").Single ().Value.Split (' ').Length);
+      Assert.Equal (3, doc.Descendants (C + "triangles").Single ().Elements (C + "input").Count ());
+      Assert.Equal (7 * 3 * 3, doc.Descendants (C + "p").Single ().Value.Split (' ').Length);
+      Assert.DoesNotContain ("-1", doc.Descendants (C + "p").Single ().Value.Split (' '));
+      // Given texture coordinates stay in the placed block in either order.
+      foreach (var quads in new[] { new[] { "TEXTURECOORDINATES=0,0,1,0,1,1,0,1", "QUADS=0,0,0,1000,0,0,1000,1000,0,0,1000,0", "QUADS=0,0,1,1000,0,1,1000,1000,1,0,1000,1" },
+                                    new[] { "QUADS=0,0,1,1000,0,1,1000,1000,1,0,1000,1", "TEXTURECOORDINATES=0,0,1,0,1,1,0,1", "QUADS=0,0,0,1000,0,0,1000,1000,0,0,1000,0" } }) {
+        doc = Convert (new[] { "#BEGIN", "#GEOMETRY=\"q\"" }.Concat (quads).Concat (new[] { "#END_GEOMETRY", "EXP_GEOMETRY,\"q\",1,0,0,0,0,1,0,0,0,0,1,0,0,0,0,1", "#END" }).ToArray ()).Single ();
+        Assert.Equal (3, doc.Descendants (C + "triangles").Single ().Elements (C + "input").Count ());
+        Assert.Contains ("1 -1", doc.Descendants (C + "float_array").Last ().Value);
+        Assert.DoesNotContain ("-1", doc.Descendants (C + "p").Single ().Value.Split (' '));
+      }
     }
 
     [Fact]

@@ -189,6 +189,16 @@ namespace Tests.Geometry
       startMoved.P1 = P (0, -1);
       Near (P (0, 1), startMoved.GetEndPoint ());
       Near (System.Math.PI, startMoved.Length ());
+      Near (P (0, -1), startMoved.BoundingBox.LowerLeftCorner);
+      Near (P (-1, 0), moved.BoundingBox.LowerLeftCorner);
+      var widened = new Arc2d (P (1, 0), P (0, 1), P (0, 0), false);
+      widened.Radius = 3;
+      Near (P (3, 3), widened.BoundingBox.UpperRightCorner);
+      widened.SweepAngle = Angle.Degrees180;
+      Near (P (-3, 0), widened.BoundingBox.LowerLeftCorner);
+      var movedLine = new Line2d (P (0, 0), P (1, 0));
+      movedLine.P2 = P (5, 5);
+      Near (P (5, 5), movedLine.BoundingBox.UpperRightCorner);
       var resweptHalf = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
       resweptHalf.Trim (new ParameterRange (0, 0.5));
       resweptHalf.SweepAngle = Angle.Degrees90;
@@ -293,6 +303,10 @@ namespace Tests.Geometry
       Near (0.5, trimmed.Parameter (P (0, 1)));
       Assert.Equal (CurveSide.On, trimmed.PointOnSide (P (-h, h)));
       Near (P (-0.38268, 0.92388), trimmed.MoveByDistance (0.5, System.Math.PI / 8), 1e-5);
+
+      var movedLine = new Line3d (P (0, 0), P (1, 0));
+      movedLine.P1 = P (-5, -5, -5);
+      Near (P (-5, -5, -5), movedLine.BoundingBox.LowerLeftCorner);
 
       var up = new Arc3d (Vector3d.Xaxis, Vector3d.Zaxis, Angle.Degrees0, Angle.Degrees90, P (0, 0), 1, false);
       var down = new Arc3d (Vector3d.Xaxis, -Vector3d.Zaxis, Angle.Degrees0, Angle.Degrees90, P (0, 0), 1, false);
@@ -435,6 +449,16 @@ namespace Tests.Geometry
       foreach (Curve c in splitAtHalf (0, 0.8))
         Near (P (8, 0), c.GetEndPoint ());
 
+      var toCorner2d = new PolyCurve2d (new[] { P (0, 0), P (10, 0), P (10, 10) });
+      toCorner2d.AddControlPointLast (P (0, 10), 1.0);
+      var toCorner3d = new PolyCurve3d (toCorner2d);
+      toCorner2d.Trim (new ParameterRange (0, 2));
+      toCorner3d.Trim (new ParameterRange (0, 2));
+      Assert.Equal (2, toCorner2d.GetSegmentCount ());
+      Assert.Equal (2, toCorner3d.GetSegmentCount ());
+      Near (P (10, 5), toCorner2d.MoveByDistance (2, -5));
+      Near (P (10, 5), toCorner3d.MoveByDistance (2, -5));
+
       var half = new Arc2d (P (1, 0), P (-1, 0), P (0, 0), false);
       half.Trim (new ParameterRange (0.5, 1));
       half.RemoveTrimHistory ();
@@ -470,6 +494,9 @@ namespace Tests.Geometry
       bezier.AddControlPoint (P (10, 0));
       bezier.AddControlPoint (P (5, 0));
       Near (12, ExtendCurve.ExtendStart (bezier, 2, ExtendMethods.Tangent).Length ());
+      var bezierFirst = new PolyCurve3d (bezier);
+      bezierFirst.AddSegmentLast (new Line3d (P (10, 0), P (20, 0)));
+      Assert.Null (ExtendCurve.ExtendStart (bezierFirst, 2, ExtendMethods.Curvature));
       foreach (Curve path in new Curve[] { new PolyCurve2d (Square (10)), new PolyCurve3d (Square (10)) }) {
         path.Trim (new ParameterRange (1.5, 3));
         Curve extended = ExtendCurve.ExtendStart (path, 2, ExtendMethods.Curvature);
@@ -650,6 +677,9 @@ namespace Tests.Geometry
 
       Near (0, Distance2d.Distance (new Line2d (P (-0.8, 0.4), P (-0.4, 1.2)), new Arc2d (P (0, 0), 1)));
       Near (2, Distance2d.Distance (new Line2d (P (0, 0, 5), P (10, 0, 5)), new Line2d (P (0, 2, 5), P (10, 2, 5))));
+      Near (2, Distance2d.Distance (new Arc2d (P (0, -1), P (0, 1), P (0, 0), false), new Arc2d (P (4, 1), P (4, -1), P (4, 0), false)));
+      Near (4, Distance2d.Distance (new Arc2d (P (0, -10), P (0, 10), P (0, 0), false), new Arc2d (P (5, -1), P (5, 1), P (5, 0), false)));
+      Near (0, Distance3d.DistanceInfiniteLineToInfiniteLineOnXY (P (0, 0, 0), P (1, 0, 1), P (0, -1, 5), P (0, 1, 5)).Distance);
 
       var path3d = new PolyCurve3d (new[] { P (0, 0), P (10, 0), P (10, 10), P (0, 10) });
       path3d.Trim (new ParameterRange (1.5, 3));
@@ -672,6 +702,10 @@ namespace Tests.Geometry
       check (0, 0.2, Distance3d.Distance (new Line3d (P (2, 1), P (4, 5)), a));
       check (1, 0.2, Distance3d.Distance (new Line3d (P (4, 5), P (2, 1)), a));
       check (0.2, 1, Distance3d.Distance (a, new Line3d (P (4, 5), P (2, 1))));
+      DistanceResult pastEnd = Distance3d.Distance (a, new Line3d (P (12, 1, 1), P (8, 3, 1)));
+      Near (System.Math.Sqrt (4.2), pastEnd.Distance);
+      check (1, 0.3, pastEnd);
+      check (0, 0.3, Distance3d.Distance (a, new Line3d (P (-2, 1, 1), P (2, 3, 1))));
     }
 
     [Fact]
@@ -749,6 +783,15 @@ namespace Tests.Geometry
       Near (25, Area (Boolean2.Intersect (poly (Rect (0, 0, 10, 10)), poly (Rect (0, 0, 5, 5)))));
       Near (100, Area (Boolean2.Intersect (poly (Rect (0, 0, 10, 10)), poly (Rect (0, 0, 10, 10)))));
       Near (8, Area (Boolean2.Intersect (poly (new PolyCurve2d (new[] { P (0, 0), P (4, 0), P (0, 4), P (0, 0) })), poly (Rect (0, 0, 4, 4)))));
+      // A segment with an end on an edge, not a vertex: a chord is inside, a piece of an edge on the border.
+      Func<double, double, R.Point2> q = (x, y) => new R.Point2 (x, y, 0);
+      var square = new PolyLine2 (new[] { q (0, 0), q (0, 10), q (10, 10), q (10, 0), q (0, 0) });
+      bool lineOnBorder;
+      Assert.True (square.IsLineInInside (new R.Line2 (q (0, 5), q (10, 5)), out lineOnBorder));
+      Assert.False (lineOnBorder);
+      Assert.True (square.IsLineInInside (new R.Line2 (q (0, 5), q (10, 10)), out lineOnBorder));
+      Assert.True (square.IsLineInInside (new R.Line2 (q (0, 2), q (0, 8)), out lineOnBorder));
+      Assert.True (lineOnBorder);
 
       // Sweep noding: a new edge along an active one is cut to (0,10)-(0,5)-(0,0)-(0,-5).
       var graph = new OverlayGraph ();
@@ -790,6 +833,8 @@ namespace Tests.Geometry
       Assert.Equal (3, simplifier.Simplify (new List<Point3d> { P (0, 0), P (5, 1), P (10, 0) }).Count);
       Assert.Equal (new[] { P (0, 0), P (2, 0), P (2, 2), P (0, 2), P (0, 0) },
         simplifier.Simplify (new List<Point3d> { P (0, 0), P (2, 0), P (2, 2), P (1, 2), P (0, 2), P (0, 0) }));
+      Assert.Equal (new[] { P (2, 0), P (2, 2), P (0, 2), P (0, 0), P (2, 0) },
+        simplifier.Simplify (new List<Point3d> { P (1, 0), P (2, 0), P (2, 2), P (0, 2), P (0, 0), P (1, 0) }));
 
       var ring = new PolyCurve2d (new[] { P (5, 0), P (10, 0), P (10, 10), P (0, 10), P (0, 0), P (5, 0) });
       ring.RemoveCollinearLines ();
@@ -1200,6 +1245,9 @@ namespace Tests.Geometry
         Assert.Equal (polygon.Item2, bounded.Count);
         Near (polygon.Item3, bounded.Sum (area));
       }
+      // The point-list overload run again indexes each triangle's centroid once.
+      triangulator.CreateTriangulationFromSimplePolygon (new List<Point3d> { P (0, 0), P (10, 0), P (10, 1), P (5, 3), P (0, 1) });
+      Assert.Equal (3, triangulator.QuadTreeTriangleCentroids.RootCell.GetNumberOfValues ());
 
       var dcel = new DCEL ();
       dcel.CreateFromSimplePolygon (Square (4));
@@ -1212,6 +1260,16 @@ namespace Tests.Geometry
       DCELFace fresh = dcel.Faces.Last ();
       fresh.RecalculateBoundingBox ();
       Near (P (4 / 3.0, 8 / 3.0), fresh.QuadValue.Point);
+
+      // A diagonal whose only common face is the outer face, across the notch.
+      var notched = new DCEL ();
+      notched.CreateFromSimplePolygon (new List<Point3d> { P (0, 0), P (2, 0), P (2, 2), P (1, 1), P (0, 2) });
+      Func<double, double, DCELVertex> corner = (x, y) => notched.Vertices.Single (v => v.Point.AreClose (P (x, y)));
+      DCELFace outside = notched.GetOuterFace ();
+      notched.AddDiagonal (corner (2, 0), corner (1, 1));
+      notched.AddDiagonal (corner (2, 2), corner (0, 2));
+      Assert.Same (outside, notched.GetOuterFace ());
+      Assert.Null (outside.OuterComponent);
     }
 
     [Fact]

@@ -36,6 +36,7 @@ namespace BelleRex.Geometry.Curve
                 // no direction to project along.
                 _P1 = _CenterPoint + Vector3d.Normalize(value - _CenterPoint) * _Radius;
                 _SweepAngle = CalculateArcSweepAngle(_P1, _P2, _CenterPoint);
+                UpdateBoundingBox();
             }
         }
         /// <summary>
@@ -55,6 +56,7 @@ namespace BelleRex.Geometry.Curve
 
                 _P2 = _CenterPoint + Vector3d.Normalize(value - _CenterPoint) * _Radius;
                 _SweepAngle = CalculateArcSweepAngle(_P1, _P2, _CenterPoint);
+                UpdateBoundingBox();
             }
         }
         /// <summary>
@@ -77,6 +79,7 @@ namespace BelleRex.Geometry.Curve
                 // angle stays the same.
                 _P1 = _CenterPoint + Vector3d.Normalize(_P1 - _CenterPoint) * _Radius;
                 _P2 = _CenterPoint + Vector3d.Normalize(_P2 - _CenterPoint) * _Radius;
+                UpdateBoundingBox();
             }
         }
         /// <summary>
@@ -91,6 +94,7 @@ namespace BelleRex.Geometry.Curve
                 // of the whole sweep, while the start and centre stay fixed.
                 _SweepAngle = (value > Angle.Degrees360) ? Angle.Degrees360 : ((value < Angle.Degrees0) ? Angle.Degrees0 : value);
                 _P2 = Position(1.0);
+                UpdateBoundingBox();
             }
         }
         /// <summary>

@@ -34,6 +34,7 @@ namespace BelleRex.Geometry.Curve
             set
             {
                 _P1 = value;
+                UpdateBoundingBox();
             }
         }
 
@@ -50,6 +51,7 @@ namespace BelleRex.Geometry.Curve
             set
             {
                 _P2 = value;
+                UpdateBoundingBox();
             }
         }
 

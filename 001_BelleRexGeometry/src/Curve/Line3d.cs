@@ -24,6 +24,7 @@ namespace BelleRex.Geometry.Curve
 			set
 			{
 				_P1 = value;
+				UpdateBoundingBox();
 			}
 		}
 
@@ -36,6 +37,7 @@ namespace BelleRex.Geometry.Curve
 			set 
 			{ 
 				_P2 = value;
+				UpdateBoundingBox();
 			} 
 		}
 

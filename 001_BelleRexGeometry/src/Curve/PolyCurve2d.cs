@@ -497,6 +497,10 @@ namespace BelleRex.Geometry.Curve
         public int GetSegmentCount() {
             int firstIndex = GetSegmentIndex(paramRange.Start);
             int lastIndex = GetSegmentIndex(paramRange.End);
+            // An end on an inner segment boundary only touches the next segment at its start, so
+            // that segment is not counted.
+            if (lastIndex > firstIndex && lastIndex == paramRange.End)
+                lastIndex--;
             int lastCurveSegmentId = 0;
             if (firstIndex > -1 && lastIndex > -1) {
                 lastCurveSegmentId = lastIndex - firstIndex +1;
@@ -723,6 +727,9 @@ namespace BelleRex.Geometry.Curve
             if (numTotalSegments == 0) {
                 return endPoint;
             }
+            // A start at a range end on an inner segment boundary is walked from the last segment in
+            // the range, not from the zero-length start of the next one.
+            startSegIdx = System.Math.Min(startSegIdx, firstSegIdx + numTotalSegments - 1);
 
             double travelDistLeft = distance;
             for(int i = startSegIdx; i != endSegIdx+dir; i+=dir) {

@@ -558,6 +558,12 @@ namespace BelleRex.Geometry.Curve
         {
             int start = GetSegmentIndex(paramRange.Start);
             int end = GetSegmentIndex(paramRange.End);
+            // An end on an inner segment boundary only touches the next segment at its start, so
+            // that segment is not counted.
+            if (end > start && end == paramRange.End)
+            {
+                end--;
+            }
 
             int internalSegCount = 0;
             if (start > -1 && end > -1)
@@ -827,6 +833,9 @@ namespace BelleRex.Geometry.Curve
             {
                 return res;
             }
+            // A start at a range end on an inner segment boundary is walked from the last segment in
+            // the range, not from the zero-length start of the next one.
+            itBeg = System.Math.Min(itBeg, itFirst + segmentCount - 1);
             double usedDist = distance;
 
             for (int i = itBeg; i != itEnd + dir; i += dir)

@@ -156,9 +156,10 @@ namespace exp2dae.Collada
             var vertexOffset = Points.Count;
             var normalOffset = Normals.Count;
             var texCoordsOffset = TextureCoordinates.Count;
-            // All records of a placed block share one mesh, so texture coordinates are written only
-            // when every record has them.
-            var earlierHaveTexCoords = TriangleIndices.Count == 0 || HasTextureCoordinates;
+            // All records of a placed block share one mesh, so a record without texture coordinates
+            // gets one (0,0) coordinate for all its corners, as a cylinder does, and the others keep
+            // theirs.
+            var earlierHaveTexCoords = HasTextureCoordinates;
 
             Points.AddRange(expGeometry.Points);
 
@@ -175,7 +176,10 @@ namespace exp2dae.Collada
                 HasTextureCoordinates = true;
                 TextureCoordinates.AddRange(expGeometry.TextCoords);
             }
-            HasTextureCoordinates &= earlierHaveTexCoords;
+            if (!HasTextureCoordinates)
+            {
+                TextureCoordinates.Add(new Point2d());
+            }
 
             //TriangleIndices
             for (var i = 0; i < expGeometry.TriangleIndices.Count; i++)
@@ -188,7 +192,7 @@ namespace exp2dae.Collada
                     p2 = normalOffset + expGeometry.TriangleIndices[i].Item1;
                 }
 
-                var p3 = -1;
+                var p3 = texCoordsOffset;
                 if (HasTextureCoordinates)
                 {
                     p3 = texCoordsOffset + expGeometry.TriangleIndices[i].Item1;
@@ -201,6 +205,7 @@ namespace exp2dae.Collada
                 var triangleIndices = new Tuple<int, int, int>(p1, p2, p3);
                 TriangleIndices.Add(triangleIndices);
             }
+            HasTextureCoordinates |= earlierHaveTexCoords;
         }
 
         

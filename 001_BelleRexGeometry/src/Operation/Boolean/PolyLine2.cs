@@ -315,6 +315,11 @@ namespace BelleRex.Geometry.Operation.Boolean
 					}
 					return isIn;
 				}
+				// An end on an edge, not a vertex: the segment lies inside, along the border or
+				// outside as its midpoint does.
+				PointInsidePolygon.Codes resMid = PointInsidePolygon.IsPointInsidePolygon(contour, line.Interpolate(N.One / N.FromInt(2)));
+				onBorder = PointInsidePolygon.Codes.Edge == resMid || PointInsidePolygon.Codes.Vertex == resMid;
+				return PointInsidePolygon.Codes.Outside != resMid;
 			}
 			return isIn;
 		}

@@ -311,6 +311,32 @@ namespace BelleRex.Geometry.Operation.Distance
                 distance = tempDistance;
             }
 
+            // No endpoint pair covers arcs that are closest between the ends of both. Such a pair
+            // lies on the line through the centres, and counts only if both points lie on the
+            // arcs' sweeps. Concentric arcs have no such line, and their endpoints suffice.
+            if (!c1.Center.AreCloseXY(c2.Center))
+            {
+                Math.Vector3d centerDir = c2.Center - c1.Center;
+                centerDir.ProjectOntoXY();
+                centerDir.Normalize();
+                for (int side1 = -1; side1 <= 1; side1 += 2)
+                {
+                    for (int side2 = -1; side2 <= 1; side2 += 2)
+                    {
+                        Math.Point3d centerLineP1 = c1.Center + side1 * c1.Radius * centerDir;
+                        Math.Point3d centerLineP2 = c2.Center + side2 * c2.Radius * centerDir;
+                        if (arc1.IsPointInArcSector(centerLineP1) && arc2.IsPointInArcSector(centerLineP2))
+                        {
+                            tempDistance = centerLineP1.DistanceXY(centerLineP2);
+                            if (tempDistance < distance)
+                            {
+                                distance = tempDistance;
+                            }
+                        }
+                    }
+                }
+            }
+
             return distance;
         }
 
@@ -636,11 +662,12 @@ namespace BelleRex.Geometry.Operation.Distance
 			}
 			else
 			{
-				// The 3D common-normal offset is flattened after projection, so only its XY part
-				// is measured.
+				// Plan directions that are not parallel make the plan lines cross, so the XY
+				// distance is 0. Otherwise the common normal is horizontal, and the flattened
+				// common-normal offset is the gap between the plan lines.
 				Math.Vector3d project = Math.Vector3d.Project(line1P1 - line2P1, normal);
 				project.ProjectOntoXY();
-                result.Distance = project.Length();
+                result.Distance = line1Dir.IsParallelXY(line2Dir) ? project.Length() : 0.0;
 			}
             return result;
 		}
@@ -768,7 +795,8 @@ namespace BelleRex.Geometry.Operation.Distance
             Math.Vector3d normal = line1Dir ^ line2Dir;
             // This plane contains line1 and the common normal. If both ends of line2 lie strictly
             // on one side of it, line2 does not cross line1's plane, and the closest approach is
-            // taken at whichever end of line2 is nearer to the infinite line1.
+            // taken at whichever end of line2 is nearer to the infinite line1. If that end's foot
+            // lies beyond an end of line1, that end of line1 is nearest and is measured to line2.
             Math.Plane line1Plane = new Math.Plane(normal ^ line1Dir, l1P1);
             d_l2p1 = line1Plane.SignedDistance(l2P1);
             d_l2p2 = line1Plane.SignedDistance(l2P2);
@@ -780,6 +808,13 @@ namespace BelleRex.Geometry.Operation.Distance
                 distanceResult = result1;
                 if (result2.Distance < result1.Distance)
                     distanceResult = result2;
+                if (distanceResult.Param1 < 0 || distanceResult.Param1 > 1)
+                {
+                    double param1 = distanceResult.Param1 < 0 ? 0.0 : 1.0;
+                    distanceResult = Distance3d.DistancePointToLine(l2P1, l2P2, param1 == 0.0 ? l1P1 : l1P2);
+                    distanceResult.Param2 = distanceResult.Param1;
+                    distanceResult.Param1 = param1;
+                }
                 return distanceResult;
             }
             Math.Plane line2Plane = new Math.Plane(normal ^ line2Dir, l2P1);

@@ -89,7 +89,7 @@ namespace BelleRex.Geometry.Operation.Extend
             ExtendStartByCurvature2d(Curve.Curve2d curve, double distance)
         {
             // Stays null for curve kinds other than line, arc or polycurve, so curvature extension
-            // of those gives null.
+            // of those, or of a polycurve that starts with one, gives null.
             PolyCurve2d result = null;
             if(curve is Line2d)
             {
@@ -120,6 +120,8 @@ namespace BelleRex.Geometry.Operation.Extend
                     // extended piece replaces that segment so the chain stays continuous.
                     Curve2d firstPoly = ExtendStartByCurvature2d(
                         result.AllCurveSegments[0], distance);
+                    if(firstPoly == null)
+                        return null;
                     result.RemoveFirstSegment();
                     result.AddSegmentFirst(firstPoly);
                 }
@@ -140,7 +142,8 @@ namespace BelleRex.Geometry.Operation.Extend
         static Curve.Curve3d 
             ExtendStartByCurvature3d(Curve.Curve3d curve, double distance)
         {
-            // Stays null for curve kinds other than line, arc or polycurve.
+            // Stays null for curve kinds other than line, arc or polycurve, and for a polycurve
+            // that starts with one.
             PolyCurve3d result = null;
             if (curve is Line3d)
             {
@@ -168,6 +171,8 @@ namespace BelleRex.Geometry.Operation.Extend
                     // start of the polycurve changes.
                     Curve3d firstPoly = ExtendStartByCurvature3d(
                         result.AllCurveSegments[0], distance);
+                    if(firstPoly == null)
+                        return null;
                     result.RemoveFirstSegment();
                     result.AddSegmentFirst(firstPoly);
                 }

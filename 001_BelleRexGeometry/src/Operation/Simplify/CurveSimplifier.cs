@@ -432,10 +432,11 @@ namespace BelleRex.Geometry.Operation.Simplify
 					if ( distanceToLine < MinDistanceFromLine )
 					{
 						++SegmentsRemoved;
-						// Both copies of the seam point go; the result then no longer repeats its
-						// first point at the end.
+						// Both copies of the seam point go, and the new first point is repeated at
+						// the end so the result stays closed.
 						simple.RemoveAt( 0 );
 						simple.RemoveAt( simple.Count - 1 );
+						simple.Add( simple[ 0 ] );
 					}
 				}
 			}

@@ -951,11 +951,18 @@ namespace BelleRex.Geometry.Operation.Tessellation
 			hEdge3.Prev = newHalfEdge2;
 
 			newHalfEdge1.IncidentFace = currentFace;
-			currentFace.OuterComponent = newHalfEdge1;
+			// The outer face keeps no outer boundary, so GetOuterFace still finds it.
+			if (currentFace.OuterComponent != null)
+			{
+				currentFace.OuterComponent = newHalfEdge1;
+			}
 
 			newHalfEdge2.IncidentFace = newFace;
 			DCELHalfEdge hEdgeNew = newHalfEdge2.Next;
-			newFace.OuterComponent = newHalfEdge2;
+			if (currentFace.OuterComponent != null)
+			{
+				newFace.OuterComponent = newHalfEdge2;
+			}
 			// Every half-edge in the split-off loop is reassigned to the new face.
 			while (hEdgeNew != newHalfEdge2)
 			{

@@ -737,9 +737,8 @@ namespace BelleRex.Geometry.Operation.Tessellation
 
         public void CreateTriangulationFromSimplePolygon(List<Point3d> points, bool leagalize = true)
         {
-            // Unlike the tuple overload, this does not call Reset, so helpers and the old centroid
-            // quadtree are kept and new centroids are added to them.
-            this.DCEL.Reset();
+            // Reset drops the old centroid index and helpers, as in the tuple overload.
+            this.Reset();
 
             List<Tuple<Point3d, object>> pointDatas = new List<Tuple<Point3d, object>>();
             foreach (Point3d point in points)
